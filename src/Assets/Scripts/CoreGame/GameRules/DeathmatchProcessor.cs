@@ -1,0 +1,9 @@
+using static ExtensionMethods;
+
+namespace CyreLor
+{
+    public class DeathmatchProcessor : GameRulesBase
+    {
+
+    }
+}

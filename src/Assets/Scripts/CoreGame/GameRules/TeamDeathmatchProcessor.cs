@@ -1,0 +1,35 @@
+using System;
+using UnityEngine;
+using static ExtensionMethods;
+
+namespace CyreLor
+{
+    [Serializable]
+    public class TeamDeathmatchProcessor : GameRulesBase
+    {
+        public override void OnStartGame()
+        {
+            base.OnStartGame();
+        }
+
+        public override void OnPlayerLoaded(INetPlayer player)
+        {
+            base.OnPlayerLoaded(player);
+             
+            GetTeam(player.TeamID).Players.Add(player);
+        }
+
+        public override void OnPlayerDeath(INetPlayer player, INetPlayer performer)
+        {
+            base.OnPlayerDeath(player, performer);
+
+            IncrementScore(performer.TeamID);  
+        }
+
+        private void IncrementScore(int id)
+        { 
+            GetTeam(id).Score++;
+            ExtensionsBase.Reaction(StaticType.UI, Message.SetTeamScore, id,  GetTeam(id).Score);
+        }  
+    }
+}

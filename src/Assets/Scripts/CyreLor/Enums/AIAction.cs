@@ -1,0 +1,14 @@
+namespace CyreLor
+{
+    public enum AIAction
+    {
+        None,
+        Rest,
+        Movement,
+        Patrol,
+        Attack,
+        Follow,
+        Alarm,
+        Search
+    }
+}

@@ -1,0 +1,12 @@
+namespace CyreLor
+{
+    public enum AIStatus
+    {
+        Calmness, 
+        Interest,
+        Aggression, 
+        Fear,
+        Panic,
+        Finder
+    }
+}

@@ -1,0 +1,20 @@
+namespace CyreLor
+{
+    public enum AnimationType
+	{
+        None,
+		Move,
+		Aiming,		
+		Reload,
+		Crouch,
+		Attack,        
+        Grenade,
+        Death,
+        Hit,
+        Jump,
+        Respawn,
+        State,
+        Shoot,
+        Climb
+    }
+}

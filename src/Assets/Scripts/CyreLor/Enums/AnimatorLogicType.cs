@@ -1,0 +1,10 @@
+namespace CyreLor
+{
+    public enum AnimatorLogicType
+    {
+        None,
+        RifleAnimsetPro,
+        ToonSoldiers,
+        SimplePack
+    }
+}

@@ -1,0 +1,11 @@
+namespace CyreLor
+{
+    public enum AudioSourceType
+    {
+        None = -1,
+        Interface,
+        Music,
+        Speech,
+        Sound3D,
+    }
+}

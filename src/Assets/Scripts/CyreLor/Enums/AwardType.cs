@@ -1,0 +1,9 @@
+namespace CyreLor
+{
+    public enum AwardType
+    {
+        None,
+        Type1,
+        Type2
+    }
+}

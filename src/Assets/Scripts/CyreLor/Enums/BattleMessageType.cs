@@ -1,0 +1,11 @@
+namespace CyreLor
+{
+	public enum BattleMessageType
+	{
+		None,
+		Connect,
+		Disconnect,
+		Kill,
+		Death
+	}
+}

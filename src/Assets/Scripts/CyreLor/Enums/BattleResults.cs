@@ -1,0 +1,11 @@
+namespace CyreLor
+{
+    public enum BattleResult
+    {
+        Timeout,
+        Victory,
+        Defeat,
+        PlayerDead,
+        Draw
+    }
+}

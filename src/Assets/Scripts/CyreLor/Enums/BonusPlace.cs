@@ -1,0 +1,11 @@
+namespace CyreLor
+{
+    public enum BonusPlace
+    {
+        None,
+        Shop,
+        Boosts,
+        InApp,
+        Sale
+    }
+}

@@ -1,0 +1,9 @@
+namespace CyreLor
+{
+    public enum BonusType
+    {
+        None,
+        Timer,
+        Permanent
+    }
+}

@@ -1,0 +1,9 @@
+namespace CyreLor
+{
+    public enum BoostIconType
+    {
+        None,
+        TimeLap,
+        TimeMoney
+    }
+}

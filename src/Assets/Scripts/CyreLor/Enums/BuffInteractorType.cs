@@ -1,0 +1,9 @@
+namespace CyreLor
+{
+    public enum BuffInteractorType
+    {
+        None,
+        Unit,
+        Weapon
+    }
+}

@@ -1,0 +1,9 @@
+namespace CyreLor
+{
+    public enum ButtonMode
+    {
+        Down,
+        Press,
+        Up
+    }
+}

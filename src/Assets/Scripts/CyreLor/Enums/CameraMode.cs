@@ -1,0 +1,9 @@
+namespace CyreLor
+{
+    public enum CameraMode
+    {
+        Perspective,
+        Ortographic90,
+        Ortographic45
+    }
+}

@@ -1,0 +1,14 @@
+namespace CyreLor
+{
+    public enum ColliderType
+    {
+        None,
+        Body, 
+        Head, 
+        All,
+        Arm,
+        Leg,
+        Hand,
+        Foot
+    }
+}

@@ -1,0 +1,9 @@
+namespace CyreLor
+{
+	public enum ControllerType
+	{
+		Human, 
+		Tank, 
+		Car
+	}
+}

@@ -1,0 +1,11 @@
+namespace CyreLor
+{
+    public enum CustomizationParameter
+    {
+        None,
+        Body,
+        Extra,
+        Head,
+        Legs
+    }
+}

@@ -1,0 +1,11 @@
+namespace CyreLor
+{
+    public enum DepartmentType
+    {
+        None,
+        SalesDepartment,
+        Store,
+        EngeneeringCenter,
+        ServiceCenter
+    }
+}

@@ -1,0 +1,10 @@
+namespace CyreLor
+{
+    public enum DestroyType
+    {
+        None,
+        CrashableObject,
+        HPSystem, 
+        Animator
+    }
+}

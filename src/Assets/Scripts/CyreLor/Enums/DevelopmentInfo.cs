@@ -1,0 +1,13 @@
+namespace CyreLor
+{
+    public enum DevelopmentInfoType
+    {
+        None,
+        Version, 
+        FPS,
+        Ping,
+        CPUInfo, 
+        GPUInfo,
+        Ram
+    }
+}

@@ -1,0 +1,9 @@
+namespace CyreLor
+{
+    public enum FileType
+    {
+        None,
+        Profile,
+        Localization
+    }
+}

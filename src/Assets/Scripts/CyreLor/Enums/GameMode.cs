@@ -1,0 +1,9 @@
+namespace CyreLor
+{
+    public enum GameMode
+    {
+        Solo,
+        Duet,
+        Squad
+    }
+}

@@ -1,0 +1,11 @@
+namespace CyreLor
+{
+	public enum GamePhase
+	{
+		WaitingForPlayers,
+		Game,
+		Result,
+		WaitingForStart,
+		WaitingForExit
+	}
+}

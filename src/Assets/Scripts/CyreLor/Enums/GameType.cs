@@ -1,0 +1,8 @@
+namespace CyreLor
+{
+    public enum GameType
+    {
+		Hiding,
+        Cards
+    }
+}

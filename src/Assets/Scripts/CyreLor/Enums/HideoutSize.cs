@@ -1,0 +1,9 @@
+namespace CyreLor
+{
+    public enum HideoutSize
+    {
+        Small,
+        Medium,
+        Big
+    }
+}

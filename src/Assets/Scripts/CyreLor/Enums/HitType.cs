@@ -1,0 +1,10 @@
+namespace CyreLor
+{
+    public enum HitType
+    {
+        None = -1,
+        Bullet,
+        Explosion,
+        Melee
+    }
+}

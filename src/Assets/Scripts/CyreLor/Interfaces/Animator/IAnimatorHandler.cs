@@ -1,0 +1,8 @@
+namespace CyreLor
+{
+    public interface IAnimatorHandler : ISender, ISubscriber
+    {
+        void SetSender(ISender sender);
+        void SetPlayer(INetPlayer player);
+    }
+}

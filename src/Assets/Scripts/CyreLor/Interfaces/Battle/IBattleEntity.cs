@@ -1,0 +1,7 @@
+namespace CyreLor
+{
+    public interface IBattleEntity : IPrefabEntity, IEntity
+    {
+        Settings Settings { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace CyreLor
+{
+    public interface IBattleRankSystem : IStatic
+    {
+        int GetData();
+    }
+}

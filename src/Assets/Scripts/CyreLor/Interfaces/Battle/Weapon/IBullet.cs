@@ -1,0 +1,7 @@
+namespace CyreLor
+{
+    public interface IBullet
+    {
+        void SetSettings(int performerId, int team, Settings settings);
+    }
+}

@@ -1,0 +1,8 @@
+namespace CyreLor
+{
+	public interface ICameraEffecter : ISubscriber
+	{
+		bool InZoom  { get; }
+		Clamper ZoomFOV  { get; }
+	}
+}

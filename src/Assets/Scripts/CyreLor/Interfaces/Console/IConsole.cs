@@ -1,0 +1,7 @@
+namespace CyreLor
+{
+    public interface IConsole : IStatic 
+    {
+        bool DebugOn { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace CyreLor
+{
+    public interface ICursorController : IStatic
+    {
+        void EnableCursor(bool enable);
+    }
+}

@@ -1,0 +1,7 @@
+namespace CyreLor
+{
+    public interface IDestructible
+    {
+        void ApplyDamage(int damage);
+    }
+}

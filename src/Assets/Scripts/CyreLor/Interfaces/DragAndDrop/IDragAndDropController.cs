@@ -1,0 +1,13 @@
+using System;
+
+namespace CyreLor
+{
+    public interface IDragAndDropController : IStatic
+    {
+        Action<IDraggableObject> OnSetDraggable { get; set; }
+
+        void StartDragObject(IDraggableObject draggableObject);
+        void DropObject(IDroppableObject droppableObject);
+        void EndDragObject(IDraggableObject draggableObject);
+    }
+}

@@ -1,0 +1,7 @@
+namespace CyreLor
+{
+    public interface IDroppableObject
+    {
+        void OnDropObject(IDraggableObject draggableObject);
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace CyreLor
+{
+    public interface IExploder : IStatic
+    {
+        void ExplodeObjects(params GameObject[] gameObjects);
+    }
+}

@@ -1,0 +1,7 @@
+namespace CyreLor
+{
+    public interface IExplosionSystem : IStatic
+    {
+        void Explosion(params object[] parameters);
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace CyreLor
+{
+    public interface IGameRules : IStatic
+    {
+        Dictionary<int, TeamNet> Teams { get; }
+    }
+}

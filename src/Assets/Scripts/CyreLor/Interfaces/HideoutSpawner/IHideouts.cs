@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace CyreLor
+{
+    public interface IHideouts : IStatic 
+    {
+        void AddSpawnerToGroup(IHideoutSpawner spawner);
+        GameObject Instantiate(IHideoutSpawner spawner);
+    }
+}

@@ -1,0 +1,7 @@
+namespace CyreLor
+{
+    public interface IHighlightableObject 
+    {
+        void SetHighlighted(bool value);
+    }
+}

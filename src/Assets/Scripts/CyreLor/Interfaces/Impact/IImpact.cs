@@ -1,0 +1,9 @@
+namespace CyreLor
+{
+    public interface IImpact
+    {
+        void Begin(params object[] parameters);
+        void Apply();
+        void End();
+    }
+}

@@ -1,0 +1,9 @@
+namespace CyreLor
+{
+    public interface IInteractiveReactor : ISubscriber
+    {
+        int ID { get; set; }
+        string Name { get; }
+        void Use(int playerId);
+    }
+}

@@ -1,0 +1,7 @@
+namespace CyreLor
+{
+    public interface IItemEntity : IPrefabEntity, IEntity
+    {
+        CustomizeType CustomizeType { get; }
+    }
+}

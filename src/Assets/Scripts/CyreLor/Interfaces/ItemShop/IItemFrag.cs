@@ -1,0 +1,7 @@
+namespace CyreLor
+{
+    public interface IItemFrag : IUIItem
+    {
+        void On(bool value);
+    }
+}

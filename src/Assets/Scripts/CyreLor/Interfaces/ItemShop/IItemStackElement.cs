@@ -1,0 +1,7 @@
+namespace CyreLor
+{
+    public interface IItemStackElement : IUIItem
+    {
+        void On(bool value);
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace CyreLor.UI {
+	public class WindowOrders : Window {
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace CyreLor.UI
+{
+	public class WindowPR : Window
+	{
+	}
+}

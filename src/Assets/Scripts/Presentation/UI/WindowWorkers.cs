@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace CyreLor.UI
+{
+	public class WindowWorkers : Window
+	{
+	}
+}

@@ -1,0 +1,130 @@
+using CyreLor.UI.Windows;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace CyreLor.UI
+{
+    /// <summary>
+    /// Класс содержит методы, общие для всех элементов настроек
+    /// </summary>
+    public class ItemOptionTextbox : MonoBehaviour, IItemOptionElement
+    {
+        private OptionType type = OptionType.None;
+
+        private GameObject textBox;
+        private int id = -1;
+
+        public UIItemType ItemType => UIItemType.ItemOptionElement;
+
+        public void Initialize(object[] parameters)
+        {
+            Init(parameters.Get<Transform>(0), parameters.Get<string>(0), parameters.Get<OptionType>(0));
+        }
+
+        public void Init(Transform root, string value, OptionType type)
+        {
+            this.type = type;
+            textBox = gameObject;
+            SetText(value);
+            AddSubscriber(StaticType.UI.Instance());
+        }
+
+        public float GetValue()
+        {
+            return 0f;
+        }
+
+        private void SetText(string text)
+        {
+            textBox.GetComponentInChildren<Text>().text = text;
+        }
+
+        public void SetValue(float value)
+        { }
+
+        /// <summary>
+        /// Если значение изменилось, вызывает событие
+        /// </summary>
+        public void OnValueChange()
+        {
+            Event(Message.OptionChanged, GetValue(), type);
+        }
+
+        #region ISender
+
+        public string Description { get => "[ItemOptionTextbox] " + name; set { } }
+
+        protected List<ISubscriber> subscribers = new List<ISubscriber>();
+
+        public List<ISubscriber> Subscribers
+        {
+            get
+            {
+                if (subscribers == null)
+                {
+                    subscribers = new List<ISubscriber>();
+                }
+                return subscribers;
+            }
+        }
+
+      
+
+        /// <summary>
+        /// Добавить подписчика-наблюдателя
+        /// </summary>
+        public void AddSubscriber(ISubscriber subscribers)
+        {
+            if (subscribers == null)
+            {
+                Debug.Log($"[ItemOptionElement] subscribers is null in addSubscriber!!!");
+                return;
+            }
+
+            if (this.subscribers.Contains(subscribers))
+            {
+                return;
+            }
+
+            this.subscribers.Add(subscribers);
+        }
+
+        /// <summary>
+        /// Удалить подписчика-наблюдателя
+        /// </summary>
+        public void RemoveSubscriber(ISubscriber observer)
+        {
+            subscribers.Remove(observer);
+        }
+        /// <summary>
+        /// Оповестить всех подписчиков
+        /// </summary>
+        public void Event(Message type, params object[] parameters)
+        {
+            if (subscribers == null)
+            {
+                Debug.LogError("[ItemOptionDropDown] subscribers is null in Event for " + name);
+                return;
+            }
+
+            for (int s = 0; s < subscribers.Count; s++)
+            {
+                subscribers[s].Reaction(type, parameters);
+            }
+        }
+        #endregion ISender
+
+        public void Move(int index)
+        { }
+
+        public void DestroySelf()
+        {
+            Destroy(gameObject);
+        }
+
+        public OptionType Type { get => type; set => type = value; }
+        public int ID { get => id; set => id = value; }
+    }
+
+}

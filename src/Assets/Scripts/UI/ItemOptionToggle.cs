@@ -1,0 +1,139 @@
+using CyreLor.UI.Windows;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace CyreLor.UI
+{
+    /// <summary>
+    /// Класс содержит методы, общие для всех элементов настроек
+    /// </summary>
+    public class ItemOptionToggle : MonoBehaviour, IItemOptionElement
+    {
+        private OptionType type = OptionType.None;
+        private Toggle toggle;
+        private int id = -1;
+
+        public UIItemType ItemType => UIItemType.ItemOptionElement;
+
+        public void Initialize(object[] parameters)
+        {
+            Init(parameters.Get<Transform>(0), parameters.Get<bool>(0), parameters.Get<OptionType>(0));
+        }
+
+        public void Init(Transform root, bool isOn, OptionType type)
+        {
+            this.type = type;
+            toggle = gameObject.GetComponent<Toggle>();
+            toggle.isOn = isOn;
+            AddSubscriber(StaticType.UI.Instance());
+        }
+
+        /// <summary>
+        /// 0 - Off
+        /// 1 - On
+        /// </summary>
+        public float GetValue()
+        {
+            if (toggle != null)
+            {
+
+                return toggle.isOn ? 1 : 0;
+            }
+
+            Debug.LogError($"[{nameof(ItemOptionToggle)}] Error of Toggle get value! Toggle is null");
+            return 0f;
+        }
+
+        public void SetValue(float value)
+        {
+            toggle.isOn = value == 0 ? false : true;
+        }
+
+        /// <summary>
+        /// Если значение изменилось, вызывает событие
+        /// </summary>
+        public void OnValueChange()
+        {
+            Event(Message.OptionChanged, GetValue(), type);
+        }
+
+
+        #region ISender
+
+        public string Description { get => "[ItemOptionToggle] " + name; set { } }
+
+        protected List<ISubscriber> subscribers = new List<ISubscriber>();
+
+        public List<ISubscriber> Subscribers
+        {
+            get
+            {
+                if (subscribers == null)
+                {
+                    subscribers = new List<ISubscriber>();
+                }
+                return subscribers;
+            }
+        }
+
+     
+
+        /// <summary>
+        /// Добавить подписчика-наблюдателя
+        /// </summary>
+        public void AddSubscriber(ISubscriber subscribers)
+        {
+            if (subscribers == null)
+            {
+                Debug.Log($"[ItemOptionElement] subscribers is null in addSubscriber!!!");
+                return;
+            }
+
+            if (this.subscribers.Contains(subscribers))
+            {
+                return;
+            }
+
+            this.subscribers.Add(subscribers);
+        }
+
+        /// <summary>
+        /// Удалить подписчика-наблюдателя
+        /// </summary>
+        public void RemoveSubscriber(ISubscriber observer)
+        {
+            subscribers.Remove(observer);
+        }
+        /// <summary>
+        /// Оповестить всех подписчиков
+        /// </summary>
+        public void Event(Message type, params object[] parameters)
+        {
+            if (subscribers == null)
+            {
+                Debug.LogError("[ItemOptionDropDown] subscribers is null in Event for " + name);
+                return;
+            }
+
+            for (int s = 0; s < subscribers.Count; s++)
+            {
+                subscribers[s].Reaction(type, parameters);
+            }
+        }
+        #endregion ISender
+
+        public void Move(int index)
+        { }
+
+        public void DestroySelf()
+        {
+            Destroy(gameObject);
+        }
+
+
+        public OptionType Type { get => type; set => type = value; }
+        public int ID { get => id; set => id = value; }
+    }
+
+}

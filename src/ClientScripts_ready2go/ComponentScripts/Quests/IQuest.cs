@@ -1,0 +1,7 @@
+namespace CyreLor.QUESTS
+{
+    public interface IQuest : IEntity
+    {
+        bool IsActive { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace CyreLor.UI
+{
+    public interface IItemCustomizationSlot : IUIItem
+    {
+        void UpdateInfo();
+    }
+}

@@ -1,0 +1,14 @@
+namespace CyreLor
+{
+    public enum SoundMixer
+    {
+        None,
+        UI,
+        Engine,
+        Effect,
+        Hit,
+        Explosion,
+        Shot,
+        Music,
+    }
+}

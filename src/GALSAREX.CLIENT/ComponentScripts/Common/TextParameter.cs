@@ -1,0 +1,9 @@
+namespace CyreLor
+{
+    public enum TextParameter
+    {
+        Color,
+        Size,
+        Style,
+    }
+}

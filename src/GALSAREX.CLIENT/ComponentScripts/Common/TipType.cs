@@ -1,0 +1,11 @@
+namespace CyreLor
+{
+    public enum TipType
+    {
+        None = -1,
+        Weapon,
+        Map,
+        Ability,
+        Shop,
+    }
+}

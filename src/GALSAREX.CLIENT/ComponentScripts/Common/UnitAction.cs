@@ -1,0 +1,13 @@
+namespace CyreLor
+{
+    public enum UnitAction
+    {
+        Moved,
+        Merged,
+        Bought,
+        BoughtFast,
+        Generated,
+        Removed,
+        GeneratedGold,
+    }
+}

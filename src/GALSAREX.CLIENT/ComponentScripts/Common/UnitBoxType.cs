@@ -1,0 +1,9 @@
+namespace CyreLor
+{
+    public enum UnitBoxType
+    {
+        Usual,
+        Shop,
+        Gold,
+    }
+}

@@ -1,0 +1,9 @@
+namespace CyreLor
+{
+    public enum UnitState
+    {
+        Hidden = 0,
+        Normal = 1,
+        Busy = 2,
+    }
+}

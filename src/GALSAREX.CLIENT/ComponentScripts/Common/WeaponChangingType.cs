@@ -1,0 +1,11 @@
+namespace CyreLor
+{
+    public enum WeaponChangingType
+    {
+        None,
+        Drop,
+        Stack,
+        Button,
+        Rank,
+    }
+}

@@ -1,0 +1,11 @@
+namespace CyreLor
+{
+    public enum WeaponType
+    {
+        Melee,
+        Ray,
+        Shell,
+        Grenader,
+        Spawner,
+    }
+}

@@ -1,0 +1,11 @@
+namespace CyreLor
+{
+    public enum WindowType
+    {
+        None,
+        Settings,
+        Menu,
+        Indicators,
+        Result,
+    }
+}

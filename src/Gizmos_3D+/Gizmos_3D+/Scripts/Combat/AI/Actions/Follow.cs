@@ -1,0 +1,47 @@
+using UnityEngine;
+
+namespace CyreLor.BOTS
+{
+    public class FollowPController : Action
+    {
+        private float time = 25f;
+        private bool infinity;
+        private PController target;
+
+        public override AIAction ActionType
+        {
+            get { return AIAction.Follow; }
+        }
+
+        public FollowPController(PController target, AI owner, float time)
+        {
+            this.target = target;
+            this.owner = owner;
+            infinity = time < 0;
+            if (infinity)
+            {
+                this.time = 10f;
+            }
+            else
+            {
+                this.time = time;
+            }
+            
+        }
+
+        public override void Process()
+        {
+            base.Process();
+            if (owner.Follow(target.position) || 
+                (!infinity && Time.time - startTime >= time))
+            {
+                End();
+            }
+        }
+
+        public override string ToString()
+        {
+            return "{Action::Follow; Target::" + target.GetName() + "}"; 
+        }
+    }
+}

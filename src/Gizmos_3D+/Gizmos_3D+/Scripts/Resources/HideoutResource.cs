@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace CyreLor
+{
+    [System.Serializable]
+    public class Hideout : Resource
+    {
+        public HideoutSize size;
+        public MapTheme theme = MapTheme.Military;
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace CyreLor
+{
+    [System.Serializable]
+    public class ShellResource : Resource
+    {
+    }
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+namespace CyreLor.UI
+{
+    [System.Serializable]
+    public class PageRelationship
+    {
+        [SerializeField] private Page currentPage;
+        public Page CurrentPage { get { return currentPage; } set { currentPage = value; } }
+        [SerializeField] private Page previousPage;
+        public Page PreviousPage { get { return previousPage; } set { previousPage = value; } }
+
+        [SerializeField] private bool isBattleRelation;
+        public bool IsBattleRelation => isBattleRelation;
+    }
+}

@@ -1,0 +1,7 @@
+namespace CyreLor.UI
+{
+    public class PanelPlayers : UIBase
+    {
+        
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace CyreLor
+{
+    public class HoverHighlighter : MonoBehaviour
+    {
+        void Start()
+        {            
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace CyreLor.SCENE {
+
+	using UnityEngine;
+
+	public class HideoutMono: MonoBehaviour {
+	}
+}
