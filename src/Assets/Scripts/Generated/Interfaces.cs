@@ -440,6 +440,19 @@ namespace CyreLor
 		List<IMapEntity> GetMapsByType(MapType mapType);
 	}
 	
+	public interface ISender
+	{
+		string Description { get; set; }
+
+		List<ISubscriber> Subscribers { get; }
+
+		void AddSubscriber(ISubscriber subscriber);
+
+		void RemoveSubscriber(ISubscriber subscriber);
+
+		void Event(Message message, params object[] parameters);
+	}
+	
 	public interface ISetsContainer : IStatic, ISender, ISubscriber
 	{
 		ICloakSet[] Sets { get; }
@@ -537,6 +550,17 @@ namespace CyreLor
 		int GetWeaponID(int slotID);
 
 		List<StackItem> NormaliseStack();
+	}
+	
+	public interface IStatic : ISender, ISubscriber
+	{
+		bool IsEmpty { get; }
+
+		StaticType StaticType { get; }
+
+		void SaveInstance();
+
+		void DeleteInstance();
 	}
 	
 	public interface ISubscriber

@@ -1,0 +1,146 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using Newtonsoft.Json;
+
+namespace CyreLor
+{
+    /// <summary>
+    /// Access to the singletons (by StaticType) and to the profile's data and the game's references (by ReferenceType)
+    /// </summary>
+    public static class ExtensionsBase
+    {
+        #region Statics
+        public static IStatic Instance(this StaticType type)
+        {
+            return StaticContainer.Get(type);
+        }
+
+        public static T Instance<T>(this StaticType type)
+        {
+            return Instance(type) is T instance ? instance : default(T);
+        }
+
+        public static bool Exists(this StaticType type)
+        {
+            IStatic instance = StaticContainer.Get(type);
+            return instance is UnityEngine.Object unityObject ? unityObject != null : instance != null;
+        }
+
+        public static void AddSubscriber(this StaticType type, ISubscriber subscriber)
+        {
+            if (Exists(type))
+                Instance(type).AddSubscriber(subscriber);
+        }
+
+        public static void RemoveSubscriber(this StaticType type, ISubscriber subscriber)
+        {
+            if (Exists(type))
+                Instance(type).RemoveSubscriber(subscriber);
+        }
+
+        public static void Reaction(this StaticType type, Message message, params object[] parameters)
+        {
+            if (Exists(type))
+                Instance(type).Reaction(message, parameters);
+        }
+
+        public static void Event(this StaticType type, Message message, params object[] parameters)
+        {
+            if (Exists(type))
+                Instance(type).Event(message, parameters);
+        }
+        #endregion
+
+        #region Data and references
+        public static T GetDatas<T>(this ReferenceType type) where T : DataCollection
+        {
+            IPayer payer = StaticType.ProfileCommon.Instance<IPayer>();
+            return payer != null ? payer.GetDatas<T>(type) : null;
+        }
+
+        public static T GetData<T>(this ReferenceType type, string id) where T : Data
+        {
+            DataCollection collection = GetDatas<DataCollection>(type);
+            return collection != null ? collection.GetItem<T>(id) : null;
+        }
+
+        public static T GetRefs<T>(this ReferenceType type) where T : ReferenceCollection
+        {
+            IReferencesContainer container = StaticType.ReferencesContainer.Instance<IReferencesContainer>();
+            return container != null ? container.GetRefs<T>(type) : null;
+        }
+
+        public static T GetRef<T>(this ReferenceType type, string id) where T : class, IReference
+        {
+            ReferenceCollection collection = GetRefs<ReferenceCollection>(type);
+            return collection != null ? collection.GetRef<T>(id) : null;
+        }
+        #endregion
+
+        /// <summary>
+        /// Seconds since the Unix epoch
+        /// </summary>
+        public static double CurrentTime()
+        {
+            return (DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
+        }
+
+        public static bool IsNullOrEmpty(this string value)
+        {
+            return string.IsNullOrEmpty(value);
+        }
+
+        public static List<T> Convert<T>(this IEnumerable items)
+        {
+            List<T> values = new List<T>();
+            if (items != null)
+            {
+                foreach (object item in items)
+                    values.Add((T)item);
+            }
+
+            return values;
+        }
+
+        #region JSON
+        /// <summary>
+        /// A value of a dictionary read from JSON, as T (default when absent)
+        /// </summary>
+        public static T Extract<T>(this Dictionary<string, object> dictionary, string key)
+        {
+            object value;
+            if (dictionary == null || !dictionary.TryGetValue(key, out value) || value == null)
+                return default(T);
+
+            return (T)ConvertValue(value, typeof(T));
+        }
+
+        private static object ConvertValue(object value, Type type)
+        {
+            if (type.IsInstanceOfType(value))
+                return value;
+            if (type.IsEnum)
+                return value is string name ? Enum.Parse(type, name, true) : Enum.ToObject(type, System.Convert.ToInt64(value, CultureInfo.InvariantCulture));
+            if (type == typeof(string))
+                return System.Convert.ToString(value, CultureInfo.InvariantCulture);
+            if (type == typeof(object[]) && value is IList list)
+            {
+                object[] array = new object[list.Count];
+                list.CopyTo(array, 0);
+                return array;
+            }
+            if (type == typeof(bool) && value is string text)
+                return bool.Parse(text);
+
+            return System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
+        }
+
+        public static string ToJSON(this Dictionary<string, object> dictionary)
+        {
+            return JsonConvert.SerializeObject(dictionary);
+        }
+        #endregion
+    }
+}
