@@ -4,8 +4,8 @@
 //     "assets": { "<asset name as the code asks for it, e.g. assets/cyrelor/_assetbundles/units/tank.prefab>": <asset>, ... },
 //     "scenes": [ "Assets/CyreLor/_Scenes/<name>.unity", ... ]
 //   }
-// An <asset> is a prefab tree or a ScriptableObject ({"type": ..., fields}) in the format of the Resources files
-// (Serialization.cs), or {"type": "Texture2D"} / {"type": "Sprite"} for a blank piece of art. An asset is asked for by
+// An <asset> is a prefab tree or a ScriptableObject ({"asset": ..., fields}) in the format of the Resources files
+// (Serialization.cs), or {"asset": "Texture2D"} / {"asset": "Sprite"} for a blank piece of art. An asset is asked for by
 // its full name or by its file name without extension, in any case. A bundle's scenes load through
 // SceneManager.LoadScene(path), which reads the scene file of that name (Assets/Scenes/<name>.json).
 using System;
@@ -70,13 +70,13 @@ namespace UnityEngine
 			string where = source + ": " + key;
 			string shortName = Path.GetFileNameWithoutExtension(key);
 			Object asset = null;
-			if (assets[key] is JObject json && json["type"] != null && json["components"] == null)
+			if (assets[key] is JObject json && json["asset"] != null)
 			{
-				Type type = Engine.FindType((string)json["type"]);
+				Type type = Engine.FindType((string)json["asset"]);
 				if (type != null && typeof(ScriptableObject).IsAssignableFrom(type)) asset = SceneFile.LoadAsset(where, json);
 				else if (type == typeof(Texture2D)) asset = new Texture2D(1, 1) { name = shortName };
 				else if (type == typeof(Sprite)) asset = new Sprite { name = shortName };
-				else Debug.LogError(where + ": no asset type '" + json["type"] + "'");
+				else Debug.LogError(where + ": no asset type '" + json["asset"] + "'");
 			}
 			else if (assets[key] is JObject tree)
 			{

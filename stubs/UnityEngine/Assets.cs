@@ -167,7 +167,7 @@ namespace UnityEngine
 				else
 				{
 					JToken json = JToken.Parse(File.ReadAllText(file));
-					if (json is JObject obj && obj["type"] != null && obj["components"] == null)
+					if (json is JObject obj && obj["asset"] != null)
 						asset = SceneFile.LoadAsset(file, obj);
 					else
 					{
