@@ -211,6 +211,14 @@ namespace CyreLor
 		bool Interact(IUnitController unit);
 	}
 	
+	public interface IPickUpSender : ISender
+	{
+	}
+	
+	public interface IPickUpSubscriber : ISubscriber
+	{
+	}
+	
 	public interface IPickUpSettings
 	{
 		string Name { get; }
@@ -227,6 +235,10 @@ namespace CyreLor
         IPickUpSettings GetSettings(string name);
     }
 
+	public interface IPlayer
+	{
+	}
+	
 	public interface IPlayerData : IStatic, ISender, ISubscriber
 	{
 		int ID { get; }
@@ -306,6 +318,10 @@ namespace CyreLor
 		Dictionary<string, string> GetJSONValues();
 	}
 
+	public interface IQuestsController : IStatic
+	{
+	}
+	
 	public interface IRank
 	{
 		Action OnUpdate { get; set; }
@@ -686,6 +702,10 @@ namespace CyreLor
 		IWeaponEntity PrimaryWeapon { get; set; }
 	}
 	
+	public interface IUnitsContainer
+	{
+	}
+	
 	public interface IUnitsLoader : IStatic, ISender, ISubscriber
 	{		
 		GameObject Create(int unitId, bool isMine, bool ai);
@@ -710,6 +730,10 @@ namespace CyreLor
 		void Use();
 
 		void UpdateTimer();
+	}
+	
+	public interface IWeaponAdapter
+	{
 	}
 	
 	public interface IWeaponAction
