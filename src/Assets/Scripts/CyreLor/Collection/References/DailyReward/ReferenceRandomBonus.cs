@@ -3,7 +3,6 @@ namespace CyreLor
     using System.Collections.Generic;
     using UnityEngine;
     using System;
-    using Facebook.Unity;
 
     [Serializable]
     public class ReferenceRandomBonus : Reference
@@ -36,7 +35,7 @@ namespace CyreLor
                 case RandomBonusType.GoldBox:
                     for (int i = 0; i < settings[SettingName.Count].current; i++)
                     {
-                        Talvolia.ExtensionMethods.ExtensionsBase.Instance<ICaseGenerator>(StaticType.CaseGenerator).AddToQueue(1);
+                        ExtensionsBase.Instance<ICaseGenerator>(StaticType.CaseGenerator).AddToQueue(1);
                     }
                     break;
             }

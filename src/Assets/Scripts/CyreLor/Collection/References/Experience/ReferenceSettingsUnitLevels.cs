@@ -1,6 +1,5 @@
 namespace CyreLor
 {
-    using Talvolia.ExtensionMethods;
     using System;
 
     [Serializable]

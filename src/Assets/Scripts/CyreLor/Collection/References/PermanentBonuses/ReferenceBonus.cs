@@ -1,6 +1,5 @@
 namespace CyreLor
 {
-    using Talvolia.ExtensionMethods;
     using System;
     using System.Collections.Generic;
     using UnityEngine;

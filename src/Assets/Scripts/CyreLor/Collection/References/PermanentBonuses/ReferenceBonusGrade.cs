@@ -1,5 +1,3 @@
-using Facebook.Unity;
-using Talvolia.ExtensionMethods;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System;
-using Talvolia.ExtensionMethods;
-using Facebook.Unity;
 using UnityEngine;
 
 namespace CyreLor

@@ -1,5 +1,4 @@
 using UnityEngine.Purchasing;
-using Talvolia.ExtensionMethods;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Talvolia.ExtensionMethods;
 using System;
 
 namespace CyreLor

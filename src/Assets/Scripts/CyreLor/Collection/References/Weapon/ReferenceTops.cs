@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Talvolia.ExtensionMethods;
 using UnityEngine;
 
 namespace CyreLor
