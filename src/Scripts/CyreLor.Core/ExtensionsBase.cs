@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using Newtonsoft.Json;
+using UnityEngine;
 
 namespace CyreLor
 {
@@ -103,6 +104,33 @@ namespace CyreLor
 
             return values;
         }
+
+        #region Languages
+        /// <summary>
+        /// The two-letter code of a language: English is "en"
+        /// </summary>
+        public static string ToSmall(this SystemLanguage language)
+        {
+            foreach (CultureInfo culture in CultureInfo.GetCultures(CultureTypes.NeutralCultures))
+            {
+                if (culture.EnglishName == language.ToString())
+                    return culture.TwoLetterISOLanguageName;
+            }
+
+            return language.ToString().ToLower();
+        }
+
+        public static SystemLanguage ToLanguage(this string small)
+        {
+            foreach (SystemLanguage language in Enum.GetValues(typeof(SystemLanguage)))
+            {
+                if (language.ToSmall() == small)
+                    return language;
+            }
+
+            return SystemLanguage.Unknown;
+        }
+        #endregion
 
         #region JSON
         /// <summary>

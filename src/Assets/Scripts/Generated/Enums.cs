@@ -79,6 +79,10 @@ namespace CyreLor
 		Land,
 	}
 	
+	public enum LocalizationType
+	{
+	}
+	
 	public enum MapTheme
 	{
 		Common,

@@ -1,0 +1,47 @@
+using System.Collections.Generic;
+
+namespace CyreLor
+{
+    /// <summary>
+    /// Holds messages (mostly page requests) until a window closes
+    /// </summary>
+    public class EventsQueue : StaticBehaviour, IEventsQueue
+    {
+        private class QueuedEvent
+        {
+            public StaticType emitter;
+            public Message message;
+            public object[] parameters;
+        }
+
+        private readonly List<QueuedEvent> queue = new List<QueuedEvent>();
+
+        public override StaticType StaticType => StaticType.EventsQueue;
+
+        public void AddToQueue(StaticType emitter, Message message, bool immediate, params object[] parameters)
+        {
+            if (immediate)
+            {
+                emitter.Reaction(message, parameters);
+                return;
+            }
+
+            queue.Add(new QueuedEvent { emitter = emitter, message = message, parameters = parameters });
+        }
+
+        public void RemoveFromQueue(Page page)
+        {
+            queue.RemoveAll(item => item.message == Message.RequestPage && item.parameters.Get<Page>(0) == page);
+        }
+
+        public void SendFromQueue()
+        {
+            if (queue.Count == 0)
+                return;
+
+            QueuedEvent next = queue[0];
+            queue.RemoveAt(0);
+            next.emitter.Reaction(next.message, next.parameters);
+        }
+    }
+}
