@@ -1,0 +1,134 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+
+namespace Host
+{
+	/// <summary>
+	/// Does Unity's part and no more: loads the game's boot scene and runs the frame loop, on commands read one a line.
+	/// </summary>
+	public static class Program
+	{
+		public static int Main(string[] args)
+		{
+			JObject builds = JObject.Parse(File.ReadAllText(Path.Combine(SceneManager.Root, "builds.json")));
+			if (args.Length < 1 || builds[args[0]] == null)
+			{
+				Console.Error.WriteLine("usage: Host GAME   (GAME: " + string.Join(", ", builds.Properties().Select(p => p.Name)) + ")");
+				return 2;
+			}
+			Start(builds[args[0]].ToObject<string[]>());
+			string line;
+			while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
+			{
+				line = line.Trim();
+				if (line.Length == 0 || line.StartsWith("#")) continue;
+				Console.WriteLine("> " + line);
+				if (!Run(line)) break;
+			}
+			return 0;
+		}
+
+		/// <summary>The build's scenes (index 0 is the boot scene): loads the first and wakes it.</summary>
+		public static void Start(string[] scenes)
+		{
+			SceneManager.SetBuildScenes(scenes);
+			SceneManager.LoadScene(0);
+			Engine.Frame();
+		}
+
+		/// <summary>Runs one command; false when the run ends.</summary>
+		public static bool Run(string line)
+		{
+			string[] parts = line.Split(new[] { ' ' }, 2);
+			string argument = parts.Length > 1 ? parts[1].Trim() : "";
+			switch (parts[0])
+			{
+				case "wait":
+					Engine.Run(float.Parse(argument, CultureInfo.InvariantCulture));
+					break;
+				case "frames":
+					Engine.Frames(int.Parse(argument));
+					break;
+				case "key":
+					Input.Tap(Key(argument));
+					Engine.Frames(2);
+					break;
+				case "hold":
+					Input.Press(Key(argument));
+					Engine.Frame();
+					break;
+				case "release":
+					Input.Release(Key(argument));
+					Engine.Frame();
+					break;
+				case "axis":
+					string[] axis = argument.Split(' ');
+					Input.SetAxis(axis[0], float.Parse(axis[1], CultureInfo.InvariantCulture));
+					Engine.Frame();
+					break;
+				case "mouse":
+					string[] position = argument.Split(' ');
+					Input.mousePosition = new Vector3(float.Parse(position[0], CultureInfo.InvariantCulture), float.Parse(position[1], CultureInfo.InvariantCulture));
+					Engine.Frame();
+					break;
+				case "click":
+					GameObject target = Find(argument);
+					if (target != null && !UIInteraction.Click(target)) Console.WriteLine("nothing takes a click on " + argument);
+					Engine.Frame();
+					break;
+				case "drag":
+					string[] ends = argument.Split(' ');
+					GameObject from = Find(ends[0]), to = ends.Length > 1 ? Find(ends[1]) : null;
+					if (from != null && to != null && !UIInteraction.Drag(from, to)) Console.WriteLine("nothing takes a drag from " + ends[0]);
+					Engine.Frame();
+					break;
+				case "type":
+					if (!UIInteraction.Type(argument)) GUI.QueueText(argument);
+					Engine.Frame();
+					break;
+				case "show":
+					Console.WriteLine(Show());
+					break;
+				case "quit":
+					return false;
+				default:
+					Console.WriteLine("unknown command: " + parts[0] + " (wait, frames, key, hold, release, axis, mouse, click, drag, type, show, quit)");
+					break;
+			}
+			return !Engine.QuitRequested;
+		}
+
+		static KeyCode Key(string name)
+		{
+			if (Enum.TryParse(name, true, out KeyCode key)) return key;
+			Console.WriteLine("unknown key: " + name);
+			return KeyCode.None;
+		}
+
+		static GameObject Find(string path)
+		{
+			GameObject found = UIInteraction.FindByPath(path);
+			if (found == null) Console.WriteLine("no active object at " + path);
+			return found;
+		}
+
+		/// <summary>Every active window, then every active UI element with its text and state.</summary>
+		public static string Show()
+		{
+			var lines = new List<string>();
+			foreach (CyreLor.UI.Window window in UnityEngine.Object.FindObjectsOfType<CyreLor.UI.Window>())
+				lines.Add("window " + Path(window.transform) + " (" + window.GetType().Name + ")");
+			lines.Add(UIInteraction.Describe());
+			return string.Join(Environment.NewLine, lines);
+		}
+
+		static string Path(Transform t) => t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
+	}
+}
