@@ -2,8 +2,6 @@ using UnityEngine;
 
 using CyreLor.BOTS;
 using CyreLor.WEAPONS;
-using Photon.Pun;
-using Photon.Pun.Simple;
 
 namespace CyreLor
 {

@@ -1,5 +1,4 @@
 using _GAME_JAM_;
-using Photon.Pun;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,6 +1,4 @@
 using _GAME_JAM_;
-using Photon.Pun;
-using Photon.Pun.Simple;
 using System.Collections.Generic;
 using UnityEngine;
 

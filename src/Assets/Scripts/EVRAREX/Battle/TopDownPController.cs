@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.AI;
 using Pathfinding;
-using Photon.Pun;
 
 namespace CyreLor
 {
