@@ -21,7 +21,7 @@ namespace UnityEngine
 
 	public class AudioSource : Behaviour
 	{
-		/// <summary>The names of the clips played, in order (Play and PlayOneShot), for tests and the log.</summary>
+		/// <summary>The names of the clips played, in order for tests and the log.</summary>
 		public static readonly List<string> Played = new List<string>();
 
 		AudioClip m_Clip;
@@ -36,9 +36,11 @@ namespace UnityEngine
 		AudioRolloffMode m_Rolloff;
 		AudioMixerGroup m_Output;
 		readonly Dictionary<AudioSourceCurveType, AnimationCurve> curves = new Dictionary<AudioSourceCurveType, AnimationCurve>();
-		bool playing;
-		float startedAt;
+		// Properties, so that Instantiate (which copies the serialized fields) makes a silent copy.
+		bool playing { get; set; }
+		float startedAt { get; set; }
 
+		/// <summary>A new clip stops the one playing.</summary>
 		public AudioClip clip { get => m_Clip; set { if (m_Clip != value) playing = false; m_Clip = value; } }
 		public float volume { get => m_Volume; set => m_Volume = Mathf.Clamp01(value); }
 		public float pitch { get => m_Pitch; set => m_Pitch = value; }
@@ -94,7 +96,7 @@ namespace UnityEngine.Audio
 	{
 		AudioMixer mixer;
 
-		/// <summary>The mixer the group belongs to (a blank one where the art left it out).</summary>
-		public AudioMixer audioMixer { get => mixer ?? (mixer = new AudioMixer { name = name }); internal set => mixer = value; }
+		/// <summary>The mixer the group belongs to (a blank one where the scene file leaves it out).</summary>
+		public AudioMixer audioMixer => mixer ?? (mixer = new AudioMixer { name = name });
 	}
 }

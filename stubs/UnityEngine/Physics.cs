@@ -1,7 +1,9 @@
 // Stand-in for the Unity engine's physics: colliders, rigidbodies, layers, trigger messages and the queries
-// (raycasts, overlap tests) computed for real on simple shapes. A sphere is a point grown by a radius, a capsule a
-// segment grown by a radius, a box (and a mesh collider, as its mesh's bounds) an oriented box. Physics.Simulate, called
-// by the frame loop after each FixedUpdate, moves the rigidbodies and sends the trigger messages.
+// (raycasts, sphere casts, overlap tests) computed for real on simple shapes. A sphere is a point grown by a radius, a
+// capsule a segment grown by a radius, a box (and a mesh collider, as its mesh's bounds) an oriented box.
+// Physics.Simulate, called by the frame loop after each FixedUpdate, moves the rigidbodies by their velocities (gravity
+// pulls a body down onto the first solid collider below it, or, with none below, no lower than where it last rested:
+// the scenes carry no ground art) and sends OnTriggerEnter/Stay/Exit as Unity does. Bodies do not push one another.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -74,7 +76,7 @@ namespace UnityEngine
 				return null;
 			}
 		}
-		internal Bounds bounds => WorldShape().Bounds();
+		internal Bounds bounds => WorldShape().AABB();
 
 		/// <summary>A collider of no known kind (a blank placeholder for missing art) has no shape and meets nothing.</summary>
 		internal virtual bool HasShape => false;
@@ -274,7 +276,7 @@ namespace UnityEngine
 		public Vector3 half;
 		public float radius;
 
-		public Bounds Bounds()
+		public Bounds AABB()
 		{
 			switch (kind)
 			{
@@ -416,7 +418,7 @@ namespace UnityEngine
 			{
 				if (c.isTrigger) continue;
 				Shape shape = c.WorldShape();
-				Bounds b = shape.Bounds();
+				Bounds b = shape.AABB();
 				result.Add(new Solid { collider = c, shape = shape, min = b.min, max = b.max });
 			}
 			return result;
@@ -482,7 +484,7 @@ namespace UnityEngine
 			foreach (Item item in items)
 			{
 				item.shape = item.c.WorldShape();
-				Bounds b = item.shape.Bounds();
+				Bounds b = item.shape.AABB();
 				item.min = b.min;
 				item.max = b.max;
 			}

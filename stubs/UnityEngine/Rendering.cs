@@ -12,7 +12,8 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		Material[] m_Materials = new Material[0];
-		bool instanced;
+		// A property, so that Instantiate (which copies the serialized fields) leaves the copy to make its own instances.
+		bool instanced { get; set; }
 
 		public Material sharedMaterial
 		{
@@ -52,7 +53,7 @@ namespace UnityEngine
 			get
 			{
 				if (!gameObject.activeInHierarchy) return false;
-				Bounds b = Bounds();
+				Bounds b = WorldBounds();
 				foreach (Camera camera in Camera.Enabled())
 				{
 					if (camera.Sees(b.center)) return true;
@@ -67,11 +68,11 @@ namespace UnityEngine
 		}
 
 		/// <summary>The world box around its mesh (a point at its position where it has none).</summary>
-		internal Bounds Bounds()
+		internal Bounds WorldBounds()
 		{
 			Mesh mesh = LocalMesh();
 			if (mesh == null) return new Bounds(transform.position, Vector3.zero);
-			return Physics.BoxShape(transform, mesh.bounds.center, mesh.bounds.size).Bounds();
+			return Physics.BoxShape(transform, mesh.bounds.center, mesh.bounds.size).AABB();
 		}
 
 		internal virtual Mesh LocalMesh() => gameObject.GetComponent<MeshFilter>()?.SharedMesh;
@@ -96,7 +97,7 @@ namespace UnityEngine
 	public class MeshFilter : Component
 	{
 		Mesh sharedMesh;
-		bool instanced;
+		bool instanced { get; set; }
 
 		internal Mesh SharedMesh => sharedMesh;
 
@@ -126,7 +127,7 @@ namespace UnityEngine
 	/// <summary>Emits nothing; Play and Stop (of it and its children) are kept.</summary>
 	public class ParticleSystem : Component
 	{
-		internal bool playing;
+		internal bool playing { get; set; }
 
 		public void Play()
 		{
