@@ -527,7 +527,7 @@ namespace CyreLor
                 switch (type)
                 {
                     case Message.Choose:
-                        SetCurrent(parameters.Get<Player.PController>(0));
+                        SetCurrent(parameters.Get<PController>(0));
                         break;
                     case Message.UpdateAmmo:
                         UpdateAmmo(parameters.Get<Settings>(0));

@@ -95,7 +95,7 @@ namespace CyreLor
                 if (action == UnitAction.GeneratedGold || action == UnitAction.Generated || action == UnitAction.Bought)
                 {
                     State = UnitState.Hidden;
-                    BoxType = action == UnitAction.GeneratedGold ? UnitBoxType.Earning : action == UnitAction.Generated ? UnitBoxType.Generated : UnitBoxType.Simple;
+                    BoxType = action == UnitAction.GeneratedGold ? UnitBoxType.Gold : action == UnitAction.Generated ? UnitBoxType.Usual : UnitBoxType.Shop;
                 }
                 else
                 {

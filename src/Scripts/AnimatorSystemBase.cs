@@ -2,13 +2,6 @@ using UnityEngine;
 
 namespace CyreLor
 {
-	public enum AnimatorLogicType
-	{
-		RifleAnimsetPro = 0,
-		ToonSoldiers,
-		SimplePack,
-	}
-
 	public class AnimatorSystemBase : MonoBehaviour, ISubscriber
 	{
         [SerializeField] private float angularSpd = 2;

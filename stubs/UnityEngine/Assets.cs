@@ -85,6 +85,7 @@ namespace UnityEngine
 		public void SetTexture(string name, Texture value) { properties[name] = value; if (name == "_MainTex") mainTexture = value; }
 		public Texture GetTexture(string name) => properties.TryGetValue(name, out object v) ? (Texture)v : mainTexture;
 		public void SetVector(string name, Vector4 value) => properties[name] = value;
+		public void SetTextureOffset(string name, Vector2 value) => properties[name + "_Offset"] = value;
 		public void EnableKeyword(string keyword) { }
 		public void DisableKeyword(string keyword) { }
 	}

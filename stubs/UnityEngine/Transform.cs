@@ -176,6 +176,14 @@ namespace UnityEngine
 			if (axis == Axis.Horizontal) sizeDelta = new Vector2(size, sizeDelta.y);
 			else sizeDelta = new Vector2(sizeDelta.x, size);
 		}
+		public void GetLocalCorners(Vector3[] corners)
+		{
+			Rect r = rect;
+			corners[0] = new Vector3(r.xMin, r.yMin);
+			corners[1] = new Vector3(r.xMin, r.yMax);
+			corners[2] = new Vector3(r.xMax, r.yMax);
+			corners[3] = new Vector3(r.xMax, r.yMin);
+		}
 		public void GetWorldCorners(Vector3[] corners)
 		{
 			Rect r = rect;

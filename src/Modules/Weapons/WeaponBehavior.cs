@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using CyreLor.Elements;
 using UnityEngine;
 
 namespace CyreLor.WEAPONS {

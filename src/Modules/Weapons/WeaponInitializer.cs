@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Linq;
 using System;
-using CyreLor.Elements;
 
 namespace CyreLor.WEAPONS {
 	public class WeaponInitializer : MonoBehaviour {
@@ -72,7 +71,7 @@ namespace CyreLor.WEAPONS {
 			weapon.Init(this.type, this.hit, this.inventory);
 
 			if (this.needAnimation) {
-				this.gameObject.GetOrAdd<Animation.HandsAnimation>().Init();
+				this.gameObject.GetOrAdd<HandsAnimation>().Init();
 			}
 
 			BuffInteractor bi = gameObject.GetOrAdd<BuffInteractor>();

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using CyreLor.Elements;
 using UnityEngine;
 
 namespace CyreLor.WEAPONS {

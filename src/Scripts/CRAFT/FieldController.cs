@@ -136,7 +136,7 @@ namespace CyreLor.CRAFT
             }
             else
             {
-                result = Instantiate(ResourcesLoader.Load<GameObject>(path));
+                result = Instantiate(StaticType.ResourcesLoader.Instance<IResourcesLoader>().Load<GameObject>(path));
                 result.name = path;
             }
 

@@ -84,6 +84,24 @@ namespace CyreLor
             return clamper.current;
         }
 
+        public static bool operator >(Clamper clamper, float value)
+        {
+            return clamper.current > value;
+        }
+
+        public static bool operator <(Clamper clamper, float value)
+        {
+            return clamper.current < value;
+        }
+
+        /// <summary>
+        /// The value of that setting as the player reads it: 15%
+        /// </summary>
+        public string ToString(SettingName setting)
+        {
+            return Mathf.Round(current * 100f) / 100f + setting.Suffix();
+        }
+
         public override string ToString()
         {
             return current + " [" + min + ", " + max + "]";

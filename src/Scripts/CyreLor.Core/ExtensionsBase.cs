@@ -52,6 +52,26 @@ namespace CyreLor
             if (Exists(type))
                 Instance(type).Event(message, parameters);
         }
+
+        public static IStatic Instance(this ISender sender, StaticType type)
+        {
+            return Instance(type);
+        }
+
+        public static T Instance<T>(this ISender sender, StaticType type)
+        {
+            return Instance<T>(type);
+        }
+
+        public static void AddSubscriber(this ISender sender, StaticType type, ISubscriber subscriber)
+        {
+            AddSubscriber(type, subscriber);
+        }
+
+        public static void RemoveSubscriber(this ISender sender, StaticType type, ISubscriber subscriber)
+        {
+            RemoveSubscriber(type, subscriber);
+        }
         #endregion
 
         #region Data and references
@@ -104,6 +124,49 @@ namespace CyreLor
 
             return values;
         }
+
+        #region Tweens
+        private static void Tween(Transform transform, TweenParameter parameter, Vector3 start, Vector3 target, float time, float delay, TweenMode mode, int cycles, Action onEndCallback)
+        {
+            transform.gameObject.GetOrAdd<Tweener>().Tween(parameter, start, target, time, delay, mode, cycles, onEndCallback);
+        }
+
+        /// <summary>
+        /// A press of a button: a little bigger and back, then the callback
+        /// </summary>
+        public static void TweenScale(this Transform transform, Action onEndCallback, TweenMode mode = TweenMode.PingPong, int cycles = 1)
+        {
+            TweenScale(transform, onEndCallback, 1.1f, 0.1f, mode, cycles);
+        }
+
+        public static void TweenScale(this Transform transform, Action onEndCallback, float scale, float time, TweenMode mode = TweenMode.PingPong, int cycles = 1)
+        {
+            Vector3 start = transform.localScale;
+            Tween(transform, TweenParameter.Scale, start, start * scale, time, 0f, mode, cycles, onEndCallback);
+        }
+
+        public static void TweenScale(this Transform transform, Action onEndCallback, Vector3 start, Vector3 target, float time, TweenMode mode = TweenMode.OneWay, int cycles = 1)
+        {
+            Tween(transform, TweenParameter.Scale, start, target, time, 0f, mode, cycles, onEndCallback);
+        }
+
+        public static void TweenPosition(this Transform transform, Action onEndCallback, Vector3 target, float time = 0.5f, TweenMode mode = TweenMode.OneWay, int cycles = 1)
+        {
+            Tween(transform, TweenParameter.Position, transform.localPosition, target, time, 0f, mode, cycles, onEndCallback);
+        }
+
+        public static void TweenPosition(this Transform transform, Action onEndCallback, Vector3 start, Vector3 target, float time, TweenMode mode = TweenMode.OneWay, int cycles = 1, float delay = 0f)
+        {
+            Tween(transform, TweenParameter.Position, start, target, time, delay, mode, cycles, onEndCallback);
+        }
+
+        public static void StopAllTweens(this Transform transform)
+        {
+            Tweener tweener = transform.GetComponent<Tweener>();
+            if (tweener != null)
+                tweener.Stop();
+        }
+        #endregion
 
         #region Languages
         /// <summary>

@@ -22,7 +22,7 @@ namespace CyreLor
             return CountADS;
         }
         private Action<bool> callback;
-        public bool Buy(IPayer payer, bool ads, Action<bool> callback) {
+        public bool Buy(IPayer payer, bool ads = false, Action<bool> callback = null) {
             if (BuySelf(payer, ads, callback)) {
                 return true;
             }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using CyreLor.UI;
 
 namespace CyreLor {
 	public class GameStateHandler: MonoBehaviour, IGameStateHandler, IStatic, ISender, ISubscriber {
@@ -145,7 +146,7 @@ namespace CyreLor {
 				case Message.ApplyWindowApply: {
 					if(parameters.Get<bool>()) {
 						var page = parameters.Get<Page>();
-						if(page == Page.Exit) {
+						if(page == Page.None) {
 							Event(Message.Exit, true);
 						} else if(page == Page.Base) {
 							Event(Message.Disconnect);

@@ -93,7 +93,7 @@ namespace CyreLor
 			}
 		}
 
-        public void Final(bool timeout) {
+        public void Final(bool timeout = false) {
             if (controller.IsMine) {
                 if (dataMaxCount.Value < Count) {
                     dataMaxCount.Set(Count);
@@ -108,7 +108,7 @@ namespace CyreLor
                 event_params["skin_name"] = ReferenceType.Units.GetDatas<DataUnitsCrowd>().Current.ReferenceId;
                 event_params["skin_name"] = Reward.GetAmount(Payer);
 
-                Analitycs.SendEvent("player_run_finish", event_params);
+                StaticType.Analitycs.Instance<IAnalitycs>().SendEvent("player_run_finish", event_params);
             }
         }
 
@@ -117,7 +117,7 @@ namespace CyreLor
             set;
 		}
 
-		public Action OnChange {
+		public System.Action OnChange {
 			get;
             set;
 		}

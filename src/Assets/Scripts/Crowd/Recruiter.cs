@@ -1,7 +1,6 @@
 using CyreLor.PLAYERS;
 using UnityEngine;
 using System.Collections.Generic;
-using CyreLor.SOUNDS;
 using CyreLor.BOTS;
 
 namespace CyreLor
@@ -252,7 +251,7 @@ namespace CyreLor
                     if (vibrate)
                         Vibrate(700);
 
-                    AIDispacther.Kill(other_player.transform.position);
+                    StaticType.AIDispatcher.Instance<IAIDispacther>().Kill(other_player.transform.position);
 
                     if(!other_player.Controller.IsMine) {
                         UI.Reaction(Message.RequestPage, Page.BattleInfo, "label_you_killed".Translate(), other_player, Player);

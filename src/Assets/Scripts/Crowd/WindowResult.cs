@@ -1,4 +1,3 @@
-using CyreLor.DataStructures;
 using CyreLor.UI;
 using System;
 using System.Collections.Generic;

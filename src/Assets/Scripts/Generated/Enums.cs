@@ -17,6 +17,7 @@ namespace CyreLor
 		Permanent,
 		Periodic,
 		Timer,
+		Resource,
 	}
 	
 	public enum InteractDamageType
@@ -69,6 +70,8 @@ namespace CyreLor
 		ItemNeck = 13,
 		ItemPants = 14,
 		ItemBoots = 15,
+		Perk = 16,
+		None = -1,
 	}
 	
 	public enum JumpState
@@ -89,6 +92,7 @@ namespace CyreLor
 		Military,
 		Building,
 		Apocalyptic,
+		Any,
 	}
 	
     public enum MapType
@@ -458,6 +462,8 @@ namespace CyreLor
 		Order = 306,
 		
 		TimeInformer = 401,
+		
+		All = 1000,
 	}
 	
 	public enum PatrolMode
@@ -466,6 +472,10 @@ namespace CyreLor
 		Cycle,
 		OneWay,
 		Random,
+	}
+	
+	public enum PhotonEventHelper : byte
+	{
 	}
 	
 	public enum PlatformType

@@ -103,7 +103,7 @@ namespace CyreLor.INTERACTIVES
 
                 case Message.Button:
                     {
-                        if (parameters.Get<ButtonMode>(0) != ButtonMode.KeyDown) break;
+                        if (parameters.Get<ButtonMode>(0) != ButtonMode.Down) break;
 
                         ButtonKey key = parameters.Get<ButtonKey>(0);
 

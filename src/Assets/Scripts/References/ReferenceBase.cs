@@ -17,7 +17,7 @@ namespace CyreLor
 
         public long Order { get { return order; } set { order = value; } }
 
-        public ReferenceType Type { get { return type; } set { type = value; } }
+        public virtual ReferenceType Type { get { return type; } set { type = value; } }
 
         public Data Data { get { return type.GetData<Data>(id); } }
         #region -------------------------------------- JSON ----------------------------------

@@ -19,6 +19,16 @@ namespace CyreLor
             return new Dictionary<string, object>();
         }
 
+        public List<IReference> ItemsSorted
+        {
+            get
+            {
+                List<IReference> sorted = new List<IReference>(Items);
+                sorted.Sort((one, two) => one.Order.CompareTo(two.Order));
+                return sorted;
+            }
+        }
+
         public T GetRef<T>(string id) where T : class, IReference
         {
             foreach (IReference item in Items)

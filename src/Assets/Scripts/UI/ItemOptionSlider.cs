@@ -1,4 +1,3 @@
-using CyreLor.UI.Windows;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

@@ -61,7 +61,7 @@ namespace CyreLor.UI
 
             if (button != null)
             {
-                button.gameObject.SetActive(resource.Reference.PageOnClick != PageType.None);
+                button.gameObject.SetActive(resource.Reference.PageOnClick != Page.None);
             }
 
             transform.SetSiblingIndex((int)parameters.Get<int>(0));
@@ -105,7 +105,7 @@ namespace CyreLor.UI
         {
             OnClick?.Invoke();
 
-            if (resource.Reference.PageOnClick != PageType.None)
+            if (resource.Reference.PageOnClick != Page.None)
             {
                 StaticType.UI.Reaction(Message.RequestPage, resource.Reference.PageOnClick);
                 StaticType.Sounds.Instance<ISounds>().Play(soundButtonClick);

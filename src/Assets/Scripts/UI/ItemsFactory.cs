@@ -59,7 +59,7 @@ namespace CyreLor.UI
 
         public IUIItem Create(string path, Transform parent, params object[] parameters)
         {
-            var item = Resources.Load(path);
+            var item = Resources.Load<GameObject>(path);
             if (item == null)
             {
                 Debug.LogError($"{name}: Path '{path}' is not found", this);

@@ -1,6 +1,5 @@
 using UnityEngine;
 using TMPro;
-using CyreLor.Effects;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using System;

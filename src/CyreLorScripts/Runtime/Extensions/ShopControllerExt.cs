@@ -165,7 +165,7 @@ namespace CyreLor
                             }
                        
                             if(isNew)
-                                Event(Message.Warning, new WarningMsg(ExtensionMethods.Translate("iComgratulates"), ExtensionMethods.Translate("iCongratulateMessage"), "Congratulates"));
+                                Event(Message.Warning, new UI.WarningMsg(ExtensionMethods.Translate("iComgratulates"), ExtensionMethods.Translate("iCongratulateMessage"), "Congratulates"));
                         }
                     } break;
                 case Message.AddToStackNew:

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Jobs;
 using Unity.Jobs;
 using Unity.Collections;
 

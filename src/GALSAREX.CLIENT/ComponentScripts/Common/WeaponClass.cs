@@ -13,5 +13,6 @@ namespace CyreLor
         Turret,
         HandGun,
         Melee,
+        Ranged,
     }
 }

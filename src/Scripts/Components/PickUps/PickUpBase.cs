@@ -1,4 +1,3 @@
-using _GAME_JAM_;
 using System.Collections.Generic;
 using UnityEngine;
 

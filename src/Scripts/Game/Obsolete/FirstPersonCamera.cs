@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace CyreLor
 {
-    public class FirstPersonCamera : MonoBehaviour, ICamera
+    public class FirstPersonCamera : MonoBehaviour, ICamera, IStatic
     {
         [SerializeField]
         private Vector2 sencitivity;

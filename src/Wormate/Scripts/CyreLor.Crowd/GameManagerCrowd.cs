@@ -80,7 +80,7 @@ namespace CyreLor
                                     else
                                         reason = "quest";
 
-                                    Analitycs.SendEvent("skin_unlock", new Dictionary<string, object> {
+                                    StaticType.Analitycs.Instance<IAnalitycs>().SendEvent("skin_unlock", new Dictionary<string, object> {
                                             { "skin_name", item.ReferenceId },
                                             { "unlock_reason", reason }
                                         });
@@ -396,7 +396,7 @@ namespace CyreLor
             for (int i = 1; i < currentGameObjects.Count; i++)
             {
                 var unit = currentGameObjects[i].GetComponent<ColliderInfo>();
-                AIDispacther.SetBot(unit, -1, current);
+                StaticType.AIDispatcher.Instance<IAIDispacther>().SetBot(unit, -1, current);
                 recruiter.SetMine(unit, false);
             }
 

@@ -1,4 +1,3 @@
-using CyreLor.CommandLineInterface;
 using CyreLor.UI;
 using System.Collections.Generic;
 

@@ -51,7 +51,7 @@ namespace CyreLor
         [SerializeField]
         private ReferencePriceAds priceAds;
 
-        public bool Get(IPayer payer, bool ads, Action<bool> callback)
+        public bool Get(IPayer payer, bool ads = false, Action<bool> callback = null)
         {
             if (ads)
                 return priceAds.Pay(payer, result =>

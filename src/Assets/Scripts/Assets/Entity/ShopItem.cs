@@ -149,7 +149,7 @@ namespace CyreLor
 
         public void Unlock()
         {
-            if (this.State == ItemShopState.Lock)
+            if (this.State == ItemShopState.Locked)
             {
                 this.lastState = this.State;
                 this.State = ItemShopState.Priced;
@@ -180,7 +180,7 @@ namespace CyreLor
             {
 
                 this.State = ItemShopState.Priced;
-                if (this.lastState == ItemShopState.Lock)
+                if (this.lastState == ItemShopState.Locked)
                 {
                     this.isNew = true;
                 }

@@ -1,4 +1,3 @@
-using static ExtensionMethods;
 
 namespace CyreLor
 {

@@ -3,6 +3,7 @@ namespace CyreLor
 	public enum AnimationState
 	{
 		Normal,
-		Guard
+		Guard,
+		Aiming
 	}
 }

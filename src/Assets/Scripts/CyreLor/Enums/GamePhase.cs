@@ -2,6 +2,7 @@ namespace CyreLor
 {
 	public enum GamePhase
 	{
+		None,
 		WaitingForPlayers,
 		Game,
 		Result,

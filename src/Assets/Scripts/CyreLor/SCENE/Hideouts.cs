@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using CyreLor.SCENE.MAPS;
 
 namespace CyreLor.SCENE
 {

@@ -18,7 +18,7 @@ namespace CyreLor.UI
                     {
                         var item = parameters.Get<IResearchEntity>(0);
 
-                        if (item.State == LockState.Blocked)
+                        if (item.State == ItemShopState.Locked)
                         {
                             Show(true);
                             label.text = string.Format($"iUnlock".Translate(), $"i{ValutaName.Point}".Translate(), item.Cost.GetCost(ValutaName.Point));

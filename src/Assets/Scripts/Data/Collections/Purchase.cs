@@ -56,7 +56,7 @@ namespace CyreLor
 			Send();
 		}
 
-		public void Final(IPayer payer, string transactionId)
+		public void Final(IPayer payer, string transactionId = null)
 		{
 			Debug.LogErrorFormat("Purchase: {0} final!", ReferenceId);
 			Count++;

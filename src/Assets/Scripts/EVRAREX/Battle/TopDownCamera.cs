@@ -40,13 +40,13 @@ namespace CyreLor
 
         private void SwitchMode()
         {
-            var newMode = mode == CameraMode.Perspektive ? CameraMode.Ortographic90 : (mode == CameraMode.Ortographic90 ? CameraMode.Ortographic45 : CameraMode.Perspektive);
+            var newMode = mode == CameraMode.Perspective ? CameraMode.Ortographic90 : (mode == CameraMode.Ortographic90 ? CameraMode.Ortographic45 : CameraMode.Perspective);
             ChangeMode(newMode);
         }
 
         private void ChangeMode(CameraMode mode)
         {
-            Camera.orthographic = mode != CameraMode.Perspektive;
+            Camera.orthographic = mode != CameraMode.Perspective;
 
             if ( Camera.orthographic )
             {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.AI;
-using Pathfinding;
 
 namespace CyreLor
 {

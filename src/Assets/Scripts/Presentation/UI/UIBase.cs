@@ -122,6 +122,40 @@ namespace CyreLor.UI
 		{
 			return ExtensionsBase.GetDatas<T>(type);
 		}
+
+		protected T Instance<T>(StaticType type)
+		{
+			return ExtensionsBase.Instance<T>(type);
+		}
+		#endregion
+
+		#region Statics
+		protected void Reaction(StaticType type, Message message, params object[] parameters)
+		{
+			ExtensionsBase.Reaction(type, message, parameters);
+		}
+
+		protected void AddSubscriber(StaticType type, ISubscriber subscriber)
+		{
+			ExtensionsBase.AddSubscriber(type, subscriber);
+		}
+
+		protected void RemoveSubscriber(StaticType type, ISubscriber subscriber)
+		{
+			ExtensionsBase.RemoveSubscriber(type, subscriber);
+		}
+		#endregion
+
+		#region Items
+		protected IUIItem Create(UIItemType type, Transform root, params object[] parameters)
+		{
+			return type.Create(root, parameters);
+		}
+
+		protected T Create<T>(UIItemType type, Transform root, params object[] parameters) where T : IUIItem
+		{
+			return type.Create<T>(root, parameters);
+		}
 		#endregion
 	}
 }

@@ -1,6 +1,5 @@
 using System;
 using CyreLor;
-using CyreLor.Databox;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using CyreLor;
-using CyreLor.Databox;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

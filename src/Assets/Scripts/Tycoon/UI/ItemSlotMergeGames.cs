@@ -1,9 +1,7 @@
 using System;
 using CyreLor;
-using CyreLor.Databox;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Storage;
 
 namespace CyreLor.UI
 {

@@ -1,5 +1,4 @@
 using CyreLor;
-using CyreLor.Databox;
 using UnityEngine;
 using UnityEngine.UI;
 

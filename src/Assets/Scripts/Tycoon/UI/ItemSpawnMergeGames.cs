@@ -1,8 +1,6 @@
 using System;
-using CyreLor.Databox;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Storage;
 
 namespace CyreLor.UI
 {

@@ -1,5 +1,4 @@
 using CyreLor;
-using CyreLor.Databox;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Purchasing.Extension;

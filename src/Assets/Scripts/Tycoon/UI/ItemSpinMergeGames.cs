@@ -1,4 +1,3 @@
-using CyreLor.Cheats;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -23,7 +23,7 @@ namespace CyreLor.WEAPONS
 			if(type == Message.Button)
 			{
 				var buttonKey = parameters.Get<ButtonKey>(0);
-				if(buttonKey == ButtonKey.Fire)
+				if(buttonKey == ButtonKey.Fire1)
 				{
 					var buttonMode = parameters.Get<ButtonMode>(0);
 					if (buttonMode == ButtonMode.Up ||

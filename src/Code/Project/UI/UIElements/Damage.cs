@@ -1,4 +1,3 @@
-using CyreLor.Extensions;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

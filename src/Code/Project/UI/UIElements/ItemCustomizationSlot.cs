@@ -1,7 +1,4 @@
-using CyreLor.Customization;
-using CyreLor.Extensions;
 using UnityEngine;
-using UnityEngine.Animations;
 using UnityEngine.UI;
 
 namespace CyreLor.UI

@@ -1,8 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using CyreLor.Maps;
-using CyreLor.Extensions;
-using CyreLor.Ranks;
 
 namespace CyreLor.UI
 {

@@ -1,4 +1,3 @@
-using CyreLor.Extensions;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,5 +1,3 @@
-using CyreLor.Extensions;
-using CyreLor.IAP;
 using UnityEngine;
 
 namespace CyreLor.UI

@@ -1,7 +1,5 @@
-using CyreLor.Extensions;
 using UnityEngine;
 using UnityEngine.UI;
-using static CyreLor.Extensions.ExtensionMethods;
 
 namespace CyreLor.UI
 {

@@ -1,12 +1,7 @@
-using CyreLor.Extensions;
-using CyreLor.Input;
-using CyreLor.Items;
-using CyreLor.Weapons;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using static CyreLor.Extensions.ExtensionMethods;
 
 namespace CyreLor.UI
 {

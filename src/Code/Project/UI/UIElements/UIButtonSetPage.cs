@@ -1,4 +1,3 @@
-using CyreLor.Extensions;
 using UnityEngine;
 
 namespace CyreLor.UI

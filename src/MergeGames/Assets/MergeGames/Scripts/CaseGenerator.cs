@@ -132,7 +132,7 @@ namespace CyreLor
 
                 if (unitsDictionary.TryGetValue(generationSettings.Level, out referenceUnit))
                 {
-                    slot.SetUnit(referenceUnit.Id, goldenBox ? UnitAction.GoldenBox : UnitAction.Box);
+                    slot.SetUnit(referenceUnit.Id, goldenBox ? UnitAction.GeneratedGold : UnitAction.Generated);
                     return true;
                 }
             }

@@ -3,11 +3,10 @@ namespace CyreLor.UI
     using TMPro;
     using UnityEngine;
     using UnityEngine.UI;
-    using MergeGames.SoundMixer;
 
     public class ItemQuestMergeGames : UIBase, IUIItem
     {
-        [SoundMixerSelector(settedTypes: SoundMixer.UI)]
+        [SoundMixerSelector(SoundMixer.UI)]
         [SerializeField] private int soundClaim = 7; // NO HIDE
         [SerializeField] private TextMeshProUGUI txtDescription;
         [SerializeField] private TextMeshProUGUI txtProgress;

@@ -2,15 +2,14 @@ namespace CyreLor.UI
 {
     using UnityEngine;
     using UnityEngine.UI;
-    using MergeGames.SoundMixer;
 
     public class ItemRandomBonus : UIBase, IUIItem
     {
         [SerializeField] private float speed = 200; // NO HIDE
-        [SoundMixerSelector(settedTypes: SoundMixer.UI)]
+        [SoundMixerSelector(SoundMixer.UI)]
         [SerializeField] private int soundButtonClick = 12; // NO HIDE
         [SerializeField] private Button button;
-        [SoundMixerSelector(settedTypes: SoundMixer.UI)]
+        [SoundMixerSelector(SoundMixer.UI)]
         [SerializeField] private int soundRandomBonus;
         private int dir = 1;
 

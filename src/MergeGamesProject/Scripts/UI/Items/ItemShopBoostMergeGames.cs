@@ -3,11 +3,10 @@ namespace CyreLor.UI
     using TMPro;
     using UnityEngine;
     using UnityEngine.UI;
-    using MergeGames.SoundMixer;
 
     public class ItemShopBoostMergeGames : UIBase, IUIItem
     {
-        [SoundMixerSelector(settedTypes: SoundMixer.UI)]
+        [SoundMixerSelector(SoundMixer.UI)]
         [SerializeField] private int soundOnBuyClick = 12; // NO HIDE
         [SerializeField] private TextMeshProUGUI warpNameText;
         [SerializeField] private Image warpIcon;

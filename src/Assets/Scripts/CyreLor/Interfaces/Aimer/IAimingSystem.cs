@@ -1,6 +1,6 @@
 namespace CyreLor
 {
-    public interface IAimingSystem
+    public interface IAimingSystem : ISubscriber
     {
     }
 }

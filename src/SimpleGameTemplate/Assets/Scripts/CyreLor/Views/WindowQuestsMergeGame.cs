@@ -109,7 +109,7 @@ namespace CyreLor
                         continue;
                     }
 
-                    if (reference.Section == QuestSection.Daily)
+                    if (reference.Section == QuestSection.DailyQuests)
                     {
                         daylyItems[data] = UIItemType.ItemQuestView.Create<UI.ItemQuestMergeGames>(ctrDailyQuestsPlacer, data);
                     }

@@ -43,7 +43,7 @@ namespace CyreLor.BOTS
             owner.AddAction(AIStatus.Calmness, ActionsFactory.CreateAction(AIAction.Patrol, way, owner, 0, reverse));
          }
 
-         if (way.Mode == PatrolMode.Back)
+         if (way.Mode == PatrolMode.PingPong)
          {
             owner.AddAction(AIStatus.Calmness, ActionsFactory.CreateAction(AIAction.Patrol, way, owner, reverse ? 0 : way.Waypoints.Length - 1, !reverse));
          }

@@ -1,4 +1,3 @@
-using CyreLor.UI.Gameplay;
 using UnityEngine;
 using UnityEngine.UI;
 

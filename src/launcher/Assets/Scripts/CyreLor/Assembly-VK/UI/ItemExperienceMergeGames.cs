@@ -37,7 +37,7 @@ namespace CyreLor.UI
 
         private void PlayEffect(Transform target)
         {
-            var effect = ExtensionsBase.Instance<IEffects>(StaticType.Effects).Play(expEffectId, target.position);
+            var effect = ExtensionsBase.Instance<IEffects>(StaticType.Effects).Play(expEffectId, target.position, Quaternion.identity);
             effect.TweenPosition(() => OnEndEffect(effect), transform.position);
         }
 

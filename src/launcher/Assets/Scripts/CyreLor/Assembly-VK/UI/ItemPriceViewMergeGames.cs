@@ -80,7 +80,7 @@ namespace CyreLor.UI
             }
             else
             {
-                Debug.LogError($"Error of update {nameof(ItemPriceView)} by null {nameof(IPrice)} for item {name}");
+                Debug.LogError($"Error of update {nameof(ItemPriceViewMergeGames)} by null {nameof(IPrice)} for item {name}");
             }
         }
 
