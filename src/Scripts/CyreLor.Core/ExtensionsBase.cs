@@ -113,6 +113,11 @@ namespace CyreLor
             return string.IsNullOrEmpty(value);
         }
 
+        public static double Round(this double value)
+        {
+            return Math.Round(value);
+        }
+
         public static List<T> Convert<T>(this IEnumerable items)
         {
             List<T> values = new List<T>();

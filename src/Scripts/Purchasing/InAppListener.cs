@@ -232,7 +232,7 @@ namespace CyreLor.Purchasing {
 				if (dataPurchase.Count == 0) dataPurchase.Final(Payer);
 				var rewards = dataPurchase.GetPeriodic(Payer);
 				if (rewards != null)
-					foreach (var reward in rewards.Items)
+					foreach (ReferenceRewardUniversal reward in rewards.Items)
 						if (reward.Amount > 0) ExtensionsBase.Instance<IEventsQueue>(CyreLor.StaticType.EventsQueue).AddToQueue(CyreLor.StaticType.UI, Message.RequestPage, false, Page.CongratulationReward, Page.Main, reward);
 			}
 		}

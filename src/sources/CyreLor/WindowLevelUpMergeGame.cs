@@ -112,7 +112,7 @@ namespace CyreLor
                 if (item.Rewards == null)
                     continue;
 
-                foreach (var price in item.Rewards.Items)
+                foreach (ReferencePrice price in item.Rewards.Items)
                 {
                     if (price.ResourceType != ReferenceType.Resources || price.ResourceId != "resources.gems")
                         continue;
@@ -305,7 +305,7 @@ namespace CyreLor
                     rewardItems = new List<IUIItem>();
                 }
                 UnityEngine.Debug.LogErrorFormat("Level rewards: {0}", rewards.Items.Count);
-                foreach (var item in rewards.Items)
+                foreach (ReferencePrice item in rewards.Items)
                 {
                     if (item.ResourceType == ReferenceType.Resources || item.ResourceType == ReferenceType.Slots || item.ResourceType == ReferenceType.Spawns)
                         rewardItems.Add(CreateRewardItem(item));

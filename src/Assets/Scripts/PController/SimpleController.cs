@@ -238,7 +238,7 @@ namespace CyreLor
                                     sprinted = true;
                                     lastState = CurrentState;
 
-                                    if (axis.z > 0.1f)
+                                    if (this.axis.z > 0.1f)
                                     {
                                         CurrentState = SpeedState.Sprint;
                                     }

@@ -153,7 +153,7 @@ namespace CyreLor
             }
             grades.Deserealize(dictionary.Extract<Dictionary<string, object>>("grades"));
 
-            foreach (var item in grades.Items)
+            foreach (ReferenceQuestGrade item in grades.Items)
             {
                 item.Id = Id + ".grades." + item.Level;
 

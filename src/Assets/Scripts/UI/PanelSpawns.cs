@@ -41,7 +41,7 @@ namespace CyreLor.UI
         private void UpdateSpawns()
         {
             int busy = 0;
-            foreach (var item in dataSlots.Items)
+            foreach (DataSlot item in dataSlots.Items)
             {
                 if (!item.UnitId.IsNullOrEmpty() && item.State == UnitState.Busy)
                 {

@@ -42,7 +42,7 @@ namespace CyreLor.UI
         private void UpdateWays()
         {
             int busy = 0;
-            foreach (var item in dataSlots.Items)
+            foreach (DataSlot item in dataSlots.Items)
             {
                 if (!item.UnitId.IsNullOrEmpty() && item.State == UnitState.Busy)
                 {
@@ -132,7 +132,7 @@ namespace CyreLor.UI
         /// </summary>
         private void UpdateSlots()
         {
-            foreach (var slot in dataSlots.Items)
+            foreach (DataSlot slot in dataSlots.Items)
             {
                 ItemUnitSpawnMergeGames unit = null;
                 if (slot.State == UnitState.Busy)

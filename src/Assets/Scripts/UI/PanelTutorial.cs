@@ -206,7 +206,7 @@ namespace CyreLor.UI
         private Transform GetUnit(UnitState state, int index = 0)
         {
             int count = 0;
-            foreach (var item in dataSlots.Items)
+            foreach (DataSlot item in dataSlots.Items)
             {
                 if (!item.UnitId.IsNullOrEmpty() && item.State == state)
                 {

@@ -67,7 +67,7 @@ namespace CyreLor
                     switch (p)
                     {
                         case Page.Base:
-                            foreach (var item in dataUnits.Items)
+                            foreach (DataUnitCrowd item in dataUnits.Items)
                             {
                                 if (!item.Show && item.Available(Payer))
                                 {

@@ -155,12 +155,12 @@ namespace CyreLor
 
                     for (int k = 0; k < dataPermanentBonuses.Items.Count; k++)
                     {
-                        DataPermanentBonus datum = dataPermanentBonuses.Items[k];
+                        DataPermanentBonus datum = (DataPermanentBonus)dataPermanentBonuses.Items[k];
 
                         if (datum.Reference.Place == BonusPlace.Shop)
                             for (int i = 0; i < datum.Reference.Grades.Items.Count; i++)
                             {
-                                ReferenceBonusGrade data = datum.Reference.Grades.Items[i];
+                                ReferenceBonusGrade data = (ReferenceBonusGrade)datum.Reference.Grades.Items[i];
 
                                 if (datum.NextGrade != null && data.Level > datum.NextGrade.Level)
                                     bonuses.Add(data);

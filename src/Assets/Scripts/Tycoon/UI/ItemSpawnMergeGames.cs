@@ -71,7 +71,7 @@ namespace CyreLor.UI
 		private bool CheckAvailable()
 		{
 			var count = 0;
-			foreach (var slot in dataSlots.Items)
+			foreach (DataSlot slot in dataSlots.Items)
 			{
 				if (slot.DataUnit != null && slot.State == UnitState.Busy)
 				{

@@ -25,7 +25,7 @@ namespace CyreLor
                 dataWarps = this.GetDatas<DataTimeWarps>(ReferenceType.TimeWarps);
             dataResources = ExtensionsBase.GetDatas<DataResources>(ReferenceType.Resources);
             
-            UI.PanelPlayer.Instance.Set(dataResources.Reference.FilterShops);
+            CyreLor.UI.PanelPlayer.Instance.Set(dataResources.Reference.FilterShops);
             
             UpdateWarps(dataWarps);
             if (dataWarps != null)

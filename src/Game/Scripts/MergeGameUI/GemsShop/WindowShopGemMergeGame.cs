@@ -64,7 +64,7 @@ namespace CyreLor
             dataResources = ExtensionsBase.GetDatas<DataResources>(ReferenceType.Resources);
             referencePurchases = ExtensionsBase.GetRefs<ReferencePurchases>(ReferenceType.Purchases);
             
-            UI.PanelPlayer.Instance.Set(dataResources.Reference.FilterShops);
+            CyreLor.UI.PanelPlayer.Instance.Set(dataResources.Reference.FilterShops);
             
             UpdateBonuses();
             
@@ -157,7 +157,7 @@ namespace CyreLor
             {
                 bonusItems = new Dictionary<DataPurchase, IUIItem>();
 
-                foreach (var bonusReference in referencePurchases.ItemsSorted)
+                foreach (ReferencePurchase bonusReference in referencePurchases.ItemsSorted)
                 {
                     var bonus = bonusReference.Data;
 

@@ -75,7 +75,7 @@ namespace CyreLor.UI
                 var rewards = refPurchase.Rewards;
                 if (rewards.Items.Count > 0)
                 {
-                    amountGemText.text = rewards.Items[0].Amount.ToString();
+                    amountGemText.text = ((ReferenceRewardUniversal)rewards.Items[0]).Amount.ToString();
                 }
             }
 

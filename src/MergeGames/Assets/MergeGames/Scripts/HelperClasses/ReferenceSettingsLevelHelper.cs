@@ -14,7 +14,7 @@ namespace CyreLor
                 var slots = ExtensionsBase.GetDatas<DataUnits>(ReferenceType.Units);
                 long currentLevel = -1;
 
-                foreach (var data in slots.Items)
+                foreach (DataUnit data in slots.Items)
                 {
                     if (data.OwnNumber == 0)
                         break;

@@ -51,7 +51,7 @@ namespace CyreLor
                 dataResources = ExtensionsBase.GetDatas<DataResources>(ReferenceType.Resources);
             }
 
-            UI.PanelPlayer.Instance.Set(dataResources.Reference.FilterShops);
+            CyreLor.UI.PanelPlayer.Instance.Set(dataResources.Reference.FilterShops);
            
             UpdateBonuses();
             scroller.verticalNormalizedPosition = 1.0f;
