@@ -17,13 +17,13 @@ namespace Host
 	{
 		public static int Main(string[] args)
 		{
-			JObject builds = JObject.Parse(File.ReadAllText(Path.Combine(SceneManager.Root, "builds.json")));
-			if (args.Length < 1 || builds[args[0]] == null)
+			string[] scenes = args.Length > 0 ? Scenes(args[0]) : null;
+			if (scenes == null)
 			{
-				Console.Error.WriteLine("usage: Host GAME   (GAME: " + string.Join(", ", builds.Properties().Select(p => p.Name)) + ")");
+				Console.Error.WriteLine("usage: Host GAME   (GAME: " + string.Join(", ", Builds().Properties().Select(p => p.Name)) + ")");
 				return 2;
 			}
-			Start(builds[args[0]].ToObject<string[]>());
+			Start(scenes);
 			string line;
 			while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
 			{
@@ -34,6 +34,11 @@ namespace Host
 			}
 			return 0;
 		}
+
+		static JObject Builds() => JObject.Parse(File.ReadAllText(System.IO.Path.Combine(SceneManager.Root, "builds.json")));
+
+		/// <summary>A game's scenes in build order (Assets/Scenes/builds.json), or null for an unknown game.</summary>
+		public static string[] Scenes(string game) => Builds()[game]?.ToObject<string[]>();
 
 		/// <summary>The build's scenes (index 0 is the boot scene): loads the first and wakes it.</summary>
 		public static void Start(string[] scenes)

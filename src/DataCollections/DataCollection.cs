@@ -112,14 +112,10 @@ namespace CyreLor
                         AddItem(Create((Dictionary<string, object>)item));
                 }
             }
-
-            if (Reference != null)
+            else if (Reference != null)
             {
                 foreach (IReference reference in Reference.Items)
-                {
-                    if (reference != null && GetItem<Data>(reference.Id) == null)
-                        AddItem(Create(reference));
-                }
+                    AddItem(Create(reference));
             }
 
             Init();

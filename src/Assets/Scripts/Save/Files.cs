@@ -7,12 +7,15 @@ using UnityEngine;
 namespace CyreLor
 {
     /// <summary>
-    /// JSON files: the saved profile under persistentDataPath, the first-run values shipped with the game
+    /// JSON files: the saved profile under persistentDataPath, the first-run values shipped with the game.
+    /// The profile is kept as one file: a collection that saves itself has the whole profile written (once a frame)
     /// </summary>
     public class Files : StaticBehaviour, IFiles
     {
         [SerializeField] private string savesFolder = "Profile";
         [SerializeField] private string dataFolder = "Data";
+
+        private bool profileChanged;
 
         public override StaticType StaticType => StaticType.Files;
 
@@ -29,7 +32,7 @@ namespace CyreLor
         #region IFiles
         public void PutIntoFile(ReferenceType referenceType, Dictionary<string, object> data)
         {
-            Write(SavedPath(referenceType.ToString()), data);
+            profileChanged = true;
         }
 
         public void PutIntoFile(FileType file, Dictionary<string, object> data)
@@ -44,7 +47,7 @@ namespace CyreLor
 
         public bool Exists(FileType file)
         {
-            return File.Exists(SavedPath(file.ToString()));
+            return File.Exists(SavedPath(file.ToString())) || File.Exists(DataPath(file.ToString()));
         }
 
         public Dictionary<string, object> GetFromFile(ReferenceType file)
@@ -67,6 +70,17 @@ namespace CyreLor
             return JsonConvert.SerializeObject(dictionary, Formatting.Indented);
         }
         #endregion
+
+        private void LateUpdate()
+        {
+            if (!profileChanged)
+                return;
+
+            profileChanged = false;
+            IProfileCommon profile = StaticType.ProfileCommon.Instance<IProfileCommon>();
+            if (profile != null)
+                PutIntoFile(FileType.Profile, profile.Serialize());
+        }
 
         private void Write(string path, Dictionary<string, object> data)
         {
