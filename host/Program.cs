@@ -48,6 +48,9 @@ namespace Host
 			Engine.Frame();
 		}
 
+		/// <summary>Game time a click or a drag takes (a button's press animation plays in it).</summary>
+		const float TapTime = 0.3f;
+
 		/// <summary>Runs one command; false when the run ends.</summary>
 		public static bool Run(string line)
 		{
@@ -86,13 +89,13 @@ namespace Host
 				case "click":
 					GameObject target = Find(argument);
 					if (target != null && !UIInteraction.Click(target)) Console.WriteLine("nothing takes a click on " + argument);
-					Engine.Frame();
+					Engine.Run(TapTime);
 					break;
 				case "drag":
 					string[] ends = argument.Split(' ');
 					GameObject from = Find(ends[0]), to = ends.Length > 1 ? Find(ends[1]) : null;
 					if (from != null && to != null && !UIInteraction.Drag(from, to)) Console.WriteLine("nothing takes a drag from " + ends[0]);
-					Engine.Frame();
+					Engine.Run(TapTime);
 					break;
 				case "type":
 					if (!UIInteraction.Type(argument)) GUI.QueueText(argument);

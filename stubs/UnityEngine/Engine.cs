@@ -202,15 +202,21 @@ namespace UnityEngine
 
 		static List<MonoBehaviour> LiveBehaviours() => behaviours.Where(b => !b.destroyed && b.isActiveAndEnabled && b.awakeCalled).ToList();
 
+		/// <summary>Start for the behaviours that have not had it, including those that these Starts create.</summary>
 		static void RunPendingStarts()
 		{
-			foreach (MonoBehaviour mb in pendingStart.ToArray())
+			for (bool started = true; started;)
 			{
-				if (mb.destroyed) { pendingStart.Remove(mb); continue; }
-				if (!mb.isActiveAndEnabled || !mb.awakeCalled) continue;
-				pendingStart.Remove(mb);
-				mb.startCalled = true;
-				CallMessage(mb, "Start", null);
+				started = false;
+				foreach (MonoBehaviour mb in pendingStart.ToArray())
+				{
+					if (mb.destroyed) { pendingStart.Remove(mb); continue; }
+					if (!mb.isActiveAndEnabled || !mb.awakeCalled) continue;
+					pendingStart.Remove(mb);
+					mb.startCalled = true;
+					started = true;
+					CallMessage(mb, "Start", null);
+				}
 			}
 		}
 		#endregion
@@ -530,6 +536,16 @@ namespace UnityEngine
 				if (c is MonoBehaviour mb) { behaviours.Add(mb); pendingStart.Add(mb); }
 			if (root.activeInHierarchy) ActivationChanged(root, true);
 			return map[original];
+		}
+
+		/// <summary>A copy of a prefab's tree that stays an asset (a prefab nested in a scene or prefab file).</summary>
+		internal static GameObject CloneAsset(GameObject source)
+		{
+			var map = new Dictionary<Object, Object>();
+			GameObject root = CloneTree(source, map);
+			foreach (var pair in map.ToList())
+				if (pair.Key is Component c && !(c is Transform)) Serializer.CopyFields(c, pair.Value, map);
+			return root;
 		}
 
 		static void Attach(GameObject go, Transform parent)

@@ -145,6 +145,7 @@ namespace UnityEngine
 				foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
 					if (t != null && GetComponent(t) == null) AddComponent(t);
 			var component = (Component)Engine.CreateComponent(type);
+			Serializer.FillDefaults(component);
 			component.gameObjectValue = this;
 			components.Add(component);
 			component.OnAddedInternal();
@@ -361,6 +362,7 @@ namespace UnityEngine
 		public static ScriptableObject CreateInstance(Type type)
 		{
 			var so = (ScriptableObject)Engine.CreateComponent(type);
+			Serializer.FillDefaults(so);
 			so.name = "";
 			Engine.CallMessage(so, "Awake", null);
 			Engine.CallMessage(so, "OnEnable", null);

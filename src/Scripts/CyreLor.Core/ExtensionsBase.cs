@@ -87,10 +87,17 @@ namespace CyreLor
             return collection != null ? collection.GetItem<T>(id) : null;
         }
 
+        /// <summary>
+        /// The game's references of that type; an empty collection where the game has none
+        /// </summary>
         public static T GetRefs<T>(this ReferenceType type) where T : ReferenceCollection
         {
             IReferencesContainer container = StaticType.ReferencesContainer.Instance<IReferencesContainer>();
-            return container != null ? container.GetRefs<T>(type) : null;
+            T collection = container != null ? container.GetRefs<T>(type) : null;
+            if (collection == null && !typeof(T).IsAbstract)
+                collection = (T)Activator.CreateInstance(typeof(T));
+
+            return collection;
         }
 
         public static T GetRef<T>(this ReferenceType type, string id) where T : class, IReference

@@ -26,7 +26,18 @@ namespace UnityEngine.EventSystems
 			if (pressed != null && pressed == ExecuteEvents.GetEventHandler<IPointerClickHandler>(target))
 				ExecuteEvents.Execute<IPointerClickHandler>(pressed, h => h.OnPointerClick(eventData));
 			eventData.pointerPress = null;
+			if (!acted && target.GetComponent<Collider>() != null) acted = MouseMessages(target);
 			return acted;
+		}
+
+		/// <summary>A click on a collider that no UI element takes: Unity's OnMouseDown, OnMouseUp, OnMouseUpAsButton.</summary>
+		static bool MouseMessages(GameObject target)
+		{
+			bool received = false;
+			foreach (string message in new[] { "OnMouseDown", "OnMouseUp", "OnMouseUpAsButton" })
+				foreach (MonoBehaviour mb in target.GetComponents<MonoBehaviour>())
+					if (mb.isActiveAndEnabled && Engine.CallMessage(mb, message, null)) received = true;
+			return received;
 		}
 
 		/// <summary>A press on one object, a move onto the other and a release there. False where nothing took it.</summary>
