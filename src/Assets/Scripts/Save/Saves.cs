@@ -8,34 +8,29 @@ namespace CyreLor
     /// </summary>
     public abstract class Saves
     {
-        private static Saves instance;
-
         protected List<SaveParameter> parameters = new List<SaveParameter>();
 
         public abstract void Save();
 
         public abstract void Load();
 
-        private static Saves Instance
+        /// <summary>
+        /// The saves as they are on the disk now
+        /// </summary>
+        private static Saves Open()
         {
-            get
+            Saves saves = new JSONSaves();
+            try
             {
-                if (instance == null)
-                {
-                    instance = new JSONSaves();
-                    try
-                    {
-                        instance.Load();
-                    }
-                    catch (IOException)
-                    {
-                    }
-                    if (instance.parameters == null)
-                        instance.parameters = new List<SaveParameter>();
-                }
-
-                return instance;
+                saves.Load();
             }
+            catch (IOException)
+            {
+            }
+            if (saves.parameters == null)
+                saves.parameters = new List<SaveParameter>();
+
+            return saves;
         }
 
         private SaveParameter Find(string key)
@@ -48,20 +43,21 @@ namespace CyreLor
         /// </summary>
         public static object Get(SaveParameter parameter)
         {
-            SaveParameter saved = Instance.Find(parameter.Key);
+            SaveParameter saved = Open().Find(parameter.Key);
             return saved != null ? parameter.Parse(saved.Value as string ?? saved.Value.ToString()) : parameter.Value;
         }
 
         public static void Set(SaveParameter parameter)
         {
-            SaveParameter saved = Instance.Find(parameter.Key);
+            Saves saves = Open();
+            SaveParameter saved = saves.Find(parameter.Key);
             if (saved == null)
             {
                 saved = new SaveParameter();
-                Instance.parameters.Add(saved);
+                saves.parameters.Add(saved);
             }
             saved.CopyFrom(parameter);
-            Instance.Save();
+            saves.Save();
         }
 
         public static void Set(SaveKey key, object value)
