@@ -77,8 +77,8 @@ namespace Host
 					Engine.Frame();
 					break;
 				case "axis":
-					string[] axis = argument.Split(' ');
-					Input.SetAxis(axis[0], float.Parse(axis[1], CultureInfo.InvariantCulture));
+					int space = argument.LastIndexOf(' ');
+					Input.SetAxis(argument.Substring(0, space), float.Parse(argument.Substring(space + 1), CultureInfo.InvariantCulture));
 					Engine.Frame();
 					break;
 				case "mouse":
@@ -102,7 +102,7 @@ namespace Host
 					Engine.Frame();
 					break;
 				case "show":
-					Console.WriteLine(Show());
+					Console.WriteLine(argument.Length > 0 ? ShowObjects(argument) : Show());
 					break;
 				case "quit":
 					return false;
@@ -135,6 +135,15 @@ namespace Host
 				lines.Add("window " + Path(window.transform) + " (" + window.GetType().Name + ")");
 			lines.Add(UIInteraction.Describe());
 			return string.Join(Environment.NewLine, lines);
+		}
+
+		/// <summary>The active scene objects with that tag, or else the one at that path, with their place and turn.</summary>
+		public static string ShowObjects(string tagOrPath)
+		{
+			GameObject[] objects = GameObject.FindGameObjectsWithTag(tagOrPath);
+			if (objects.Length == 0 && GameObject.Find(tagOrPath) is GameObject found) objects = new[] { found };
+			if (objects.Length == 0) return "no active object tagged or at " + tagOrPath;
+			return string.Join(Environment.NewLine, objects.Select(o => Path(o.transform) + " at " + o.transform.position + " turned " + o.transform.eulerAngles));
 		}
 
 		static string Path(Transform t) => t.parent == null ? t.name : Path(t.parent) + "/" + t.name;

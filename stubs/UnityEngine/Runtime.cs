@@ -306,7 +306,11 @@ namespace UnityEngine
 		public static void Tap(KeyCode key) { Press(key); tapped.Add(key); }
 		public static void Press(KeyCode key) { if (held.Add(key)) down.Add(key); GUI.QueueKey(key); }
 		public static void Release(KeyCode key) { if (held.Remove(key)) up.Add(key); }
-		public static void SetAxis(string name, float value) => axes[name] = value;
+		public static void SetAxis(string name, float value)
+		{
+			axes[name] = value;
+			if (string.Equals(name, "Mouse ScrollWheel", StringComparison.OrdinalIgnoreCase)) mouseScrollDelta = new Vector2(0f, value);
+		}
 		public static void SetButton(string name, KeyCode[] keys) => buttons[name] = keys;
 
 		internal static void EndFrame()

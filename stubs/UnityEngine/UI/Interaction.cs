@@ -97,11 +97,18 @@ namespace UnityEngine.EventSystems
 			return string.Join("\n", lines);
 		}
 
-		/// <summary>The active object at that full path from a root, or else the one whose path ends with it (the shortest).</summary>
+		/// <summary>The active object at that full path from a root, or else the one whose path ends with it (the shortest);
+		/// "PATH#N": the N-th of the objects at or ending with that path.</summary>
 		public static GameObject FindByPath(string path)
 		{
 			if (string.IsNullOrWhiteSpace(path)) return null;
 			path = path.Trim().Trim('/');
+			int hash = path.LastIndexOf('#');
+			if (hash > 0 && int.TryParse(path.Substring(hash + 1), out int index))
+			{
+				path = path.Substring(0, hash);
+				return ActiveObjects().Where(o => o.Item2 == path || o.Item2.EndsWith("/" + path)).Select(o => o.Item1).ElementAtOrDefault(index - 1);
+			}
 			GameObject best = null;
 			int bestLength = int.MaxValue;
 			foreach (var (go, full) in ActiveObjects())
