@@ -51,7 +51,7 @@ namespace CyreLor
 
         public void Reaction(Message message, params object[] parameters)
         {
-            if (message == Message.ButtonPressed && parameters.Get<ButtonMode>(0) == ButtonMode.Down)
+            if (message == Message.Button && parameters.Get<ButtonMode>(0) == ButtonMode.Down)
             {
                 ButtonKey key =  parameters.Get<ButtonKey>(0);
                 switch (key)
