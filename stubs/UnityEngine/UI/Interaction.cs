@@ -74,7 +74,7 @@ namespace UnityEngine.EventSystems
 			return acted;
 		}
 
-		/// <summary>Types text into the focused InputField or TMP_InputField, one character at a time. False where none has the focus.</summary>
+		/// <summary>Types text into the focused InputField or TMP_InputField, one character at a time, or a number onto the focused Slider. False where none has the focus.</summary>
 		public static bool Type(string text)
 		{
 			GameObject focused = EventSystem.current?.currentSelectedGameObject;

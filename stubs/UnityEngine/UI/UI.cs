@@ -181,6 +181,16 @@ namespace UnityEngine.UI
 
 		void OnEnable() => Set(m_Value, false);
 
+		internal override void OnSelected() => UIInteraction.acted = true;
+
+		/// <summary>The start's `type` on a selected slider: the handle is dragged to that value.</summary>
+		internal override bool TypeText(string typed)
+		{
+			if (!float.TryParse(typed, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float input)) return false;
+			value = input;
+			return true;
+		}
+
 		void Set(float input, bool sendCallback)
 		{
 			if (Loading) { m_Value = input; return; }
