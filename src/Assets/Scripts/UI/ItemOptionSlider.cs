@@ -52,7 +52,7 @@ namespace CyreLor.UI
         {
             if (slider != null)
             {
-                slider.GetComponentInChildren<Text>().text = ((int)slider.value).ToString();
+                slider.GetComponentInChildren<Text>(true).text = ((int)slider.value).ToString();
             }
         }
 

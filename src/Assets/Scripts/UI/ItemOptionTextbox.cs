@@ -36,7 +36,7 @@ namespace CyreLor.UI
 
         private void SetText(string text)
         {
-            textBox.GetComponentInChildren<Text>().text = text;
+            textBox.GetComponentInChildren<Text>(true).text = text;
         }
 
         public void SetValue(float value)

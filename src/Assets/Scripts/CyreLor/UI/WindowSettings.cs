@@ -30,7 +30,7 @@ namespace CyreLor.UI
 
         private void FillSettingGroupsDictionary()
         {
-            settingGroupContainer = gameObject.GetComponentsInChildren<SettingGroup>();
+            settingGroupContainer = gameObject.GetComponentsInChildren<SettingGroup>(true);
 
             if(settingGroups == null)
             {

@@ -166,6 +166,7 @@ namespace CyreLor.UI
 				if(itemsDictionary.ContainsKey(entity.Type))
 					continue;
 
+				itemsDictionary.Add(entity.Type, entity.ItemType.Create<IItemOption>(itemContainer.transform, index, entity.ID, entity.Name, entity.Icon, entity.Title, entity));
 				index++;
 			}
 

@@ -143,6 +143,7 @@ namespace CyreLor.UI
             AddSubscriber(ExtensionsBase.Instance(StaticType.UI));
             Move(index);
             this.id = id;
+            this.name = name;
             this.title.text = title;
             if (sprite != "")
             {
@@ -158,6 +159,25 @@ namespace CyreLor.UI
             this.optionType = option.Type;
 
             this.groupType = option.GroupType;
+
+            switch (option.Type)
+            {
+                case OptionType.FullScreen:
+                case OptionType.Subtitles:
+                    uiElement = ItemsFactory.Instance.Create<IItemOptionElement>(OptionElement.Toggle, transform, transform, option.Value.current != 0f, option.Type);
+                    break;
+                case OptionType.Quality:
+                case OptionType.Resolution:
+                case OptionType.Language:
+                    uiElement = ItemsFactory.Instance.Create<IItemOptionElement>(OptionElement.Dropdown, transform, transform, new List<object>(option.Values), (int)option.Value.current, option.Type);
+                    break;
+                case OptionType.About:
+                    uiElement = ItemsFactory.Instance.Create<IItemOptionElement>(OptionElement.Textbox, transform, transform, option.Values[0].ToString(), option.Type);
+                    break;
+                default:
+                    uiElement = ItemsFactory.Instance.Create<IItemOptionElement>(OptionElement.Slider, transform, transform, option.Value.min, option.Value.Max, option.Value.current, option.Type);
+                    break;
+            }
         }
 
         private void OnDestroy()
