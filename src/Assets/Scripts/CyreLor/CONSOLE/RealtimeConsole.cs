@@ -176,7 +176,7 @@ namespace CyreLor.CONSOLE
         private void ResetValues()
         {
             currentCheat = "";
-            currentHistoryId = history.Count;
+            currentHistoryId = historyCheats.Count;
         }
 
         // =======================================================================================
