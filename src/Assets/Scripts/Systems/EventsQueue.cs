@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 
 namespace CyreLor
@@ -41,6 +42,15 @@ namespace CyreLor
 
             QueuedEvent next = queue[0];
             queue.RemoveAt(0);
+            StartCoroutine(Send(next));
+        }
+
+        /// <summary>
+        /// The next frame: the page change that closed the window is over
+        /// </summary>
+        private IEnumerator Send(QueuedEvent next)
+        {
+            yield return null;
             next.emitter.Reaction(next.message, next.parameters);
         }
     }
