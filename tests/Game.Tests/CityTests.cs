@@ -161,6 +161,8 @@ namespace Game.Tests
 			ToMainMenu();
 			Assert.Contains("menu", AudioSource.Played);
 			GameObject music = GameObject.Find("Music/Menu");
+			StaticType.UI.Reaction(Message.SoundRequest, 13);
+			Assert.Equal("open", GameObject.Find("Sounds/UI").GetComponent<AudioSource>().clip.name);
 
 			Run("click Settings");
 			Assert.Contains("click", AudioSource.Played);
@@ -176,6 +178,7 @@ namespace Game.Tests
 			Restart("city");
 			Run("wait 1");
 			Assert.False(Bool("bools.settings.sound") || Bool("bools.settings.music"));
+			Assert.Null(GameObject.Find("Music/Menu"));
 		}
 
 		[Fact]
@@ -222,6 +225,8 @@ namespace Game.Tests
 			Run("click Workers");
 
 			Assert.Equal(Page.PR, CurrentPage);
+			Assert.True(Shown("WindowPR"));
+			Assert.False(Shown("WindowWorkers"));
 		}
 
 		[Fact]
