@@ -183,11 +183,10 @@ namespace UnityEngine.UI
 
 		internal override void OnSelected() => UIInteraction.acted = true;
 
-		/// <summary>The start's `type` on a selected slider: the handle is dragged to that value.</summary>
+		/// <summary>The start's `type` on a selected slider: the handle is dragged to that value (what is not a number does nothing).</summary>
 		internal override bool TypeText(string typed)
 		{
-			if (!float.TryParse(typed, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float input)) return false;
-			value = input;
+			if (float.TryParse(typed, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float input)) value = input;
 			return true;
 		}
 
