@@ -152,6 +152,13 @@ namespace Game.Tests
 			Run("key Tab");
 			Run("key Return");
 			Assert.Equal(1f, Time.timeScale);
+			Assert.Contains("Use cheat [Slomo]", ReadShared(System.IO.Path.Combine(Application.persistentDataPath, Application.productName + ".log")));
+		}
+
+		static string ReadShared(string path)
+		{
+			using (var stream = new System.IO.FileStream(path, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite))
+				return new System.IO.StreamReader(stream).ReadToEnd();
 		}
 
 		[Fact]

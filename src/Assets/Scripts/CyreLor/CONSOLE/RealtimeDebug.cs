@@ -10,11 +10,13 @@ namespace CyreLor.CONSOLE
         public string name = "Realtime Debug";
          
         ILogHandler defaultLogHandler = Debug.unityLogger.logHandler;
+        ILogHandler fileLogHandler;
         private List<ISubscriber> subscribers = new List<ISubscriber>();
 
         // =======================================================================================
         private RealtimeDebug(string path)
         {       
+            fileLogHandler = new FileDebug(path);
         }
 
         public static void Create(ISubscriber subscriber, string path = "", bool debug = false)
@@ -59,6 +61,7 @@ namespace CyreLor.CONSOLE
         public void LogFormat(LogType logType, UnityEngine.Object context, string format, params object[] args)
         {
             Event(Message.Debug, logType, string.Format(format, args), context, GetStackTrace());
+            fileLogHandler.LogFormat(logType, context, format, args);
             defaultLogHandler.LogFormat(logType, context, format, args);
         }
 
