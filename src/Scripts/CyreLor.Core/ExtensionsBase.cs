@@ -107,12 +107,21 @@ namespace CyreLor
         }
         #endregion
 
+        private static double startupTime = -1;
+        private static float lastRealtime;
+
         /// <summary>
-        /// Seconds since the Unix epoch
+        /// Seconds since the Unix epoch: the wall clock at startup plus the real time since startup, so it runs on with the
+        /// frames; an engine that starts again goes on from where the last one stopped
         /// </summary>
         public static double CurrentTime()
         {
-            return (DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
+            float realtime = Time.realtimeSinceStartup;
+            if (startupTime < 0 || realtime < lastRealtime)
+                startupTime = Math.Max((DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds, startupTime + lastRealtime) - realtime;
+
+            lastRealtime = realtime;
+            return startupTime + realtime;
         }
 
         public static bool IsNullOrEmpty(this string value)
