@@ -42,7 +42,7 @@ namespace CyreLor {
             IReference price = null;
             switch (type)
             {
-                case "price.resources": price = new ReferencePriceResource(dictionary);
+                case "price.resource": price = new ReferencePriceResource(dictionary);
                     break;
                 case "price.ads": price = new ReferencePriceAds(dictionary);
                     break;
