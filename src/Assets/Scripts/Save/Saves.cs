@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using UnityEngine;
 
 namespace CyreLor
 {
@@ -9,6 +10,7 @@ namespace CyreLor
     public abstract class Saves
     {
         private static Saves instance;
+        private static string folder;
 
         protected List<SaveParameter> parameters = new List<SaveParameter>();
 
@@ -20,8 +22,9 @@ namespace CyreLor
         {
             get
             {
-                if (instance == null)
+                if (instance == null || folder != Application.persistentDataPath)
                 {
+                    folder = Application.persistentDataPath;
                     instance = new JSONSaves();
                     try
                     {
