@@ -43,7 +43,7 @@ namespace CyreLor {
 			double value = number;
 			string result = "";
 
-			if(value >= 1000.0) {
+			if(value > 0) {
 				while(value > 0) {
 					double part = value % 1000.0;
 					string resultPart = part >= 100 || part == value ? part.ToString() : part >= 10 ? ("0" + part.ToString()) : ("00" + part.ToString());
