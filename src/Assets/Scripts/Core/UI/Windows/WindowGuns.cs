@@ -11,6 +11,7 @@ namespace CyreLor.UI
         [SerializeField] private GameObject itemScroller = default;
         [SerializeField] private GameObject itemContentContainer = default;
         private Dictionary<int, IUIItem> slotsDictionary;
+        private List<IItemShop> items = new List<IItemShop>();
         private List<ISubscriber> subscribers = new List<ISubscriber>();
 
         public override string Description { get => "[WindowGuns] " + name; set => name = value; }
@@ -37,6 +38,51 @@ namespace CyreLor.UI
         public override void Reaction(Message type, params object[] parameters)
         {
             base.Reaction(type, parameters);
+
+            switch (type)
+            {
+                case Message.SelectItem:
+                    bool request = parameters.Get<MessageType>(0) == MessageType.Request;
+                    if (request)
+                        FillItems(parameters.Get<ItemShopType>(0));
+                    itemScroller.SetActive(request);
+                    break;
+                case Message.RefreshShopItemStats:
+                    for (int i = 0; i < items.Count; i++)
+                        items[i].SetShopItemStateIcon(GetEntity(items[i]));
+                    break;
+                case Message.ItemShopBuy:
+                    IShopEntity entity = GetEntity(parameters.Get<IItemShop>(0));
+                    Event(Message.ItemShopOperation, false, "iBuy".Translate(), entity.Title.Translate(), ItemOperationType.Buy, entity);
+                    break;
+                case Message.ItemShopSelect:
+                    Event(Message.SelectItem, MessageType.Answer, GetEntity(parameters.Get<IItemShop>(0)), true);
+                    break;
+            }
+        }
+
+        private IShopEntity GetEntity(IItemShop item)
+        {
+            return StaticType.Entities.Instance<IEntitiesContainer>().GetShopEntityByID(item.ID);
+        }
+
+        private void FillItems(ItemShopType itemType)
+        {
+            for (int i = 0; i < items.Count; i++)
+                items[i].DestroySelf();
+            items.Clear();
+
+            IShopEntity[] entities = StaticType.Entities.Instance<IEntitiesContainer>().ShopEntities;
+            for (int i = 0; i < entities.Length; i++)
+            {
+                if (entities[i].ItemShopType != itemType)
+                    continue;
+
+                IItemShop item = Create<IItemShop>(entities[i].ItemType, itemContentContainer.transform, items.Count, entities[i]);
+                item.Name = entities[i].Name;
+                item.SetShopItemStateIcon(entities[i]);
+                items.Add(item);
+            }
         }
 
         protected override void Start()
