@@ -97,11 +97,18 @@ namespace UnityEngine.EventSystems
 			return string.Join("\n", lines);
 		}
 
-		/// <summary>The active object at that full path from a root, or else the one whose path ends with it (the shortest).</summary>
+		/// <summary>The active object at that full path from a root, or else the one whose path ends with it (the shortest);
+		/// PATH#N: the N-th of the objects whose path ends with PATH, in the order show lists them (items of one prefab).</summary>
 		public static GameObject FindByPath(string path)
 		{
 			if (string.IsNullOrWhiteSpace(path)) return null;
 			path = path.Trim().Trim('/');
+			int hash = path.LastIndexOf('#');
+			if (hash > 0 && int.TryParse(path.Substring(hash + 1), out int n) && n > 0)
+			{
+				string end = path.Substring(0, hash);
+				return ActiveObjects().Where(o => o.Item2 == end || o.Item2.EndsWith("/" + end)).Select(o => o.Item1).Skip(n - 1).FirstOrDefault();
+			}
 			GameObject best = null;
 			int bestLength = int.MaxValue;
 			foreach (var (go, full) in ActiveObjects())
