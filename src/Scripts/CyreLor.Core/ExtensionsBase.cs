@@ -107,21 +107,34 @@ namespace CyreLor
         }
         #endregion
 
+        private const string ClockKey = "CurrentTime";
         private static double startupTime = -1;
+        private static double savedTime;
         private static float lastRealtime;
 
         /// <summary>
         /// Seconds since the Unix epoch: the wall clock at startup plus the real time since startup, so it runs on with the
-        /// frames; an engine that starts again goes on from where the last one stopped
+        /// frames; a game that starts again goes on from where the last run stopped (kept in PlayerPrefs) if that is later
         /// </summary>
         public static double CurrentTime()
         {
             float realtime = Time.realtimeSinceStartup;
             if (startupTime < 0 || realtime < lastRealtime)
-                startupTime = Math.Max((DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds, startupTime + lastRealtime) - realtime;
+            {
+                double.TryParse(PlayerPrefs.GetString(ClockKey, "0"), NumberStyles.Float, CultureInfo.InvariantCulture, out savedTime);
+                double wallClock = (DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
+                startupTime = Math.Max(Math.Max(wallClock, savedTime), startupTime + lastRealtime) - realtime;
+            }
 
             lastRealtime = realtime;
-            return startupTime + realtime;
+            double now = startupTime + realtime;
+            if (now >= savedTime + 1)
+            {
+                savedTime = now;
+                PlayerPrefs.SetString(ClockKey, now.ToString("R", CultureInfo.InvariantCulture));
+            }
+
+            return now;
         }
 
         public static bool IsNullOrEmpty(this string value)
