@@ -215,7 +215,7 @@ namespace CyreLor
         {
             fu = SettingsContainer.GetSetting(SettingName.Speed);
 
-            if (AI != null)
+            if (aiIsNotNull)
                 AI.Start();
 
             if (rigidbody == null)
