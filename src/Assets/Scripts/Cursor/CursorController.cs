@@ -49,7 +49,12 @@ namespace CyreLor
 
         public override void Reaction(Message message, params object[] parameters)
         {
-            if (message == Message.UserInput &&
+            if (message == Message.LockCursor)
+            {
+                EnableCursor(!parameters.Get<bool>(0));
+            }
+
+            if (message == Message.Button &&
                 ExtensionsBase.Instance<ISceneManager>(StaticType.SceneManager).InBattle)
             {
                 ButtonKey key = parameters.Get<ButtonKey> (0);
@@ -87,10 +92,12 @@ namespace CyreLor
         {
             DeleteInstance();
             ExtensionsBase.RemoveSubscriber(StaticType.Input, this);
+            ExtensionsBase.RemoveSubscriber(StaticType.UI, this);
         }
         void Start()
         {
             ExtensionsBase.AddSubscriber(StaticType.Input, this) ;
+            ExtensionsBase.AddSubscriber(StaticType.UI, this);
         }
         public void EnableCursor(bool enable)
         {
