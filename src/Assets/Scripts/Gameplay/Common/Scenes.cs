@@ -312,7 +312,7 @@ namespace CyreLor
                 }
             }
 
-            Event(Message.LevelLoading, 1);
+            Event(Message.LevelLoading, 1f);
             Debug.LogFormat(this, "LevelLoaded: current.ID '{0}', current.Path '{1}', current.IsBattle '{2}'!".FormatString("color:orange"), current.ID, current.Path, current.IsBattle);
             Event(Message.LevelLoaded, current.ID, current.Path, current.IsBattle, current);
         } 
