@@ -203,7 +203,7 @@ namespace CyreLor.NET
 
                     switch (eventType)
                     {
-                        case NetEvent.PlayerInstatiated:
+                        case NetEvent.PlayerLoaded:
                             int photonPlayerId = parameters.Get<int>(0);
 
                             this.AddToQueue(parameters.Get<Vector3>(0),
@@ -299,7 +299,6 @@ namespace CyreLor.NET
         {
             StaticType.UI.AddSubscriber(this);
             StaticType.NetEventsDispatcher.AddSubscriber(this);
-            this.login = StaticType.Profile.Instance<IProfile>().Login;
         }
         #endregion
         #region Photon methods
@@ -308,6 +307,7 @@ namespace CyreLor.NET
             int ping = PhotonNetwork.GetPing();
             Debug.Log("Connect()! Ping: " + ping);
             PhotonNetwork.ConnectUsingSettings(this.version);
+            this.login = StaticType.Profile.Instance<IProfile>().Login;
             PhotonNetwork.player.NickName = this.login;
         }
         private void OnConnectionFail(DisconnectCause cause)
@@ -417,7 +417,7 @@ namespace CyreLor.NET
 
             Debug.LogWarningFormat("AllocatedId: {0}", viewId);
            
-            StaticType.NetEventsDispatcher.Instance<INetEventsDispatcher>().RaiseEvent(NetEvent.PlayerInstatiated, spawn.transform.position, spawn.transform.rotation, viewId, 0, PhotonNetwork.player.ID, ai);
+            StaticType.NetEventsDispatcher.Instance<INetEventsDispatcher>().RaiseEvent(NetEvent.PlayerLoaded, spawn.transform.position, spawn.transform.rotation, viewId, 0, PhotonNetwork.player.ID, ai);
         }
 
         private void SpawnQueue()
