@@ -35,6 +35,7 @@ namespace CyreLor.UI
                             break;
                     }
                     break;
+                case Message.Connected:
                 case Message.PlayerCountChanged:
                     count.text = ExtensionsBase.Instance<IConnector>(StaticType.Connector).PlayersCount.ToString();
                     break;
