@@ -69,7 +69,8 @@ namespace CyreLor
             {
                 case Message.ToBattle:
 
-                    Select();
+                    if (parameters.Get<bool>(0))
+                        Select();
                     break;
 
                 case Message.LevelLoaded:
