@@ -30,7 +30,8 @@ namespace CyreLor
 
                 if (isMine)
                 {
-                    StaticType.GameManager.Instance<IGameManager>().SetCurrent(this);
+                    if (StaticType.GameManager.Exists())
+                        StaticType.GameManager.Instance<IGameManager>().SetCurrent(this);
                 }
                 else
                 {
