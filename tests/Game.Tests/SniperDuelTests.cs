@@ -1,8 +1,9 @@
 using CyreLor;
 using CyreLor.UI;
-using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Game.Tests
@@ -17,6 +18,10 @@ namespace Game.Tests
 
 		static void SignedIn()
 		{
+			string folder = Path.Combine(Application.persistentDataPath, "assetbundles");
+			Directory.CreateDirectory(folder);
+			foreach (string bundle in new[] { "sniperduel_units", "sniperduel_weapons" })
+				File.Copy(Path.Combine(Application.streamingAssetsPath, bundle), Path.Combine(folder, bundle));
 			Boot("sniperduel");
 			foreach (string command in new[] { "wait 1", "click Login", "type sniper", "click Password", "type secret", "click SignIn", "wait 1" })
 				Run(command);
@@ -130,24 +135,35 @@ namespace Game.Tests
 			Assert.Null(At("Weapon/Point/AWP(Clone)"));
 		}
 
-		class Listener : ISubscriber
-		{
-			public readonly List<object[]> toBattle = new List<object[]>();
-			public string Description { get; set; }
-			public void Reaction(Message message, params object[] parameters) { if (message == Message.ToBattle) toBattle.Add(parameters); }
-		}
-
 		[Fact]
-		public void To_battle_asks_for_the_battle_and_shows_the_loading_page()
+		public void S1_the_start_joins_a_room_counts_down_loads_the_chosen_map_and_spawns_this_players_unit()
 		{
 			SignedIn();
-			var listener = new Listener();
-			StaticType.UI.AddSubscriber(listener);
 			Run("click ToBattle");
+			Run("click ItemMap(Clone)#1");
+			Run("click WindowGlobalMap/Start");
+			Run("wait 1");
 
-			Assert.Equal(new object[] { GameMode.Duet, true }, Assert.Single(listener.toBattle));
-			Assert.Equal(Page.Loading, StaticType.UI.Instance<IUI>().CurrentPage);
-			Assert.NotNull(At("WindowLoading"));
+			Assert.Equal("sniper", PhotonNetwork.player.NickName);
+			Assert.True(PhotonNetwork.isMasterClient);
+			Assert.Equal("sniperduel_ridge", PhotonNetwork.room.CustomProperties["map"]);
+			Assert.Equal("1", Text("PanelWaiting/Count"));
+			Run("wait 4");
+			Assert.Equal("6", Text("PanelWaiting/Count"));
+			Assert.Equal("4", Text("PanelWaiting/TimerPanel/Timer"));
+
+			for (int i = 0; i < 300 && SceneManager.GetActiveScene().name != "sniperduel_ridge"; i++)
+				Run("frames 1");
+			Assert.Equal("RIDGE", Text("WindowLoading/Title"));
+			Assert.NotEmpty(Text("WindowLoading/Tip"));
+			Assert.Equal("100%", Text("WindowLoading/Percent"));
+			Run("wait 1");
+
+			PhotonView unit = Assert.Single(Object.FindObjectsOfType<PhotonView>());
+			Assert.True(unit.isMine);
+			Assert.Contains(unit.transform.position.x, new[] { -40f, 40f });
+			Assert.Equal(Page.Battle, StaticType.UI.Instance<IUI>().CurrentPage);
+			Assert.Null(At("PanelWaiting"));
 		}
 	}
 }
