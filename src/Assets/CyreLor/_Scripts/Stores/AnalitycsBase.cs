@@ -19,16 +19,17 @@ namespace CyreLor
 
         public virtual void SendPurchase(IInAppItem item)
         {
+            UnityEngine.Debug.LogFormat("[Analitycs] purchase {0} {1}", item.ID, item.TransactionID);
         }
 
         public virtual void SendEvent(string eventName, Dictionary<string, object> data)
         {
-
+            UnityEngine.Debug.LogFormat("[Analitycs] {0} {1}", eventName, string.Join(", ", data));
         }
 
         public virtual void SendADS(string eventName, Dictionary<string, object> data)
         {
-
+            UnityEngine.Debug.LogFormat("[Analitycs] ads {0} {1}", eventName, string.Join(", ", data));
         }
     }
 }
