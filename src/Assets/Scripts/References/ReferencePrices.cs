@@ -52,6 +52,8 @@ namespace CyreLor {
                     break;
                 case "reward.resource": price = new ReferenceRewardResource(dictionary);
                     break;
+                case "reward.universal": price = new ReferenceRewardUniversal(dictionary);
+                    break;
                 }
             
             if(price == null)

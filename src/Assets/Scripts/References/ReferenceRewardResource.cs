@@ -3,7 +3,7 @@ using UnityEngine;
 namespace CyreLor
 {
     [System.Serializable]
-    public class ReferenceRewardResource : ReferencePrice
+    public class ReferenceRewardResource : ReferenceRewardUniversal
     {
         public override string PriceType => "reward.resource";
         public ReferenceRewardResource Clone()

@@ -200,6 +200,7 @@ namespace CyreLor
 				string switchString = ((ReferencePrice)item).PriceType;
 				switch (switchString)
 				{
+				case "reward.universal":
 				case "reward.resource":
 							bool findRewardResource = false;
 							for (int index = 0; index < rewardResources.Count; index++)
