@@ -111,7 +111,7 @@ namespace CyreLor
         public ReferenceQuestGrades Grades => grades;
         public virtual void Init(IPayer payer)
         {
-            if (!requirement.Check(payer))
+            if (requirement.Count(payer) >= 1)
             {
                 requirement.Update(payer);
                 Data.SetAmount(0);
