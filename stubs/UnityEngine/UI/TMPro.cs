@@ -1,6 +1,6 @@
 // Stand-in for TextMesh Pro's UI components (TMPro.TextMeshProUGUI, TMPro.TMP_InputField): the text and colour are
 // held for real; the input field takes the focus on a pointer press, reports each change and ends its edit when it
-// loses the focus, like UnityEngine.UI.InputField. Nothing is drawn.
+// loses the focus, like UnityEngine.UI.InputField; a typed backspace (\b) deletes its last character. Nothing is drawn.
 using System;
 using UnityEngine;
 using UnityEngine.Events;
@@ -47,7 +47,7 @@ namespace TMPro
 
 		internal override bool TypeText(string typed)
 		{
-			foreach (char c in typed) text = m_Text + c;
+			foreach (char c in typed) text = c == '\b' ? m_Text.Substring(0, Math.Max(0, m_Text.Length - 1)) : m_Text + c;
 			return true;
 		}
 	}
