@@ -20,9 +20,11 @@ namespace Game.Tests
 
 		static string Text(string path) => UIInteraction.FindByPath(path).GetComponent<TextMeshProUGUI>().text;
 
-		/// <summary>The first run up to the board: the privacy policy agreed.</summary>
+		/// <summary>A player past the tutorial (a saved profile with its last step) up to the board: the privacy policy agreed.</summary>
 		static void ToBoard()
 		{
+			Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "Profile"));
+			File.WriteAllText(Path.Combine(Application.persistentDataPath, "Profile", "Profile.json"), "{\"tutorials\": {\"items\": [{\"referenceId\": \"tutorials.main\", \"step\": 6}]}}");
 			Boot("merge");
 			Run("wait 1");
 			Run("click Agree");
@@ -182,6 +184,8 @@ namespace Game.Tests
 			Assert.Equal("units.ship001", Slot(0).UnitId);
 			Assert.Equal(UnitBoxType.Shop, Slot(0).BoxType);
 			Assert.Equal(400, Resource("resources.gold").Value);
+			Run("click WindowUnitFreeUpgrade/Close");
+			Run("click Shop");
 			Assert.Equal("110", Text("ItemPriceViewUnit[units.ship001.price]/Text"));
 		}
 
