@@ -49,10 +49,11 @@ namespace CyreLor.UI
 
         private void OnClaimClick()
         {
+            var reward = curGrade.Reward;
             if (quest.Collect(Payer))
             {
                 Instance<ISounds>(StaticType.Sounds).Play(soundClaim);
-                Reaction(StaticType.UI, Message.SetPage, Page.CongratulatePrice, Page.Quests, curGrade.Reward);
+                Reaction(StaticType.UI, Message.SetPage, Page.CongratulatePrice, Page.Quests, reward);
                 UpdateItem();
             }
         }
