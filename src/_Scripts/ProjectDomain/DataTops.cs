@@ -33,6 +33,7 @@ namespace CyreLor
         }
         public DataTop(Dictionary<string, object> data) : base(data) {
             Members = new DataMembers();
+            Members.Load("members", data);
             Members.OnChangedCollection += Send;
             Entered = data.Extract<bool>("entered");
             Reference.DataScore.OnChangedItem += OnChange;
@@ -40,6 +41,7 @@ namespace CyreLor
         public override Dictionary<string, object> Serialize() {
             var ret = base.Serialize();
             ret["entered"] = Entered;
+            ret["members"] = Members.Serialize();
             return ret;
         }
     }
