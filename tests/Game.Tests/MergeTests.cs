@@ -10,35 +10,35 @@ namespace Game.Tests
 {
 	public class MergeTests : Start
 	{
-		static DataSlot Slot(int index) => (DataSlot)ExtensionsBase.GetDatas<DataSlots>(ReferenceType.Slots).Items[index];
+		internal static DataSlot Slot(int index) => (DataSlot)ExtensionsBase.GetDatas<DataSlots>(ReferenceType.Slots).Items[index];
 
-		static long Level(int slot) => Slot(slot).DataUnit?.Reference.Level ?? 0;
+		internal static long Level(int slot) => Slot(slot).DataUnit?.Reference.Level ?? 0;
 
-		static DataResource Resource(string id) => ExtensionsBase.GetData<DataResource>(ReferenceType.Resources, id);
+		internal static DataResource Resource(string id) => ExtensionsBase.GetData<DataResource>(ReferenceType.Resources, id);
 
-		static bool Shown(string path) => UIInteraction.FindByPath(path) != null;
+		internal static bool Shown(string path) => UIInteraction.FindByPath(path) != null;
 
-		static string Text(string path) => UIInteraction.FindByPath(path).GetComponent<TextMeshProUGUI>().text;
+		internal static string Text(string path) => UIInteraction.FindByPath(path).GetComponent<TextMeshProUGUI>().text;
 
-		/// <summary>A player past the tutorial (a saved profile with its last step) up to the board: the privacy policy agreed.</summary>
-		static void ToBoard()
+		/// <summary>A player past the tutorial (a saved profile with its last step, and more saved collections) up to the board: the privacy policy agreed.</summary>
+		internal static void ToBoard(string more = "")
 		{
 			Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "Profile"));
-			File.WriteAllText(Path.Combine(Application.persistentDataPath, "Profile", "Profile.json"), "{\"tutorials\": {\"items\": [{\"referenceId\": \"tutorials.main\", \"step\": 6}]}}");
+			File.WriteAllText(Path.Combine(Application.persistentDataPath, "Profile", "Profile.json"), "{\"tutorials\": {\"items\": [{\"referenceId\": \"tutorials.main\", \"step\": 6}]}" + more + "}");
 			Boot("merge");
 			Run("wait 1");
 			Run("click Agree");
 		}
 
 		/// <summary>Fast buys that many units and waits until their boxes have opened.</summary>
-		static void Buy(int count)
+		internal static void Buy(int count)
 		{
 			for (int i = 0; i < count; i++)
 				Run("click FastBuy");
 			Run("wait 7");
 		}
 
-		static void Drag(int from, string to) => Run("drag Slot[" + from + "]/ItemUnitMergeGames " + to);
+		internal static void Drag(int from, string to) => Run("drag Slot[" + from + "]/ItemUnitMergeGames " + to);
 
 		[Fact]
 		public void M1_the_generator_drops_a_box_into_a_free_slot_and_the_box_opens_into_a_unit()
