@@ -145,7 +145,6 @@ namespace UnityEngine
 				foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
 					if (t != null && GetComponent(t) == null) AddComponent(t);
 			var component = (Component)Engine.CreateComponent(type);
-			Serializer.FillDefaults(component);
 			component.gameObjectValue = this;
 			components.Add(component);
 			component.OnAddedInternal();
