@@ -97,23 +97,23 @@ namespace UnityEngine.EventSystems
 			return string.Join("\n", lines);
 		}
 
-		/// <summary>The active object at that full path from a root, or else the one whose path ends with it (the shortest).</summary>
+		/// <summary>The active object at that full path from a root, or else the one whose path ends with it (the shortest);
+		/// "PATH[N]" is the Nth (from 0) of the objects that the path names alike (items of one list).</summary>
 		public static GameObject FindByPath(string path)
 		{
 			if (string.IsNullOrWhiteSpace(path)) return null;
 			path = path.Trim().Trim('/');
-			GameObject best = null;
-			int bestLength = int.MaxValue;
-			foreach (var (go, full) in ActiveObjects())
+			int index = 0, open = path.LastIndexOf('[');
+			if (open > 0 && path.EndsWith("]") && int.TryParse(path.Substring(open + 1, path.Length - open - 2), out index))
+				path = path.Substring(0, open);
+			var objects = ActiveObjects();
+			var found = objects.Where(o => o.path == path).ToList();
+			if (found.Count == 0)
 			{
-				if (full == path) return go;
-				if (full.Length < bestLength && full.EndsWith("/" + path))
-				{
-					best = go;
-					bestLength = full.Length;
-				}
+				var ends = objects.Where(o => o.path.EndsWith("/" + path)).ToList();
+				found = ends.Where(o => o.path.Length == ends.Min(e => e.path.Length)).ToList();
 			}
-			return best;
+			return index >= 0 && index < found.Count ? found[index].go : null;
 		}
 
 		static bool Reachable(GameObject go) => go != null && go.activeInHierarchy && !CanvasGroup.BlocksPointer(go);
