@@ -3,7 +3,7 @@ using System.Collections.Generic;
 namespace CyreLor
 {
     /// <summary>
-    /// Holds messages (mostly page requests) until a window closes
+    /// Holds messages (mostly page requests) until a window closes; immediate ones go out on the next frame
     /// </summary>
     public class EventsQueue : StaticBehaviour, IEventsQueue
     {
@@ -15,18 +15,13 @@ namespace CyreLor
         }
 
         private readonly List<QueuedEvent> queue = new List<QueuedEvent>();
+        private readonly List<QueuedEvent> immediates = new List<QueuedEvent>();
 
         public override StaticType StaticType => StaticType.EventsQueue;
 
         public void AddToQueue(StaticType emitter, Message message, bool immediate, params object[] parameters)
         {
-            if (immediate)
-            {
-                emitter.Reaction(message, parameters);
-                return;
-            }
-
-            queue.Add(new QueuedEvent { emitter = emitter, message = message, parameters = parameters });
+            (immediate ? immediates : queue).Add(new QueuedEvent { emitter = emitter, message = message, parameters = parameters });
         }
 
         public void RemoveFromQueue(Page page)
@@ -42,6 +37,15 @@ namespace CyreLor
             QueuedEvent next = queue[0];
             queue.RemoveAt(0);
             next.emitter.Reaction(next.message, next.parameters);
+        }
+
+        private void Update()
+        {
+            foreach (QueuedEvent next in immediates.ToArray())
+            {
+                immediates.Remove(next);
+                next.emitter.Reaction(next.message, next.parameters);
+            }
         }
     }
 }
