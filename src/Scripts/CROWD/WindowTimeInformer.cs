@@ -28,7 +28,7 @@ namespace CyreLor.CROWD
         public override void Reaction(Message message, params object[] parameters)
         {
             base.Reaction(message, parameters);
-            Message reaction = parameters.Get<Message>(0);
+            Message reaction = message;
             if (reaction == Message.SetPage && onScreen && pages.Contains(parameters.Get<Page>(0)))
             {
                 AfterShow(parameters);

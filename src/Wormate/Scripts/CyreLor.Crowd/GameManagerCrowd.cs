@@ -134,6 +134,7 @@ namespace CyreLor
 
             if (dataTimeDaily.Value == 0)
 			{
+                dataTimeDaily.Set(ExtensionsBase.CurrentTime());
                 dataDaily.Set(1);
                 return;
             }
@@ -391,6 +392,7 @@ namespace CyreLor
             yield return null;
 
             PrepareToBattle(currentGameObjects[0], current.ReferenceId, true, 0);
+            yield return null;
             var recruiter = currentGameObjects[0].GetComponentInChildren<Recruiter>();
 
             for (int i = 1; i < currentGameObjects.Count; i++)
