@@ -11,16 +11,72 @@ namespace CyreLor
         [SerializeField] int maxBots = 9;
         [SerializeField] int instantiationDelay = 10;
         [SerializeField] int currentBots;
+        [SerializeField] int neutralUnits = 20;
+        [SerializeField] float spawnRadius = 50f;
 
         Coroutine timerRoutine;
         Coroutine spawnRoutine;
 
         List<ISubscriber> subscribers;
+        List<ColliderInfo> units = new List<ColliderInfo>();
+        List<CyreLor.BOTS.AI> freed = new List<CyreLor.BOTS.AI>();
         #endregion
 
         #region Methods
         public void SetBot(ColliderInfo bot, int team, Data data)
         {
+            IUnitController controller = StaticType.GameManager.Instance<IGameManager>().PrepareToBattle(bot.gameObject, data.ReferenceId, false, team);
+
+            CyreLor.BOTS.AI ai = new CyreLor.BOTS.AI(bot.gameObject);
+            ((PController)controller).AI = ai;
+            bot.AI = ai;
+            ai.Main = team != -1;
+
+            if (ai.Main)
+                currentBots++;
+            else
+            {
+                ai.Owner = null;
+                ai.Spawns = StaticType.RespawnController.Instance<IRespawnController>().GetNear(-1, bot.transform.position, spawnRadius, 4);
+            }
+
+            ai.AddAction(AIStatus.Calmness, CyreLor.BOTS.ActionsFactory.CreateSearch(false, 0.01f, ai));
+            units.Add(bot);
+        }
+
+        void SpawnUnit(DataUnitCrowd data, int team)
+        {
+            Vector2 offset = Random.insideUnitCircle * 8f;
+
+            ColliderInfo unit = Instantiate(Resources.Load<ColliderInfo>(data.Reference.Prefab));
+            unit.name = team == -1 ? data.ReferenceId : string.Format("bot_{0}", team);
+            unit.transform.position = StaticType.RespawnController.Instance<IRespawnController>().GetPoint(-1, 2).position + new Vector3(offset.x, 0, offset.y);
+            unit.Model.transform.position = unit.transform.position;
+            unit.Customizer.SetData(data, team == -1 ? data.Reference.Material : StaticType.GameManager.Instance<IGameManager>().GetMaterial(team));
+
+            SetBot(unit, team, data);
+        }
+
+        void SpawnRound()
+        {
+            DataUnitsCrowd dataUnits = ExtensionsBase.GetDatas<DataUnitsCrowd>(ReferenceType.Units);
+
+            for (int i = 1; i <= maxBots; ++i)
+                SpawnUnit(dataUnits.Random, i);
+
+            for (int i = 0; i < neutralUnits; ++i)
+                SpawnUnit(dataUnits.Neutral, -1);
+        }
+
+        void DestroyRound()
+        {
+            foreach (ColliderInfo unit in units)
+                if (unit != null)
+                    Destroy(unit.gameObject);
+
+            units.Clear();
+            freed.Clear();
+            currentBots = 0;
         }
         #endregion
 
@@ -106,6 +162,17 @@ namespace CyreLor
                     {
                         timerRoutine = StartCoroutine(Timer(timeToInstantiation));
                     } break;
+                case Message.GamePhase:
+                    if (parameters.Get<GamePhase>(0) == GamePhase.Game)
+                        SpawnRound();
+                    break;
+                case Message.SetPage:
+                    if (parameters.Get<Page>(0) == Page.Respawn)
+                        DestroyRound();
+                    break;
+                case Message.ToHangar:
+                    DestroyRound();
+                    break;
             }
         }
         #endregion
@@ -152,6 +219,15 @@ namespace CyreLor
         #region IAIDispatcher 
         public void Kill(Vector3 position)
         {
+            List<Transform> spawns = StaticType.RespawnController.Instance<IRespawnController>().GetNear(-1, position, spawnRadius, 4);
+
+            foreach (CyreLor.BOTS.AI ai in freed)
+            {
+                ai.Spawns = spawns;
+                ai.AddAction(AIStatus.Calmness, CyreLor.BOTS.ActionsFactory.CreateSearch(false, 0.01f, ai));
+            }
+
+            freed.Clear();
         }
 
         IEnumerator Spawn()
@@ -191,7 +267,8 @@ namespace CyreLor
 
         public void SetOwner(int oldTeam, int newTeam, CyreLor.BOTS.AI bot)
         {
-                    
+            if (newTeam == -1 && oldTeam != -1)
+                freed.Add(bot);
         }
 
         void AddBot()
