@@ -217,11 +217,16 @@ namespace Game.Tests
 			Assert.StartsWith("Player_", Text("WindowSettings/Nick"));
 			Run("click WindowSettings/Vibration");
 			Assert.Equal("Vibration off", Text("WindowSettings/Vibration/Label"));
+			Run("click WindowSettings/RateUs");
+			Run("click WindowRateUs/Five");
+			Run("click WindowRateUs/OK");
+			Assert.Contains("https://play.google.com/store/apps/details?id=com.example.crowd", Application.OpenedUrls);
 
 			Run("wait 10");
 			Restart("crowd");
 			Run("wait 1");
 			Assert.False(ExtensionsBase.GetData<DataBool>(ReferenceType.Bools, "bools.settings.vibration").Value);
+			Assert.Equal("True", ExtensionsBase.GetData<DataString>(ReferenceType.Strings, "strings.rateUs").Value);
 		}
 
 		[Fact]
