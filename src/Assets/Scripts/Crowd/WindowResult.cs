@@ -103,12 +103,12 @@ namespace CyreLor.CROWD
 
         public override void Close(float timeout = -1)
         {
+            UI.Reaction(Message.ToHangar);
+
             if (ourPlayer != null)
             {
                 ourPlayer.Reward.Get(Payer);
             }
-
-            UI.Reaction(Message.ToHangar);
 
             base.Close(timeout);
         }
