@@ -116,7 +116,7 @@ namespace Game.Tests
 				Run("wait 0.5");
 			Assert.InRange(Time.time, 60, 70);
 		}
-	
+
 		[Fact]
 		public void C3_F9_the_round_ends_ranked_the_ad_doubles_the_reward_and_the_rank_rises_with_its_window()
 		{
@@ -148,9 +148,9 @@ namespace Game.Tests
 			Assert.True(Shows("WindowMainMenu"));
 			Assert.Equal(1 + 5 + 2, UnityEngine.Object.FindObjectsOfType<ColliderInfo>().Length);
 		}
-	
+
 		[Fact]
-		public void C4_the_crowd_run_into_a_bigger_one_dies_and_its_window_shows_place_killer_and_reward()
+		public void C4_a_crowd_that_runs_into_a_bigger_one_dies_and_its_window_shows_place_killer_and_reward()
 		{
 			ToHangar();
 			Run("click Play");
@@ -171,7 +171,7 @@ namespace Game.Tests
 			Assert.Equal(20, ExtensionsBase.GetData<DataResource>(ReferenceType.Resources, "resources.experience").Value);
 			Assert.Equal(1 + 5, UnityEngine.Object.FindObjectsOfType<ColliderInfo>().Length);
 		}
-	
+
 		/// <summary>The saved profile's last daily visit moved that many days back, then the game started again (and saved).</summary>
 		static long DailyAfter(double days)
 		{
@@ -257,7 +257,7 @@ namespace Game.Tests
 			CloseSkins(5);
 			Assert.Single(StandInAds.Shown);
 		}
-	
+
 		/// <summary>The leader put where a unit is, then the physics frames that follow (the crowd reached it).</summary>
 		static void Reach(Component unit)
 		{
