@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace CyreLor
 {
     /// <summary>
-    /// Holds messages (mostly page requests) until a window closes
+    /// Holds messages (mostly page requests) until a window closes; immediate ones go out on the next frame
     /// </summary>
     public class EventsQueue : StaticBehaviour, IEventsQueue
     {
@@ -16,18 +16,13 @@ namespace CyreLor
         }
 
         private readonly List<QueuedEvent> queue = new List<QueuedEvent>();
+        private readonly List<QueuedEvent> immediates = new List<QueuedEvent>();
 
         public override StaticType StaticType => StaticType.EventsQueue;
 
         public void AddToQueue(StaticType emitter, Message message, bool immediate, params object[] parameters)
         {
-            if (immediate)
-            {
-                emitter.Reaction(message, parameters);
-                return;
-            }
-
-            queue.Add(new QueuedEvent { emitter = emitter, message = message, parameters = parameters });
+            (immediate ? immediates : queue).Add(new QueuedEvent { emitter = emitter, message = message, parameters = parameters });
         }
 
         public void RemoveFromQueue(Page page)
@@ -52,6 +47,15 @@ namespace CyreLor
         {
             yield return null;
             next.emitter.Reaction(next.message, next.parameters);
+        }
+
+        private void Update()
+        {
+            foreach (QueuedEvent next in immediates.ToArray())
+            {
+                immediates.Remove(next);
+                next.emitter.Reaction(next.message, next.parameters);
+            }
         }
     }
 }
