@@ -163,7 +163,7 @@ namespace CyreLor.NET
 		public void RaiseEvent(NetEvent netEvent, params object[] parameters)
 		{
 			Debug.LogFormat("RaiseEvent: {0}; {1}", netEvent, parameters.ToStringDebug());
-			var target = parameters.Get<ReceiverGroup>(0);
+			var target = parameters.Get<ReceiverGroup?>(0) ?? ReceiverGroup.All;
 			PhotonNetwork.RaiseEvent((byte)netEvent, parameters, true, new RaiseEventOptions { Receivers = target, CachingOption = EventCaching.AddToRoomCache });
 		}
 
