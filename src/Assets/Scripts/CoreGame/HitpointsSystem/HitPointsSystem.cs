@@ -78,11 +78,7 @@ namespace CyreLor
 
         private bool IsPlayer
         {
-            get
-            {
-                IUnitController controller = GetComponent<IUnitController>();
-                return controller != null && controller.AI == null && IsMine;
-            }
+            get { return PhotonView != null && PhotonView.owner == PhotonNetwork.player; }
         }
 
         private bool IsDead
@@ -352,6 +348,7 @@ namespace CyreLor
             if (ViewID != 0 && StaticType.HitPointsContainer.Exists())
             {
                 StaticType.HitPointsContainer.Instance<IHitPointsContainer>().Respawn(ViewID, position, rotation);
+                yield break;
             }
             RespawnReceive(position, rotation);
         }

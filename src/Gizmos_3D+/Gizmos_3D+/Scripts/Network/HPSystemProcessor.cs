@@ -60,12 +60,13 @@ namespace CyreLor.Network
                 return;
             }
 
-            hpSystem.Damage(performerId, (int) colliderType, damageValue);
-
             if (hpSystem.ViewID != 0 && StaticType.HitPointsContainer.Exists())
             {
                 StaticType.HitPointsContainer.Instance<IHitPointsContainer>().Damage(hpSystem.ViewID, damageValue, performerId, (int) colliderType);
+                return;
             }
+
+            hpSystem.Damage(performerId, (int) colliderType, damageValue);
         }
     }
 }
