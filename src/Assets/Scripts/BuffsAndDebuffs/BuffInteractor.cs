@@ -87,7 +87,7 @@ namespace CyreLor
         {
             Debug.LogFormat(this, "'{0}' interact with impact '{1}'", name, impact.ToString());
 
-            impact.Begin(Container.GetSettings());
+            impact.Begin(Container.GetSettings(), this);
             Event(Message.ImpactApplied);
         }
     }
