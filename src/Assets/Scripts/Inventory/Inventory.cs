@@ -87,8 +87,8 @@ namespace CyreLor
         public void Init()
         {
             Items[ItemShopType.ItemPrimary] = new InventorySlot(ItemShopType.ItemPrimary, 2);
-            Items[ItemShopType.ItemSecondary] = new InventorySlot(ItemShopType.ItemPrimary, 1);
-            Items[ItemShopType.ItemConsumable] = new InventorySlot(ItemShopType.ItemPrimary, -1);
+            Items[ItemShopType.ItemSecondary] = new InventorySlot(ItemShopType.ItemSecondary, 1);
+            Items[ItemShopType.ItemConsumable] = new InventorySlot(ItemShopType.ItemConsumable, -1);
         }
 
         public int GetConsumable(int id, int need)
