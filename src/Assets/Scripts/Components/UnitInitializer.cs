@@ -10,6 +10,11 @@ namespace CyreLor
         public ControllerType type;
         public bool isAI;
 
+        void Start()
+        {
+            Init();
+        }
+
         public void Init()
         {
             SettingsContainer set = gameObject.GetOrAdd<SettingsContainer>();
