@@ -9,7 +9,7 @@ namespace CyreLor.BOTS
 
 		[SerializeField]
 		AI ai;
-		AI AI { get { if (ai == null ) ai = GetComponent<AI>(); return ai; } }
+		AI AI { get { ai = (AI)GetComponent<PController>().AI; return ai; } }
 		[SerializeField]
 		Transform target;
 		
