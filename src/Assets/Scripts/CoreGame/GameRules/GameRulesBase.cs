@@ -142,7 +142,7 @@ namespace CyreLor
                 return;
             }
 
-            ExtensionsBase.Reaction(StaticType.UI, Message.BattleMessageRequest, player.NickName, performer.NickName, "label_kill", "/Textures/BattleIcons/AssaultRifle01_Icon", performer.TeamID);
+            ExtensionsBase.Reaction(StaticType.UI, Message.BattleMessageRequest, performer.NickName, player.NickName, "label_kill", "/Textures/BattleIcons/AssaultRifle01_Icon", performer.TeamID == ExtensionsBase.Instance<IConnector>(StaticType.Connector).Team ? 0 : 1);
         }
 
         public virtual void OnPlayerLoaded(INetPlayer player)
@@ -156,7 +156,7 @@ namespace CyreLor
 
             Debug.LogWarningFormat("OnPlayerLoaded: {0}; {1}/{2}",  player.NickName, players.Count,  minPlayers);
 
-            ExtensionsBase.Reaction(StaticType.UI, Message.BattleMessageRequest, player.NickName, "", "label_connected", "/Textures/BattleIcons/AssaultRifle01_Icon", player.TeamID);
+            ExtensionsBase.Reaction(StaticType.UI, Message.BattleMessageRequest, player.NickName, "", "label_connected", "/Textures/BattleIcons/AssaultRifle01_Icon", player.TeamID == ExtensionsBase.Instance<IConnector>(StaticType.Connector).Team ? 0 : 1);
 
             if (ExtensionsBase.Instance<IConnector>(StaticType.Connector).IsMaster == false)
             {
@@ -184,7 +184,7 @@ namespace CyreLor
                 return;
             }
 
-            ExtensionsBase.Reaction(StaticType.UI, Message.BattleMessageRequest, player.NickName, "", "label_disconnected", "/Textures/BattleIcons/AssaultRifle01_Icon", player.TeamID);
+            ExtensionsBase.Reaction(StaticType.UI, Message.BattleMessageRequest, player.NickName, "", "label_disconnected", "/Textures/BattleIcons/AssaultRifle01_Icon", player.TeamID == ExtensionsBase.Instance<IConnector>(StaticType.Connector).Team ? 0 : 1);
 
 
             players.Remove(viewID);
