@@ -175,7 +175,8 @@ namespace CyreLor.WEAPONS {
 			if (this.IsMine) {
 				StaticType.Input.AddSubscriber(CurrentWeapon);
 				StaticType.UI.AddSubscriber(CurrentWeapon);
-				StaticType.UI.Reaction(Message.WeaponChase, CurrentWeapon);
+				CurrentWeapon.PerformerId = GetComponent<INetPlayer>().Sync.ViewID;
+				StaticType.UI.Reaction(Message.WeaponChase, data == null ? -1 : data.Id, this.currentWeapon);
 			}
 		}
 
