@@ -27,7 +27,7 @@ namespace CyreLor.NET
 			{
 				if (nickName.IsNullOrEmpty())
 				{
-					nickName = pView.owner.NickName;
+					nickName = pView.owner != null ? pView.owner.NickName : name;
 				}
 				return nickName;
 			}
