@@ -59,6 +59,7 @@ namespace Game.Tests
 			SignIn("pilot");
 			Run("click WindowMain/Maps");
 			Run("click ItemMap(Clone)#1");
+			Run("click ItemMap(Clone)#3");
 			Assert.False(Find("ItemMap(Clone)").GetComponent<Toggle>().isOn);
 			Run("click WindowMode/Back");
 

@@ -1,0 +1,221 @@
+using System.Linq;
+using CyreLor;
+using CyreLor.BOTS;
+using CyreLor.WEAPONS;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class BattleTests : Start
+	{
+		static GameObject Find(string path) => UnityEngine.EventSystems.UIInteraction.FindByPath(path);
+
+		static string Text(string path) => Find(path).GetComponent<Text>().text;
+
+		static string Tmp(string path) => Find(path).GetComponent<TMPro.TextMeshProUGUI>().text;
+
+		/// <summary>Signs in and goes to battle on the map left on in WindowMode (1 arena, 2 hills, 3 royale: the others are switched off).</summary>
+		static GameObject ToBattle(int map)
+		{
+			Boot("panzers");
+			Run("wait 1");
+			Run("click WindowLogin/Login");
+			Run("type pilot");
+			Run("click WindowLogin/Password");
+			Run("type secret");
+			Run("click WindowLogin/SignIn");
+			Run("click WindowMain/Maps");
+			foreach (int other in new[] { 1, 2, 3 }.Where(m => m != map))
+				Run("click ItemMap(Clone)#" + other);
+			Run("click WindowMode/Back");
+			Run("click WindowMain/ToBattle");
+			Run("wait 1");
+			return Object.FindObjectOfType<FPController>().gameObject;
+		}
+
+		static void Fire()
+		{
+			Run("hold Mouse0");
+			Run("frames 1");
+			Run("release Mouse0");
+		}
+
+		static void Walk(string axis, float value, float seconds)
+		{
+			Run("axis " + axis + " " + value);
+			Run("wait " + seconds);
+			Run("axis " + axis + " 0");
+		}
+
+		static IWeaponBehaviour Weapon(GameObject unit) => unit.GetComponent<WeaponSwitcher>().CurrentWeapon;
+
+		static Transform Bot()
+		{
+			AISettings bot = null;
+			for (int i = 0; i < 1500 && bot == null; i++)
+			{
+				Run("frames 1");
+				bot = Object.FindObjectOfType<AISettings>();
+			}
+			return bot.transform;
+		}
+
+		/// <summary>Turns the view to the bot (5 of Mouse X a degree) and fires, until the bot is down.</summary>
+		static void Kill(Transform bot)
+		{
+			Transform view = Object.FindObjectOfType<FPCamera>().transform;
+			HitPointsSystem hp = bot.GetComponent<HitPointsSystem>();
+			for (int i = 0; i < 40 && hp.HitPoints.current > 0; i++)
+			{
+				Vector3 to = bot.position - view.position;
+				float turn = Mathf.DeltaAngle(view.eulerAngles.y, Mathf.Atan2(to.x, to.z) * Mathf.Rad2Deg);
+				Run("axis Mouse X " + (turn * 5).ToString(System.Globalization.CultureInfo.InvariantCulture));
+				Run("axis Mouse X 0");
+				Fire();
+				Run("wait 0.3");
+			}
+		}
+
+		[Fact]
+		public void S3_the_picked_rifle_fires_reloads_from_its_ammunition_a_picked_pistol_takes_its_place_and_the_wheel_switches_back()
+		{
+			GameObject unit = ToBattle(2);
+			Assert.Equal("rifle", ((Component)Weapon(unit)).name);
+
+			Fire();
+			Assert.Equal("4", Text("WindowHud/Ammo/Cage"));
+			Assert.Equal("10", Text("WindowHud/Ammo/Ammunition"));
+			Run("hold R");
+			Run("frames 1");
+			Run("release R");
+			Run("wait 1.1");
+			Fire();
+			Assert.Equal("4", Text("WindowHud/Ammo/Cage"));
+			Assert.Equal("9", Text("WindowHud/Ammo/Ammunition"));
+
+			Walk("Vertical", -1, 1.5f);
+			Transform hands = unit.transform.Find("View/WeaponContainer");
+			Assert.Equal("pistol", ((Component)Weapon(unit)).name);
+			Assert.False(hands.Find("rifle").gameObject.activeSelf);
+			Run("axis Mouse ScrollWheel 1");
+			Assert.Equal("rifle", ((Component)Weapon(unit)).name);
+			Assert.False(hands.Find("pistol").gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void S3_firing_with_an_empty_magazine_and_no_ammunition_left_does_nothing()
+		{
+			GameObject unit = ToBattle(2);
+			Walk("Vertical", -1, 1.5f);
+			for (int i = 0; i < 2; i++, Run("wait 0.6"))
+				Fire();
+			Run("wait 0.6");
+			Assert.Equal(2f, Weapon(unit).SettingsContainer.GetSetting(SettingName.Cage).current);
+			for (int i = 0; i < 2; i++, Run("wait 0.6"))
+				Fire();
+			Assert.Equal("0", Text("WindowHud/Ammo/Cage"));
+			Assert.Equal("0", Text("WindowHud/Ammo/Ammunition"));
+
+			Fire();
+			Run("wait 2");
+			Fire();
+			Assert.Equal("0", Text("WindowHud/Ammo/Cage"));
+			Assert.Equal(0f, Weapon(unit).SettingsContainer.GetSetting(SettingName.Cage).current);
+		}
+
+		[Fact]
+		public void S4_hits_wear_a_bot_down_it_dies_to_the_kill_feed_and_respawns_whole_a_shell_blast_destroys_the_barrel()
+		{
+			ToBattle(2);
+			Run("key Mouse1");
+			Run("wait 1");
+			Assert.Null(GameObject.Find("Barrel"));
+
+			Transform bot = Bot();
+			HitPointsSystem hp = bot.GetComponent<HitPointsSystem>();
+			Kill(bot);
+			Assert.Equal(0f, hp.HitPoints.current);
+			Assert.Contains(Object.FindObjectsOfType<CyreLor.UI.ItemBattleChat>(), item => item.transform.Find("Victim").GetComponent<Text>().text.Contains(bot.name));
+			Assert.Equal("Hit", Text("WindowBattleAchievements/Action"));
+
+			Run("wait 3.5");
+			Assert.Equal(100f, hp.HitPoints.current);
+			Assert.True(Vector3.Distance(new Vector3(15, 0.1f, -10), bot.position) < 4);
+		}
+
+		[Fact]
+		public void S5_team_deathmatch_counts_the_kill_for_the_team_runs_its_phases_on_the_timer_shows_the_result_pays_awards_and_leaves()
+		{
+			ToBattle(1);
+			IProfile profile = StaticType.Profile.Instance<IProfile>();
+			Kill(Bot());
+			Assert.Equal("1", Tmp("WindowHud/Info/Score0"));
+
+			for (int i = 0; i < 20 && Find("WindowAnnoncement/Label")?.GetComponent<TMPro.TextMeshProUGUI>().text != "Fight!"; i++)
+				Run("wait 0.5");
+			Assert.Equal("Fight!", Tmp("WindowAnnoncement/Label"));
+			Run("wait 1");
+			System.TimeSpan left = System.TimeSpan.Parse("00:" + Tmp("WindowHud/Timer"));
+			Run("wait 3");
+			Assert.Equal(left.TotalSeconds - 3, System.TimeSpan.Parse("00:" + Tmp("WindowHud/Timer")).TotalSeconds);
+			for (int i = 0; i < 60 && Find("WindowResult") == null; i++)
+				Run("wait 1");
+			Assert.Equal("1", Text("WindowResult/Teams/Team0"));
+			Assert.Equal("pilot", Text("WindowResult/Teams/Team0/ItemTeamPlayer(Clone)/Login"));
+			Assert.True(profile.Credits > 0);
+			Assert.True(profile.Expa > 0);
+
+			Run("wait 6");
+			Assert.Equal("lev_base", SceneManager.GetActiveScene().name);
+		}
+
+		[Fact]
+		public void S6_the_spawner_brings_bots_onto_a_way_and_they_patrol_its_points()
+		{
+			ToBattle(2);
+			Transform bot = Bot();
+			Assert.True(Vector3.Distance(new Vector3(10, 0, 15), bot.position) < 0.5f);
+			float nearest = float.MaxValue;
+			for (int i = 0; i < 40; i++, Run("wait 0.5"))
+				nearest = Mathf.Min(nearest, Vector3.Distance(bot.position, new Vector3(10, 0, -15)));
+			Assert.True(nearest < 1f);
+		}
+
+		[Fact]
+		public void S7_a_medkit_heals_by_ticks_the_gate_opens_on_the_use_key_an_ammo_box_and_a_rage_bonus_buff_the_weapon()
+		{
+			GameObject unit = ToBattle(2);
+			Clamper hp = unit.GetComponent<HitPointsSystem>().HitPoints;
+			Walk("Horizontal", -1, 1.5f);
+			Assert.Null(GameObject.Find("medkit"));
+			Run("wait 2.1");
+			Assert.Equal(133.1f, hp.current, 1);
+
+			Run("key E");
+			Assert.NotNull(Find("WindowBattleMenu/Resume"));
+			Run("click WindowBattleMenu/Resume");
+
+			Settings rifle = Weapon(unit).SettingsContainer.GetSettings();
+			Walk("Vertical", 1, 2);
+			Assert.Equal(20f, rifle[SettingName.Ammunition].current);
+			Walk("Vertical", 1, 2);
+			Assert.Equal(40f, Weapon(unit).SettingsContainer.GetSetting(SettingName.Damage).current);
+			Run("wait 5");
+			Assert.Equal(20f, Weapon(unit).SettingsContainer.GetSetting(SettingName.Damage).current);
+		}
+
+		[Fact]
+		public void S7_a_pick_up_past_the_inventory_weight_limit_is_refused()
+		{
+			GameObject unit = ToBattle(2);
+			Walk("Vertical", -1, 3.5f);
+			Assert.Equal("pistol", ((Component)Weapon(unit)).name);
+			GameObject bazooka = GameObject.Find("bazooka");
+			Assert.Null(bazooka.transform.parent);
+			Assert.True(bazooka.GetComponent<Collider>().enabled);
+		}
+	}
+}
