@@ -172,6 +172,22 @@ namespace Game.Tests
 			Assert.Equal("lev_base", SceneManager.GetActiveScene().name);
 		}
 
+		[Theory]
+		[InlineData(2)]
+		[InlineData(3)]
+		public void S5_deathmatch_and_battle_royale_keep_no_team_score_and_go_from_waiting_to_the_result_with_awards(int map)
+		{
+			ToBattle(map);
+			Kill(Bot());
+			Assert.Equal("0", Tmp("WindowHud/Info/Score0"));
+			for (int i = 0; i < 200 && Find("WindowResult") == null; i++)
+				Run("wait 1");
+			Assert.Empty(Find("WindowResult/Teams").GetComponentsInChildren<CyreLor.UI.ItemTeamPlayer>());
+			Assert.True(StaticType.Profile.Instance<IProfile>().Credits > 0);
+			Run("wait 61");
+			Assert.Equal("lev_base", SceneManager.GetActiveScene().name);
+		}
+
 		[Fact]
 		public void S6_the_spawner_brings_bots_onto_a_way_and_they_patrol_its_points()
 		{
