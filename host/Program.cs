@@ -23,6 +23,7 @@ namespace Host
 				Console.Error.WriteLine("usage: Host GAME   (GAME: " + string.Join(", ", Builds().Properties().Select(p => p.Name)) + ")");
 				return 2;
 			}
+			InstallBundles();
 			Start(scenes);
 			string line;
 			while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
@@ -39,6 +40,21 @@ namespace Host
 
 		/// <summary>A game's scenes in build order (Assets/Scenes/builds.json), or null for an unknown game.</summary>
 		public static string[] Scenes(string game) => Builds()[game]?.ToObject<string[]>();
+
+		/// <summary>
+		/// The asset bundles a device keeps from the games' download server, which is not rebuilt: the bundles that ship in
+		/// StreamingAssets are put where the games read downloaded ones (persistentDataPath/assetbundles), unless there already.
+		/// </summary>
+		public static void InstallBundles()
+		{
+			string folder = System.IO.Path.Combine(Application.persistentDataPath, "assetbundles");
+			Directory.CreateDirectory(folder);
+			foreach (string bundle in Directory.GetFiles(Application.streamingAssetsPath))
+			{
+				string installed = System.IO.Path.Combine(folder, System.IO.Path.GetFileName(bundle));
+				if (!File.Exists(installed)) File.Copy(bundle, installed);
+			}
+		}
 
 		/// <summary>The build's scenes (index 0 is the boot scene): loads the first and wakes it.</summary>
 		public static void Start(string[] scenes)

@@ -20,9 +20,7 @@ namespace Game.Tests
 
 		static void BootWithBundle()
 		{
-			string folder = Path.Combine(Application.persistentDataPath, "assetbundles");
-			Directory.CreateDirectory(folder);
-			File.Copy(Path.Combine(Application.streamingAssetsPath, "craft"), Path.Combine(folder, "craft"));
+			Host.Program.InstallBundles();
 			Boot("craft");
 			Run("wait 1");
 		}

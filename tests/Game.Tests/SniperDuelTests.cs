@@ -1,6 +1,5 @@
 using CyreLor;
 using CyreLor.UI;
-using System.IO;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -18,10 +17,7 @@ namespace Game.Tests
 
 		static void SignedIn()
 		{
-			string folder = Path.Combine(Application.persistentDataPath, "assetbundles");
-			Directory.CreateDirectory(folder);
-			foreach (string bundle in new[] { "sniperduel_units", "sniperduel_weapons" })
-				File.Copy(Path.Combine(Application.streamingAssetsPath, bundle), Path.Combine(folder, bundle));
+			Host.Program.InstallBundles();
 			Boot("sniperduel");
 			foreach (string command in new[] { "wait 1", "click Login", "type sniper", "click Password", "type secret", "click SignIn", "wait 1" })
 				Run(command);
