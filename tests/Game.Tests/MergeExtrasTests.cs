@@ -82,7 +82,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void M6_a_permanent_bonus_grade_bought_for_gems_raises_its_multiplier_and_offers_the_next_grade()
+		public void M6_a_permanent_bonus_grade_bought_for_gems_raises_its_multiplier_offers_the_next_grade_and_is_congratulated()
 		{
 			ToBoard();
 			Run("click TycoonButton");
@@ -92,6 +92,8 @@ namespace Game.Tests
 			Assert.Equal(1.5f, Bonus(SettingName.OfflineEarning));
 			Assert.Equal(5, Resource("resources.gems").Value);
 			Assert.Equal("10", Text("ItemPriceTycoonView[offlineEarnings.2]/textRight"));
+			Run("click WindowShopTycoon/Close");
+			Assert.Equal("Offline earning +50%", Text("WindowCongratulation/txtUpgradeDescription"));
 		}
 
 		[Fact]
