@@ -491,8 +491,10 @@ namespace CyreLor
 
             private void Start()
             {
-                ExtensionsBase.Instance<IGameManager>(StaticType.GameManager).AddSubscriber(this);
-                SetCurrent(ExtensionsBase.Instance<IGameManager>(StaticType.GameManager).Current);
+                ExtensionsBase.AddSubscriber(StaticType.GameManager, this);
+                ExtensionsBase.AddSubscriber(StaticType.Master, this);
+                if (ExtensionsBase.Exists(StaticType.GameManager))
+                    SetCurrent(ExtensionsBase.Instance<IGameManager>(StaticType.GameManager).Current);
             }
 
             private void SetCurrent(IUnitController current)

@@ -227,7 +227,7 @@ namespace CyreLor.WEAPONS {
 				this.actions[i].Execute();
 			}
 
-			this.Event(Message.UpdateAmmo);
+			this.Event(Message.UpdateAmmo, this.settings);
 		}
 
 		public virtual void Prepare() {}
