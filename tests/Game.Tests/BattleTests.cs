@@ -92,6 +92,7 @@ namespace Game.Tests
 			Run("frames 1");
 			Run("release R");
 			Run("wait 1.1");
+			Assert.Equal("5/9", Text("WindowHud/Shells"));
 			Fire();
 			Assert.Equal("4", Text("WindowHud/Ammo/Cage"));
 			Assert.Equal("9", Text("WindowHud/Ammo/Ammunition"));
