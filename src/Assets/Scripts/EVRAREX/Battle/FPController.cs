@@ -45,6 +45,7 @@ namespace CyreLor
             if ( IsMine )
             {
                 SetControlled(true);
+                GetComponentInChildren<IWeaponBehaviour>().PerformerId = NetPlayer.Sync.ViewID;
 
                 GetComponent<HitPointsSystem>().AddSubscriber(this);
             }
