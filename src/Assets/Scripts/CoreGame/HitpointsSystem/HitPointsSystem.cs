@@ -248,6 +248,9 @@ namespace CyreLor
                 case Message.Respawn:
                     Respawn();
                     break;
+                case Message.Choose:
+                    SendHitPoints();
+                    break;
             }
         }
 
@@ -405,6 +408,7 @@ namespace CyreLor
             if (StaticType.Master.Exists())
             {
                 StaticType.Master.Instance<IMaster>().AddHPSystem(this);
+                StaticType.Master.AddSubscriber(this);
             }
 
             SendHitPoints();
@@ -426,6 +430,7 @@ namespace CyreLor
             if (StaticType.Master.Exists())
             {
                 StaticType.Master.Instance<IMaster>().RemoveHPSystem(this);
+                StaticType.Master.RemoveSubscriber(this);
             }
         }
 
