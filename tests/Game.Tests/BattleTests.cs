@@ -128,12 +128,16 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void S4_hits_wear_a_bot_down_it_dies_to_the_kill_feed_and_respawns_whole_a_shell_blast_destroys_the_barrel()
+		public void S4_hits_wear_a_bot_down_it_dies_to_the_kill_feed_and_respawns_whole_a_shell_blast_destroys_the_barrel_and_hurts_the_shooter_beside_it()
 		{
-			ToBattle(2);
+			Clamper own = ToBattle(2).GetComponent<HitPointsSystem>().HitPoints;
+			Assert.Equal("100", Text("WindowHud/Health/Current"));
+			Walk("Vertical", 1, 8);
 			Run("key Mouse1");
 			Run("wait 1");
 			Assert.Null(GameObject.Find("Barrel"));
+			Assert.InRange(own.current, 40, 50);
+			Assert.Equal(Mathf.Floor(own.current).ToString(), Text("WindowHud/Health/Current"));
 
 			Transform bot = Bot();
 			HitPointsSystem hp = bot.GetComponent<HitPointsSystem>();
