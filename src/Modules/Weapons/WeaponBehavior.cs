@@ -148,6 +148,7 @@ namespace CyreLor.WEAPONS {
 		private void Start() {
 			this.Weapon = WeaponLogic.Create(this.PerformerId, this.type, this.points, this.SettingsContainer.GetSettings(), this.mask, this.hit, this.shellId, null);
 			this.Weapon.Subscribe();
+			this.Weapon.AddSubscriber(this);
 
 			AddSubscriber(GetComponentInChildren<IAnimatorSubscriber>());
 			AddSubscriber(GetComponentInChildren<IEffectSettings>());
