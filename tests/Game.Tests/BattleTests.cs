@@ -93,6 +93,7 @@ namespace Game.Tests
 			Run("release R");
 			Run("wait 1.1");
 			Assert.Equal("5/9", Text("WindowHud/Shells"));
+			Assert.Equal("5", Text("WindowHud/Ammo/Cage"));
 			Fire();
 			Assert.Equal("4", Text("WindowHud/Ammo/Cage"));
 			Assert.Equal("9", Text("WindowHud/Ammo/Ammunition"));
