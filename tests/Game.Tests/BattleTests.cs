@@ -129,11 +129,13 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void S4_hits_wear_a_bot_down_it_dies_to_the_kill_feed_and_respawns_whole_a_shell_blast_destroys_the_barrel_and_hurts_the_shooter_beside_it()
+		public void S4_the_shooter_breaks_a_fence_his_shell_blast_destroys_the_barrel_and_hurts_him_on_the_HUD_hits_wear_a_bot_down_to_the_kill_feed_and_it_respawns_whole()
 		{
 			Clamper own = ToBattle(2).GetComponent<HitPointsSystem>().HitPoints;
 			Assert.Equal("100", Text("WindowHud/Health/Current"));
+			Assert.NotNull(GameObject.Find("Boards"));
 			Walk("Vertical", 1, 8);
+			Assert.Null(GameObject.Find("Boards"));
 			Run("key Mouse1");
 			Run("wait 1");
 			Assert.Null(GameObject.Find("Barrel"));
