@@ -294,6 +294,7 @@ namespace CyreLor.WEAPONS {
 				} break;
 				case Message.Button: {
 					this.ButtonProcess(parameters);
+					this.Event(message, parameters);
 				} break;
 			}
 		}
