@@ -85,7 +85,9 @@ namespace Game.Tests
 			GameObject unit = ToBattle(2);
 			Assert.Equal("rifle", ((Component)Weapon(unit)).name);
 
+			Assert.False(unit.transform.Find("View/Cannon/Beam").gameObject.activeSelf);
 			Fire();
+			Assert.True(unit.transform.Find("View/Cannon/Beam").gameObject.activeSelf);
 			Assert.Equal("4", Text("WindowHud/Ammo/Cage"));
 			Assert.Equal("10", Text("WindowHud/Ammo/Ammunition"));
 			Run("hold R");
