@@ -145,7 +145,8 @@ namespace CyreLor.INTERACTIVES
             StaticType.GameManager.AddSubscriber(this);
             StaticType.Master.AddSubscriber(this);
 
-            SetController(StaticType.GameManager.Instance<IGameManager>().CurrentTransform);
+            if (StaticType.GameManager.Exists())
+                SetController(StaticType.GameManager.Instance<IGameManager>().CurrentTransform);
 
             AddSubscriber(StaticType.Master.Instance());
         }
