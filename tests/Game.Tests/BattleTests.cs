@@ -85,13 +85,17 @@ namespace Game.Tests
 			GameObject unit = ToBattle(2);
 			Assert.Equal("rifle", ((Component)Weapon(unit)).name);
 
+			Assert.False(unit.transform.Find("View/Cannon/Beam").gameObject.activeSelf);
 			Fire();
+			Assert.True(unit.transform.Find("View/Cannon/Beam").gameObject.activeSelf);
 			Assert.Equal("4", Text("WindowHud/Ammo/Cage"));
 			Assert.Equal("10", Text("WindowHud/Ammo/Ammunition"));
 			Run("hold R");
 			Run("frames 1");
 			Run("release R");
 			Run("wait 1.1");
+			Assert.Equal("5/9", Text("WindowHud/Shells"));
+			Assert.Equal("5", Text("WindowHud/Ammo/Cage"));
 			Fire();
 			Assert.Equal("4", Text("WindowHud/Ammo/Cage"));
 			Assert.Equal("9", Text("WindowHud/Ammo/Ammunition"));
@@ -127,12 +131,18 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void S4_hits_wear_a_bot_down_it_dies_to_the_kill_feed_and_respawns_whole_a_shell_blast_destroys_the_barrel()
+		public void S4_the_shooter_breaks_a_fence_his_shell_blast_destroys_the_barrel_and_hurts_him_on_the_HUD_hits_wear_a_bot_down_to_the_kill_feed_and_it_respawns_whole()
 		{
-			ToBattle(2);
+			Clamper own = ToBattle(2).GetComponent<HitPointsSystem>().HitPoints;
+			Assert.Equal("100", Text("WindowHud/Health/Current"));
+			Assert.NotNull(GameObject.Find("Boards"));
+			Walk("Vertical", 1, 8);
+			Assert.Null(GameObject.Find("Boards"));
 			Run("key Mouse1");
 			Run("wait 1");
 			Assert.Null(GameObject.Find("Barrel"));
+			Assert.InRange(own.current, 40, 50);
+			Assert.Equal(Mathf.Floor(own.current).ToString(), Text("WindowHud/Health/Current"));
 
 			Transform bot = Bot();
 			HitPointsSystem hp = bot.GetComponent<HitPointsSystem>();
