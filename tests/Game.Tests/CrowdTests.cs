@@ -88,10 +88,14 @@ namespace Game.Tests
 		[Fact]
 		public void C2_a_round_counts_down_while_bots_move_and_the_crowd_picks_up_a_gift_and_recruits()
 		{
-			ToHangar();
+			ToHangar(3);
 			Run("click Play");
 			Run("wait 1");
 			Assert.Equal("01:59", Text("WindowBattle/Timer/Text"));
+			var top = UnityEngine.Object.FindObjectsOfType<CyreLor.UI.ItemTopPlayer>().Select(r => r.transform).OrderBy(r => r.GetSiblingIndex());
+			Assert.Equal(Players.Select(p => p.Count.ToString()).OrderByDescending(int.Parse).Take(3), top.Select(r => r.Find("Count").GetComponent<TMPro.TextMeshProUGUI>().text));
+			Assert.Equal(Players.Length, UnityEngine.Object.FindObjectsOfType<CyreLor.UI.ItemContextPlayer>().Length);
+			Assert.Equal(Me.Count.ToString(), Text("Context/" + Me.name + "/Points/Count"));
 			Vector3 bot = Players.First(p => p.name == "bot_1").transform.position;
 
 			UnitGift gift = UnityEngine.Object.FindObjectsOfType<UnitGift>().OrderBy(g => (g.transform.position - Me.transform.position).magnitude).First();
@@ -156,14 +160,16 @@ namespace Game.Tests
 			Run("click Play");
 			Run("wait 10");
 			string[] bots = Players.Where(p => !p.Controller.IsMine).Select(p => p.Nick).ToArray();
+			int alive = bots.Length;
 			for (int i = 0; i < 300 && !Shows("WindowOwnKilled"); i++)
 			{
+				alive = Players.Count(p => !p.Controller.IsMine && !p.IsDead);
 				Steer(Players.Where(p => !p.Controller.IsMine && !p.IsDead).OrderByDescending(p => p.Count).First().transform.position);
 				Run("wait 0.2");
 			}
 
 			Assert.Contains(Text("WindowOwnKilled/Killer"), bots);
-			Assert.Equal((bots.Length + 1).ToString(), Text("WindowOwnKilled/Place"));
+			Assert.Equal((alive + 1).ToString(), Text("WindowOwnKilled/Place"));
 			Assert.Equal("20", Text("WindowOwnKilled/Reward"));
 
 			Run("click WindowOwnKilled/OK");
@@ -273,17 +279,18 @@ namespace Game.Tests
 			Run("wait 1.5");
 			PlayerCrowd bot = Players.Where(p => !p.Controller.IsMine && p.Count > 1).OrderBy(p => p.Count).First();
 			Assert.True(bot.Count < Me.Count);
+			string marker = "Context/" + bot.name;
+			Assert.True(Shows(marker));
 
 			Reach(bot);
 			Assert.False(bot.IsDead);
 			Assert.Equal(0, Long("longs.kills"));
 
-			for (int i = 0; i < 20 && bot.Count > 1; i++)
-				Reach(UnityEngine.Object.FindObjectsOfType<ColliderInfo>().First(u => u.AI != null && u.AI.Owner == bot.Controller));
+			for (int i = 0; i < 40 && !bot.IsDead; i++)
+				Reach(bot.Count > 1 ? UnityEngine.Object.FindObjectsOfType<ColliderInfo>().First(u => u.AI != null && u.AI.Owner == bot.Controller) : bot);
 			Assert.True(Long("longs.steals") > 0);
-
-			Reach(bot);
 			Assert.True(bot.IsDead);
+			Assert.False(Shows(marker));
 			Assert.Equal(1, Long("longs.kills"));
 			Assert.Equal("You killed", Text("WindowInformer/Top"));
 			Assert.Equal(bot.Nick, Text("WindowInformer/Bottom"));
