@@ -11,7 +11,8 @@ using UnityEngine.SceneManagement;
 namespace Host
 {
 	/// <summary>
-	/// Does Unity's part and no more: loads the game's boot scene and runs the frame loop, on commands read one a line.
+	/// Does Unity's part and no more: loads the game's boot scene and runs the frame loop, on commands read one a line
+	/// (and, in place of the download server, installs the shipped asset bundles).
 	/// </summary>
 	public static class Program
 	{
