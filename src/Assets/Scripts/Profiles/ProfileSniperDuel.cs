@@ -3,43 +3,11 @@ using UnityEngine;
 
 namespace CyreLor
 {
-    public class ProfileSniperDuel : ProfileBase, IProfile
+    public class ProfileSniperDuel : ProfileShooter
     {
-        [SerializeField] private int slots = 3;
-
         private DataWeapons weapons = new DataWeapons();
 
-        public int Slots => slots;
-
-        public int Expa
-        {
-            get => (int)Resource("resources.experience").Value;
-            set => Resource("resources.experience").Set(value);
-        }
-
-        public int Credits
-        {
-            get => (int)Resource("resources.credits").Value;
-            set => Resource("resources.credits").Set(value);
-        }
-
-        public string Login
-        {
-            get => GetDatas<DataStrings>(ReferenceType.Strings).GetItem<DataString>("strings.login").Value;
-            set => GetDatas<DataStrings>(ReferenceType.Strings).GetItem<DataString>("strings.login").Set(value);
-        }
-
-        private DataResource Resource(string id)
-        {
-            return GetDatas<DataResources>(ReferenceType.Resources).GetItem<DataResource>(id);
-        }
-
-        public void AddExpa(int delta)
-        {
-            Resource("resources.experience").Increment(delta);
-        }
-
-        public int GetWeaponIdInSlot(WeaponSlot slot)
+        public override int GetWeaponIdInSlot(WeaponSlot slot)
         {
             IEntitiesContainer entities = CyreLor.StaticType.Entities.Instance<IEntitiesContainer>();
 
@@ -52,25 +20,11 @@ namespace CyreLor
             return entities.GetDefaultWeaponInSlot(slot);
         }
 
-        public bool ItemUsed(int itemID)
+        public override bool ItemUsed(int itemID)
         {
             IShopEntity entity = CyreLor.StaticType.Entities.Instance<IEntitiesContainer>().GetShopEntityByID(itemID);
 
             return CyreLor.StaticType.StackController.Instance<IStackController>().GetSlotID(itemID) >= 0 || (entity != null && GetWeaponIdInSlot(entity.Slot) == itemID);
-        }
-
-        public int GetItemIdInSlot(CustomizeType type)
-        {
-            SaveInt state = new SaveInt(SaveKey.Slot, (int)type);
-            state.SetDepth(new SaveInt(SaveKey.Skin, -1));
-            return state.Load(-1);
-        }
-
-        public void SetItemIdToSlot(CustomizeType type, int id)
-        {
-            SaveInt state = new SaveInt(SaveKey.Slot, (int)type);
-            state.SetDepth(new SaveInt(SaveKey.Skin, id));
-            state.Save();
         }
 
         public override void Reaction(Message message, params object[] parameters)
@@ -89,12 +43,6 @@ namespace CyreLor
                         break;
                 }
             }
-        }
-
-        protected override void Awake()
-        {
-            base.Awake();
-            StaticContainer.Set(CyreLor.StaticType.Profile, this);
         }
 
         protected override void Subscribe()
@@ -133,8 +81,6 @@ namespace CyreLor
         protected override void OnDestroy()
         {
             CyreLor.StaticType.Console.RemoveSubscriber(this);
-            if (ReferenceEquals(StaticContainer.Get(CyreLor.StaticType.Profile), this))
-                StaticContainer.Set(CyreLor.StaticType.Profile, null);
             base.OnDestroy();
         }
     }

@@ -1,88 +1,23 @@
 using System.Collections.Generic;
-using UnityEngine;
 
 namespace CyreLor
 {
-    public class ProfilePanzers : ProfileBase, IProfile
+    public class ProfilePanzers : ProfileShooter
     {
-        [SerializeField] private int slots = 2;
-
-        public int Slots => slots;
-
-        public int Expa
-        {
-            get => (int)Resource("resources.experience").Value;
-            set => Resource("resources.experience").Set(value);
-        }
-
-        public int Credits
-        {
-            get => (int)Resource("resources.credits").Value;
-            set => Resource("resources.credits").Set(value);
-        }
-
-        public string Login
-        {
-            get => GetDatas<DataStrings>(ReferenceType.Strings).GetItem<DataString>("strings.login").Value;
-            set => GetDatas<DataStrings>(ReferenceType.Strings).GetItem<DataString>("strings.login").Set(value);
-        }
-
-        private DataResource Resource(string id)
-        {
-            return GetDatas<DataResources>(ReferenceType.Resources).GetItem<DataResource>(id);
-        }
-
-        public void AddExpa(int delta)
-        {
-            Resource("resources.experience").Increment(delta);
-        }
-
-        public int GetWeaponIdInSlot(WeaponSlot slot)
+        public override int GetWeaponIdInSlot(WeaponSlot slot)
         {
             return Load(SaveKey.Weapon, (int)slot);
         }
 
-        public bool ItemUsed(int itemID)
+        public override bool ItemUsed(int itemID)
         {
-            for (int i = 0; i < slots; i++)
+            for (int i = 0; i < Slots; i++)
             {
                 if (Load(SaveKey.Weapon, i) == itemID)
                     return true;
             }
 
             return false;
-        }
-
-        public int GetItemIdInSlot(CustomizeType type)
-        {
-            return Load(SaveKey.Skin, (int)type);
-        }
-
-        public void SetItemIdToSlot(CustomizeType type, int id)
-        {
-            SaveInt state = new SaveInt(SaveKey.Slot, (int)type);
-            state.SetDepth(new SaveInt(SaveKey.Skin, id));
-            state.Save();
-        }
-
-        private int Load(SaveKey key, int slot)
-        {
-            SaveInt state = new SaveInt(SaveKey.Slot, slot);
-            state.SetDepth(new SaveInt(key, -1));
-            return state.Load(-1);
-        }
-
-        protected override void Awake()
-        {
-            base.Awake();
-            StaticContainer.Set(CyreLor.StaticType.Profile, this);
-        }
-
-        protected override void OnDestroy()
-        {
-            if (ReferenceEquals(StaticContainer.Get(CyreLor.StaticType.Profile), this))
-                StaticContainer.Set(CyreLor.StaticType.Profile, null);
-            base.OnDestroy();
         }
 
         public override void Deserealize(Dictionary<string, object> data)
