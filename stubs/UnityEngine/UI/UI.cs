@@ -312,7 +312,8 @@ namespace UnityEngine.UI
 		}
 	}
 
-	public class InputField : Selectable
+	/// <summary>The text entry that InputField and TMP_InputField share.</summary>
+	public abstract class InputFieldBase : Selectable
 	{
 		[Serializable]
 		public class OnChangeEvent : UnityEvent<string> { }
@@ -343,8 +344,15 @@ namespace UnityEngine.UI
 
 		internal override bool TypeText(string typed)
 		{
-			foreach (char c in typed) text = m_Text + c;
+			foreach (char c in typed) text = Typed(m_Text, c);
 			return true;
 		}
+
+		/// <summary>The text after one typed character.</summary>
+		protected virtual string Typed(string text, char c) => text + c;
+	}
+
+	public class InputField : InputFieldBase
+	{
 	}
 }
