@@ -230,6 +230,10 @@ namespace Game.Tests
 			Run("wait 1");
 			Assert.Equal(Page.Base, CurrentPage);
 			Run("click Workers");
+			Run("wait 1");
+			Assert.True(Shown("WindowWorkers"));
+			Run("key Escape");
+			Run("wait 1");
 
 			Assert.Equal(Page.PR, CurrentPage);
 			Assert.True(Shown("WindowPR"));

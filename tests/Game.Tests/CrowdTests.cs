@@ -30,12 +30,12 @@ namespace Game.Tests
 
 		static PlayerCrowd Me => Players.First(p => p.Controller.IsMine);
 
-		/// <summary>First run: privacy agreed, the first skin's congratulation closed, the hangar shown.</summary>
+		/// <summary>First run: privacy agreed, the first skins' congratulations closed, the hangar shown.</summary>
 		static void ToHangar(int seed = 1)
 		{
 			UnityEngine.Random.InitState(seed);
 			Boot("crowd");
-			foreach (string command in new[] { "wait 1", "click Agree", "wait 1", "click WindowSkinUnlocked/OK", "wait 1" })
+			foreach (string command in new[] { "wait 1", "click Agree", "wait 1", "click WindowSkinUnlocked/OK", "wait 1", "click WindowSkinUnlocked/OK", "wait 1" })
 				Run(command);
 		}
 

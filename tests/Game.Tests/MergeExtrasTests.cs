@@ -190,6 +190,7 @@ namespace Game.Tests
 				+ "\"slots\": {\"items\": [{\"id\": \"0\", \"referenceId\": \"slots.usual\", \"unitId\": \"units.ship004\", \"state\": 1}, {\"id\": \"1\", \"referenceId\": \"slots.usual\", \"unitId\": \"units.ship004\", \"state\": 1}]}");
 			Drag(0, "Slot[1]/ItemUnitMergeGames");
 			Run("wait 1");
+			Run("click WindowLevelUp/Close");
 			Run("click WindowNewResearch/Close");
 			Run("click WindowRateUs/okButton");
 
@@ -278,6 +279,25 @@ namespace Game.Tests
 			Run("click buttonMax");
 			Run("click buttonPlus");
 			Assert.Equal("3", Text("WindowConverter/textFullReward"));
+		}
+
+		[Fact]
+		public void M8_a_grades_congratulation_waits_for_the_shop_to_close_and_leaves_the_converter_opened_meanwhile()
+		{
+			ToBoard();
+			Run("click Shop");
+			Run("click TabOthers");
+			foreach (string command in new[] { "ItemShopOthers[permanentBonuses.trackEarning.grades.1]/buttonBuy", "buttonPlus", "buttonPlus", "buttonExchange", "exitButton" })
+				Run("click " + command);
+			Run("click ItemShopOthers[permanentBonuses.trackEarning.grades.1]/buttonBuy");
+			Run("click ItemShopOthers[permanentBonuses.unitsDiscount.grades.1]/buttonBuy");
+			Run("wait 1");
+
+			Assert.True(Shown("WindowConverter"));
+			Assert.False(Shown("WindowCongratulation"));
+			Run("click exitButton");
+			Run("click WindowShop/Close");
+			Assert.Equal("Earnings +10%", Text("WindowCongratulation/txtUpgradeDescription"));
 		}
 
 		[Fact]

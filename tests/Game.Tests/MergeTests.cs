@@ -217,10 +217,14 @@ namespace Game.Tests
 			Run("click WindowNewResearch/Close");
 			Drag(2, "Slot[3]/ItemUnitMergeGames");
 			Run("wait 1");
+			Run("click WindowLevelUp/Close");
 			Drag(1, "Slot[3]/ItemUnitMergeGames");
 			Run("wait 1");
 
 			Assert.True(Shown("FeatureChecker/RandomBonuses"));
+			Assert.Equal("4", Text("WindowLevelUp/txtUserLevel"));
+			Run("click WindowLevelUp/Close");
+			Assert.Equal("Yacht", Text("WindowNewResearch/Name"));
 			Run("click WindowNewResearch/Close");
 			Assert.Equal("Random bonuses are open", Text("WindowCongratulationFeature/Text"));
 		}

@@ -4,7 +4,8 @@ using System.Collections.Generic;
 namespace CyreLor
 {
     /// <summary>
-    /// Holds messages (mostly page requests) until a window closes; immediate ones go out on the next frame
+    /// Holds messages (mostly page requests) until a window closes; immediate ones go out on the next frame.
+    /// One at a time: while the window of a sent one is open, the rest wait for it to close
     /// </summary>
     public class EventsQueue : StaticBehaviour, IEventsQueue
     {
@@ -17,6 +18,7 @@ namespace CyreLor
 
         private readonly List<QueuedEvent> queue = new List<QueuedEvent>();
         private readonly List<QueuedEvent> immediates = new List<QueuedEvent>();
+        private bool sent;
 
         public override StaticType StaticType => StaticType.EventsQueue;
 
@@ -32,11 +34,13 @@ namespace CyreLor
 
         public void SendFromQueue()
         {
-            if (queue.Count == 0)
+            sent = false;
+            if (immediates.Count > 0 || queue.Count == 0)
                 return;
 
             QueuedEvent next = queue[0];
             queue.RemoveAt(0);
+            sent = true;
             StartCoroutine(Send(next));
         }
 
@@ -51,11 +55,13 @@ namespace CyreLor
 
         private void Update()
         {
-            foreach (QueuedEvent next in immediates.ToArray())
-            {
-                immediates.Remove(next);
-                next.emitter.Reaction(next.message, next.parameters);
-            }
+            if (sent || immediates.Count == 0)
+                return;
+
+            QueuedEvent next = immediates[0];
+            immediates.RemoveAt(0);
+            sent = true;
+            next.emitter.Reaction(next.message, next.parameters);
         }
     }
 }

@@ -150,7 +150,7 @@ namespace CyreLor.UI
         {
             if (type != WindowType.None)
                 StaticType.UI.Event(Message.WindowClosed, type);
-            if (StaticType.EventsQueue.Exists())
+            if (StaticType.EventsQueue.Exists() && firstHideComplete && (parameters.Length == 0 || parameters.Get<Page>(0) == pageOnClose))
                 StaticType.EventsQueue.Instance<IEventsQueue>().SendFromQueue();
             if (soundHide >= 0 && firstHideComplete)
                 StaticType.Sounds.Instance<ISounds>().Play(soundHide);
