@@ -102,6 +102,7 @@ namespace Game.Tests
 			Run("click Yes");
 
 			Assert.Equal(ItemShopState.Priced, Entity(3).State);
+			Assert.Equal(0.1f, At("WindowAccountInfo/expa").GetComponent<UnityEngine.UI.Image>().fillAmount, 3);
 		}
 
 		[Fact]

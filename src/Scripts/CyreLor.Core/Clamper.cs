@@ -16,9 +16,9 @@ namespace CyreLor
         public float Max { get { return max; } set { max = value; } }
 
         /// <summary>
-        /// current / max
+        /// The share of the way from min to max that current stands at
         /// </summary>
-        public float Percent => max != 0f ? current / max : 0f;
+        public float Percent => max != min ? (current - min) / (max - min) : 0f;
 
         public bool Peaked => current >= max;
 
