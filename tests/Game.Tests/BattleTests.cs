@@ -211,24 +211,30 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void S7_a_medkit_heals_by_ticks_the_gate_opens_on_the_use_key_an_ammo_box_and_a_rage_bonus_buff_the_weapon()
+		public void S7_a_medkit_taken_at_full_health_leaves_it_full_the_gate_opens_on_the_use_key_an_ammo_box_and_a_rage_bonus_buff_the_weapon()
 		{
 			GameObject unit = ToBattle(2);
 			Clamper hp = unit.GetComponent<HitPointsSystem>().HitPoints;
+			Fire();
+			Run("hold R");
+			Run("frames 1");
+			Run("release R");
+			Run("wait 1.1");
 			Walk("Horizontal", -1, 1.5f);
 			Assert.Null(GameObject.Find("medkit"));
 			Run("wait 2.1");
-			Assert.Equal(133.1f, hp.current, 1);
+			Assert.Equal(100f, hp.current);
 
 			Run("key E");
 			Assert.NotNull(Find("WindowBattleMenu/Resume"));
 			Run("click WindowBattleMenu/Resume");
 
 			Settings rifle = Weapon(unit).SettingsContainer.GetSettings();
+			Assert.Equal(9f, rifle[SettingName.Ammunition].current);
 			Walk("Vertical", 1, 2);
-			Assert.Equal(20f, rifle[SettingName.Ammunition].current);
+			Assert.Equal(10f, rifle[SettingName.Ammunition].current);
 			Walk("Vertical", 1, 2);
-			Assert.Equal(40f, Weapon(unit).SettingsContainer.GetSetting(SettingName.Damage).current);
+			Assert.Equal(30f, Weapon(unit).SettingsContainer.GetSetting(SettingName.Damage).current);
 			Run("wait 5");
 			Assert.Equal(20f, Weapon(unit).SettingsContainer.GetSetting(SettingName.Damage).current);
 		}

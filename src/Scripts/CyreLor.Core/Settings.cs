@@ -78,7 +78,7 @@ namespace CyreLor
             {
                 Clamper target = this[setting.Name];
                 if (target != null)
-                    target.current += target.current * setting.Value.current;
+                    target.Plus(target.current * setting.Value.current);
             }
         }
 
