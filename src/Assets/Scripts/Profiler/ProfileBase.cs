@@ -175,6 +175,7 @@ namespace CyreLor
 
             Subscribe();
             Save();
+            ExtensionsBase.Reaction(CyreLor.StaticType.UI, Message.StartLogIn);
 
             StopCoroutine(waiter);
 
