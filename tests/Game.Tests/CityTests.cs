@@ -125,6 +125,21 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void F6_what_changed_just_before_Yes_quits_is_there_at_the_next_start()
+		{
+			ToMainMenu();
+			Run("click Settings");
+			Run("click MusicToggle");
+			Run("click Ok");
+			Run("click Exit");
+			Run("click Yes");
+
+			Restart("city");
+			Run("wait 1");
+			Assert.False(Bool("bools.settings.music"));
+		}
+
+		[Fact]
 		public void F7_the_console_runs_typed_cheats_walks_its_history_and_completes_from_hints()
 		{
 			ToMainMenu();

@@ -234,6 +234,14 @@ namespace CyreLor
             }
         }
 
+        private void OnApplicationQuit()
+        {
+            if (changed)
+            {
+                ExtensionsBase.Instance<IFiles>(CyreLor.StaticType.Files).PutIntoFile(FileType.Profile, Serialize());
+            }
+        }
+
         protected override void OnDestroy ()
         {   
             if(resources != null)
