@@ -34,6 +34,7 @@ namespace Host
 				Console.WriteLine("> " + line);
 				if (!Run(line)) break;
 			}
+			if (!Engine.QuitRequested) Application.Quit();
 			return 0;
 		}
 
