@@ -80,7 +80,7 @@ namespace CyreLor.CONSOLE
 
         public FileDebug(string path)
         {
-            stream = new FileStream(path, FileMode.OpenOrCreate, FileAccess.ReadWrite);
+            stream = new FileStream(path, FileMode.Create, FileAccess.ReadWrite);
             writer = new StreamWriter(stream);
         }
 
