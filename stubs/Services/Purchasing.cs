@@ -1,5 +1,5 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing, the API before v4): billing is not rebuilt. The store initializes
-// on a following frame with every product the builder names, at a fixed stand-in price, and answers every purchase
+// on a following frame with every product the builder names, at its price in the store's catalogue, and answers every purchase
 // unpaid (OnPurchaseFailed with PaymentDeclined, on a following frame). Only a test's own call to
 // StandInStore.PayNextPurchase makes the next purchase pay (ProcessPurchase with a transaction id).
 using System;
@@ -43,22 +43,35 @@ namespace UnityEngine.Purchasing
 
 	public class ProductMetadata
 	{
-		internal ProductMetadata(string title)
+		internal ProductMetadata(string title, decimal price)
 		{
 			localizedTitle = title;
+			localizedPrice = price;
 		}
 
 		public string localizedTitle { get; }
-		public decimal localizedPrice => 0.99m;
+		public decimal localizedPrice { get; }
 		public string isoCurrencyCode => "USD";
 	}
 
 	public class Product
 	{
+		/// <summary>The store's side of the catalogue: the games' products with their prices in USD.</summary>
+		static readonly Dictionary<string, decimal> prices = new Dictionary<string, decimal>
+		{
+			["zalrarel.citygangs.removeads"] = 2.99m,
+			["crowd.skin.gold"] = 0.99m,
+			["mergeship.purchases.gems1"] = 0.99m,
+			["mergeship.purchases.gems2"] = 4.99m,
+			["zalrarel.mergeship.purchases.vip"] = 7.99m,
+			["zalrarel.mergeship.purchases.adsremove"] = 2.99m
+		};
+
 		internal Product(ProductDefinition definition)
 		{
 			this.definition = definition;
-			metadata = new ProductMetadata(definition.id);
+			prices.TryGetValue(definition.id, out decimal price);
+			metadata = new ProductMetadata(definition.id, price);
 		}
 
 		public ProductDefinition definition { get; }

@@ -211,7 +211,7 @@ namespace Game.Tests
 			Run("click ItemShopGem(Clone)/buyPackButton");
 			Run("click WindowShopGem/Close");
 			Run("click Slot[+]/Add");
-			Assert.Equal("0.99 USD a week", Text("WindowVIP/btnGetFreeText"));
+			Assert.Equal("7.99 USD a week", Text("WindowVIP/btnGetFreeText"));
 			Run("click btnGetFree");
 			Run("wait 1");
 
@@ -387,7 +387,7 @@ namespace Game.Tests
 			CloseShop(1);
 			Run("wait 1");
 			Assert.Equal("video", StandInAds.Shown.Skip(shown).Single());
-			Assert.Equal("0.99 USD", Text("WindowGetADSFree/buttonCaption"));
+			Assert.Equal("2.99 USD", Text("WindowGetADSFree/buttonCaption"));
 		}
 
 		[Fact]
