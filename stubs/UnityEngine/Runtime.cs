@@ -319,6 +319,7 @@ namespace UnityEngine
 			up.Clear();
 			inputString = "";
 			mouseScrollDelta = Vector2.zero;
+			axes.Remove("Mouse ScrollWheel");
 			foreach (KeyCode key in tapped) Release(key);
 			tapped.Clear();
 		}
