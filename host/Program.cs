@@ -144,15 +144,29 @@ namespace Host
 			return found;
 		}
 
-		/// <summary>Every active window, then every active UI element with its text and state.</summary>
+		/// <summary>Every active window, then every active UI element with its text and state, then every active audio source.</summary>
 		public static string Show()
 		{
 			var lines = new List<string>();
 			foreach (CyreLor.UI.Window window in UnityEngine.Object.FindObjectsOfType<CyreLor.UI.Window>())
 				lines.Add("window " + Path(window.transform) + " (" + window.GetType().Name + ")");
 			lines.Add(UIInteraction.Describe());
+			foreach (AudioSource source in UnityEngine.Object.FindObjectsOfType<AudioSource>())
+				lines.Add("audio " + Path(source.transform) + ": " + Audio(source));
 			return string.Join(Environment.NewLine, lines);
 		}
+
+		/// <summary>The clip it last played, whether it still plays, its volume, and the values set on its output group's mixer.</summary>
+		static string Audio(AudioSource source)
+		{
+			string text = (source.clip != null ? "clip \"" + source.clip.name + "\"" : "no clip") + (source.isPlaying ? " playing" : " stopped")
+				+ (source.loop ? " loop" : "") + " volume=" + Number(source.volume);
+			if (source.outputAudioMixerGroup != null)
+				text += " group " + source.outputAudioMixerGroup.name + string.Concat(source.outputAudioMixerGroup.audioMixer.Values.Select(v => " " + v.Key + "=" + Number(v.Value)));
+			return text;
+		}
+
+		static string Number(float f) => f.ToString("0.##", CultureInfo.InvariantCulture);
 
 		/// <summary>The active scene objects with that tag, or else the one at that path, with their place and turn.</summary>
 		public static string ShowObjects(string tagOrPath)

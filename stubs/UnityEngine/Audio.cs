@@ -90,6 +90,9 @@ namespace UnityEngine.Audio
 		readonly Dictionary<string, float> values = new Dictionary<string, float>();
 
 		public bool SetFloat(string name, float value) { values[name] = value; return true; }
+
+		/// <summary>The values set on it, by name (the start's show lists them).</summary>
+		public IReadOnlyDictionary<string, float> Values => values;
 	}
 
 	public class AudioMixerGroup : Object
