@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's audio: clips, sources and mixers. Nothing is heard: a source records what it plays
 // (AudioSource.Played) and is playing, in game time, for its clip's length at its pitch (while it loops, until
-// stopped); a mixer keeps the values set on it.
+// stopped or its object goes inactive; it plays on awake when its object comes active); a mixer keeps the values set on it.
 using System.Collections.Generic;
 using UnityEngine.Audio;
 
@@ -77,6 +77,13 @@ namespace UnityEngine
 		}
 
 		public void Stop() => playing = false;
+
+		/// <summary>As in Unity, an object going inactive stops its source, and one coming active plays it where it plays on awake.</summary>
+		internal void ActivationChanged(bool active)
+		{
+			if (!active) playing = false;
+			else if (m_PlayOnAwake) Play();
+		}
 
 		public void SetCustomCurve(AudioSourceCurveType type, AnimationCurve curve) => curves[type] = curve;
 		public AnimationCurve GetCustomCurve(AudioSourceCurveType type) => curves.TryGetValue(type, out AnimationCurve c) ? c : new AnimationCurve();

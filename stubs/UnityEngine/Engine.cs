@@ -259,6 +259,7 @@ namespace UnityEngine
 				foreach (GameObject g in objects)
 					foreach (Component c in g.components.ToArray())
 						if (c is MonoBehaviour mb && g.activeInHierarchy) Activate(mb);
+						else if (c is AudioSource source && g.activeInHierarchy) source.ActivationChanged(true);
 			}
 			else
 			{
@@ -266,6 +267,7 @@ namespace UnityEngine
 				{
 					foreach (Component c in g.components.ToArray())
 						if (c is MonoBehaviour mb) Deactivate(mb);
+						else if (c is AudioSource source) source.ActivationChanged(false);
 					foreach (Coroutine co in coroutines.Where(co => co.owner.gameObject == g).ToList()) Finish(co);
 				}
 			}
