@@ -182,6 +182,28 @@ namespace Game.Tests
 			Assert.Equal("lev_base", SceneManager.GetActiveScene().name);
 		}
 
+		[Fact]
+		public void S5_a_battle_after_a_hills_battle_runs_its_own_rules_and_ends_at_base()
+		{
+			ToBattle(2);
+			Run("click WindowHud/Pause");
+			Run("click WindowBattleMenu/ToBase");
+			Run("click WindowApplyExit/Yes");
+			Run("wait 1");
+			Run("click WindowMain/Maps");
+			Run("click ItemMap(Clone)#1");
+			Run("click ItemMap(Clone)#2");
+			Run("click WindowMode/Back");
+			Run("click WindowMain/ToBattle");
+			Run("wait 1");
+			Assert.Equal("panzers_arena", SceneManager.GetActiveScene().name);
+			Assert.Single(Object.FindObjectsOfType<GameRules>());
+
+			for (int i = 0; i < 60 && SceneManager.GetActiveScene().name != "lev_base"; i++)
+				Run("wait 1");
+			Assert.Equal("lev_base", SceneManager.GetActiveScene().name);
+		}
+
 		[Theory]
 		[InlineData(2)]
 		[InlineData(3)]
