@@ -204,6 +204,16 @@ namespace Game.Tests
 			Assert.Equal("lev_base", SceneManager.GetActiveScene().name);
 		}
 
+		[Fact]
+		public void S5_a_kill_by_this_player_counts_him_a_frag()
+		{
+			ToBattle(2);
+			Assert.False(Find("WindowBattleRankSystem/Grid/ItemFrag(Clone)").GetComponent<Toggle>().isOn);
+			Kill(Bot());
+			Assert.True(Find("WindowBattleRankSystem/Grid/ItemFrag(Clone)#1").GetComponent<Toggle>().isOn);
+			Assert.False(Find("WindowBattleRankSystem/Grid/ItemFrag(Clone)#2").GetComponent<Toggle>().isOn);
+		}
+
 		[Theory]
 		[InlineData(2)]
 		[InlineData(3)]

@@ -103,6 +103,15 @@ namespace CyreLor.NET
                     players.Remove(parameters.Get<int>(0));
                     break;
 
+                case NetEvent.PlayerDead:
+                    INetPlayer performer = parameters.Get<INetPlayer>(1);
+                    if (performer != null && performer != parameters.Get<INetPlayer>(0) && performer.Transform.GetComponent<PhotonView>().owner == PhotonNetwork.player)
+                    {
+                        StaticType.Statistics.Reaction(Message.StatisticUpdate, StatisticParameter.Frags, 1f, true);
+                        StaticType.BattleRankSystem.Reaction(Message.StatisticUpdate, StatisticParameter.Frags, 1f, true);
+                    }
+                    break;
+
                 case NetEvent.GamePhase:
                     phase = (GamePhase) parameters.Get<int>(0);
                     Event(Message.GamePhase, (int) phase);
