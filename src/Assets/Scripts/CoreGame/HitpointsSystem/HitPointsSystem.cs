@@ -249,6 +249,7 @@ namespace CyreLor
                     Respawn();
                     break;
                 case Message.Choose:
+                case Message.ImpactApplied:
                     SendHitPoints();
                     break;
             }
@@ -409,6 +410,12 @@ namespace CyreLor
             {
                 StaticType.Master.Instance<IMaster>().AddHPSystem(this);
                 StaticType.Master.AddSubscriber(this);
+            }
+
+            IBuffInteractor buffInteractor = GetComponent<IBuffInteractor>();
+            if (buffInteractor != null)
+            {
+                buffInteractor.AddSubscriber(this);
             }
 
             SendHitPoints();
