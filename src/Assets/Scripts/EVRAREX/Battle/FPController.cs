@@ -42,6 +42,8 @@ namespace CyreLor
                 return;
             }
 
+            GetComponent<IInventory>().Init();
+
             if ( IsMine )
             {
                 SetControlled(true);
