@@ -79,6 +79,7 @@ namespace Game.Tests
 			Assert.Equal("x2", Text("PanelBuff/Value"));
 			Run("wait 300");
 			Assert.Equal(1f, Bonus(SettingName.Speed));
+			Assert.False(Shown("PanelBuff"));
 		}
 
 		[Fact]
