@@ -326,6 +326,18 @@ namespace Game.Tests
 			Assert.Equal("1/3", Text("Daily/Content/ItemQuestView(Clone)/txtProgress"));
 		}
 
+		/// <summary>Waits for the save, moves the saved times (the quests' day, the last level-up ad...) a day back and starts the game again.</summary>
+		static void NextDay()
+		{
+			Run("wait 11");
+			JObject profile = JObject.Parse(File.ReadAllText(SavedPath));
+			foreach (JToken time in profile["resources"]["items"].Where(i => ((string)i["referenceId"]).StartsWith("resources.time")))
+				time["value"].Replace(time["value"].Value<double>() - 86400);
+			File.WriteAllText(SavedPath, profile.ToString());
+			Restart("merge");
+			Run("wait 2");
+		}
+
 		[Fact]
 		public void F10_a_daily_quest_keeps_its_progress_that_day_and_starts_again_the_next()
 		{
@@ -336,14 +348,27 @@ namespace Game.Tests
 			Run("wait 2");
 			Assert.Equal(1, Data<DataQuest>(ReferenceType.Quests, "quests.ads001").Amount);
 
-			Run("wait 11");
-			JObject profile = JObject.Parse(File.ReadAllText(SavedPath));
-			JToken day = profile["resources"]["items"].First(i => (string)i["referenceId"] == "resources.timeQuestsDaily")["value"];
-			day.Replace(day.Value<double>() - 86400);
-			File.WriteAllText(SavedPath, profile.ToString());
-			Restart("merge");
-			Run("wait 2");
+			NextDay();
 			Assert.Equal(0, Data<DataQuest>(ReferenceType.Quests, "quests.ads001").Amount);
+			Assert.Equal(QuestState.Started, Data<DataQuest>(ReferenceType.Quests, "quests.ads001").State);
+		}
+
+		[Fact]
+		public void F10_a_daily_quest_collected_one_day_starts_again_from_its_first_grade_and_pays_the_next()
+		{
+			ToBoard();
+			UpgradeByAd();
+			Run("click WindowUnitFreeUpgradeWow/Close");
+			Run("click QuestsButton");
+			Run("click Daily/Content/ItemQuestView(Clone)/btnClaim");
+
+			NextDay();
+			UpgradeByAd();
+			Run("click WindowUnitFreeUpgradeWow/Close");
+			Run("click QuestsButton");
+			Run("click Daily/Content/ItemQuestView(Clone)/btnClaim");
+			Assert.Equal(12, Resource("resources.gems").Value);
+			Assert.Equal("1", Text("WindowCongratulation/txtUpgradeDescription"));
 		}
 
 		/// <summary>Opens and closes the unit shop that many times.</summary>

@@ -114,6 +114,9 @@ namespace CyreLor
             if (requirement.Count(payer) >= 1)
             {
                 requirement.Update(payer);
+                Data.Level = 0;
+                Data.State = QuestState.Started;
+                currentGrade = null;
                 Data.SetAmount(0);
             }
         }
