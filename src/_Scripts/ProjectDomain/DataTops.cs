@@ -29,6 +29,15 @@ namespace CyreLor
         }
         private void OnChange() {
             Score = Reference.DataScore.Score;
+            if (Members.Me != null) {
+                Members.Me.Score = Score;
+                Members.Me.Nick = ExtensionsBase.GetData<DataString>(ReferenceType.Strings, "strings.login").Value;
+            }
+            var members = new List<Data>(Members.Items);
+            members.Sort((a, b) => b.Score.CompareTo(a.Score));
+            for (int i = 0; i < members.Count; i++) {
+                ((DataMember)members[i]).Place = i;
+            }
             Send();
         }
         public DataTop(Dictionary<string, object> data) : base(data) {
@@ -37,6 +46,7 @@ namespace CyreLor
             Members.OnChangedCollection += Send;
             Entered = data.Extract<bool>("entered");
             Reference.DataScore.OnChangedItem += OnChange;
+            OnChange();
         }
         public override Dictionary<string, object> Serialize() {
             var ret = base.Serialize();
