@@ -158,18 +158,18 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void M4_the_gem_offer_without_the_gems_pays_the_plain_earning_on_close()
+		public void M4_the_gem_offer_without_the_gems_opens_the_gem_shop_and_pays_nothing()
 		{
 			AnHourAway();
 			double gold = Resource("resources.gold").Value;
-			double earned = ExtensionsBase.GetDatas<DataSlots>(ReferenceType.Slots).OfflineEarned;
-			Resource("resources.gems").Set(0);
+			Resource("resources.gems").Set(2);
 
 			Run("click WindowOfflineEarning/Gems");
 			Run("wait 1");
 
-			Assert.Equal(gold + earned, Resource("resources.gold").Value, 3);
-			Assert.Equal(0, Resource("resources.gems").Value);
+			Assert.True(Shown("WindowShopGem"));
+			Assert.Equal(gold, Resource("resources.gold").Value, 3);
+			Assert.Equal(2, Resource("resources.gems").Value);
 		}
 
 		[Fact]

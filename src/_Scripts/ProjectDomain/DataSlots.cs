@@ -55,8 +55,9 @@ namespace CyreLor
                 case OfflineEarningGettingType.Gems:
                     if (Reference.OffLineEarningGemsPrice.Pay(payer)) {
                         OfflineEarning(3);
+                        return true;
                     }
-                    return true;
+                    break;
             }
             return false;
         }
