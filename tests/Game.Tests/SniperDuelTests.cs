@@ -94,12 +94,11 @@ namespace Game.Tests
 			Assert.Equal(1300, Profile.Credits);
 			Assert.Equal(Page.LevelUp, StaticType.UI.Instance<IUI>().CurrentPage);
 			Assert.NotNull(At("WindowLevelUp"));
-			Assert.Equal(ItemShopState.Locked, Entity(3).State);
+			Assert.Equal(ItemShopState.Priced, Entity(3).State);
 
+			Entity(3).State = ItemShopState.Locked;
 			Run("click WindowLevelUp/Close");
 			Run("click ItemWindowSelectItem(Clone)");
-			Run("click M24/Buy");
-			Run("click Yes");
 
 			Assert.Equal(ItemShopState.Priced, Entity(3).State);
 		}

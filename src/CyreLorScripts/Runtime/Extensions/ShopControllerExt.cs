@@ -168,6 +168,15 @@ namespace CyreLor
                                 Event(Message.Warning, new UI.WarningMsg(ExtensionMethods.Translate("iComgratulates"), ExtensionMethods.Translate("iCongratulateMessage"), "Congratulates"));
                         }
                     } break;
+                case Message.RankUp:
+                    {
+                        this.Instance<IEventsQueue>(StaticType.EventsQueue).AddToQueue(StaticType.UI, Message.RefreshShopItemStats, true, MessageType.Answer);
+                    } break;
+                case Message.SelectItem:
+                    {
+                        if (parameters.Get<MessageType>(0) == MessageType.Request)
+                            Event(Message.RefreshShopItemStats, MessageType.Answer);
+                    } break;
                 case Message.AddToStackNew:
                     {
                         bool uniqueCheck = parameters.Get<bool>(0);
@@ -196,12 +205,14 @@ namespace CyreLor
         public void Start()
         {
             this.AddSubscriber(StaticType.UI, this);
+            this.AddSubscriber(StaticType.RankSystem, this);
             this.AddSubscriber(this.Instance(StaticType.UI));
         }
 
         public void OnDestroy()
         {
             this.RemoveSubscriber(StaticType.UI, this);
+            this.RemoveSubscriber(StaticType.RankSystem, this);
             DeleteInstance();
         }
         #endregion
