@@ -72,8 +72,10 @@ namespace Game.Tests
 			var loader = StaticType.AssetBundlesLoader.Instance<IAssetBundlesLoader>();
 			Assert.Equal(new[] { "Assets/CyreLor/_Scenes/craft.unity" }, loader.GetAllScenesPath(AssetBundleType.Scenes));
 
+			Scene started = SceneManager.GetActiveScene();
 			StaticType.UI.Reaction(Message.LoadLevelRequest);
 			Run("wait 0.1");
+			Assert.NotEqual(started, SceneManager.GetActiveScene());
 			Assert.Equal("Assets/CyreLor/_Scenes/craft.unity", SceneManager.GetActiveScene().path);
 		}
 
@@ -84,9 +86,11 @@ namespace Game.Tests
 			Run("wait 1");
 			Assert.Null(StaticType.AssetBundlesLoader.Instance<IAssetBundlesLoader>().GetAllScenesPath(AssetBundleType.Scenes));
 
+			Scene started = SceneManager.GetActiveScene();
 			StaticType.SceneManager.Instance<ISceneManager>().Reaction(Message.LoadLevelRequest, "Assets/CyreLor/_Scenes/craft.unity");
 			Run("wait 0.1");
-			Assert.Equal("craft", SceneManager.GetActiveScene().path);
+			Assert.Equal(started, SceneManager.GetActiveScene());
+			Assert.Equal("Assets/CyreLor/_Scenes/craft.unity", started.path);
 		}
 
 		[Fact]
