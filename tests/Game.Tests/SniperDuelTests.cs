@@ -101,6 +101,8 @@ namespace Game.Tests
 			Run("click ItemWindowSelectItem(Clone)");
 
 			Assert.Equal(ItemShopState.Priced, Entity(3).State);
+			Run("click M24/Buy");
+			Run("click Yes");
 			Assert.Equal(0.1f, At("WindowAccountInfo/expa").GetComponent<UnityEngine.UI.Image>().fillAmount, 3);
 		}
 

@@ -5,7 +5,7 @@ namespace CyreLor
 {
     /// <summary>
     /// Holds messages (mostly page requests) until a window closes; immediate ones go out on the next frame.
-    /// One at a time: while the window of a sent one is open, the rest wait for it to close
+    /// One at a time: while the window of a sent page request is open, the rest wait for it to close
     /// </summary>
     public class EventsQueue : StaticBehaviour, IEventsQueue
     {
@@ -40,7 +40,7 @@ namespace CyreLor
 
             QueuedEvent next = queue[0];
             queue.RemoveAt(0);
-            sent = true;
+            sent = next.message == Message.RequestPage;
             StartCoroutine(Send(next));
         }
 
@@ -60,7 +60,7 @@ namespace CyreLor
 
             QueuedEvent next = immediates[0];
             immediates.RemoveAt(0);
-            sent = true;
+            sent = next.message == Message.RequestPage;
             next.emitter.Reaction(next.message, next.parameters);
         }
     }
