@@ -418,6 +418,11 @@ namespace CyreLor
                 buffInteractor.AddSubscriber(this);
             }
 
+            if (IsPlayer && StaticType.CameraSwitcher.Exists())
+            {
+                AddSubscriber(StaticType.CameraSwitcher.Instance());
+            }
+
             SendHitPoints();
         }
 
