@@ -331,14 +331,20 @@ namespace Game.Tests
 			Assert.Equal(new[] { "ranks.2.gems", "ranks.2.slot" }, ranks[3].Rewards.Items.Select(r => r.Id));
 		}
 
-		[Fact]
-		public void F10_a_watched_ad_completes_the_daily_quest_its_reward_is_collected_and_the_next_grade_starts()
+		/// <summary>Watches a level-up ad, which the daily ad quest counts, and claims the quest's reward.</summary>
+		static void ClaimTheAdQuest()
 		{
-			ToBoard();
 			UpgradeByAd();
 			Run("click WindowUnitFreeUpgradeWow/Close");
 			Run("click QuestsButton");
 			Run("click Daily/Content/ItemQuestView(Clone)/btnClaim");
+		}
+
+		[Fact]
+		public void F10_a_watched_ad_completes_the_daily_quest_its_reward_is_collected_and_the_next_grade_starts()
+		{
+			ToBoard();
+			ClaimTheAdQuest();
 
 			Assert.Equal(11, Resource("resources.gems").Value);
 			Assert.Equal("1", Text("WindowCongratulation/txtUpgradeDescription"));
@@ -377,16 +383,10 @@ namespace Game.Tests
 		public void F10_a_daily_quest_collected_one_day_starts_again_from_its_first_grade_and_pays_the_next()
 		{
 			ToBoard();
-			UpgradeByAd();
-			Run("click WindowUnitFreeUpgradeWow/Close");
-			Run("click QuestsButton");
-			Run("click Daily/Content/ItemQuestView(Clone)/btnClaim");
+			ClaimTheAdQuest();
 
 			NextDay();
-			UpgradeByAd();
-			Run("click WindowUnitFreeUpgradeWow/Close");
-			Run("click QuestsButton");
-			Run("click Daily/Content/ItemQuestView(Clone)/btnClaim");
+			ClaimTheAdQuest();
 			Assert.Equal(12, Resource("resources.gems").Value);
 			Assert.Equal("1", Text("WindowCongratulation/txtUpgradeDescription"));
 		}
