@@ -39,7 +39,7 @@ namespace CyreLor
         {
             get
             {
-                return sync != null ? sync.ViewID : 0;
+                return Sync != null ? Sync.ViewID : 0;
             }
         }
         public int TeamID
