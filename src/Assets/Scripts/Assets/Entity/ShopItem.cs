@@ -70,7 +70,7 @@ namespace CyreLor
         public ItemShopType ItemShopType { get => itemShopType; set => itemShopType = value; }
         public int ID { get => id; set => id = value; }
         public string Name { get => name; set => name = value; }
-        public string Description { get => $"[Entity Shop by name: {this.name}]"; set => description = value; }
+        public string Description { get => description; set => description = value; }
         public string Icon { get => icon; set => icon = value; }
         public string PrefabBase { get => prefabBase; set => prefabBase = value; }
         public string PrefabBattle { get => prefabBattle; set => prefabBattle = value; }
