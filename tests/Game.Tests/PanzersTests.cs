@@ -124,6 +124,8 @@ namespace Game.Tests
 			Assert.False(PhotonNetwork.connected);
 			Assert.NotNull(Find("WindowMain/ToBattle"));
 			Assert.True(Cursor.visible);
+			Run("key Tab");
+			Assert.NotEqual(CursorLockMode.Locked, Cursor.lockState);
 		}
 
 		[Fact]

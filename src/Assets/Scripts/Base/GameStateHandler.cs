@@ -137,8 +137,10 @@ namespace CyreLor {
 								Event(Message.Result, true, ResultContext.TabPressed);
 							}
 						} else if(parameters.Get<ButtonMode>() == ButtonMode.Up) {
-							Event(Message.Result, false, ResultContext.TabPressed);
-							Event(Message.LockCursor, true);
+							if(CurrentPage == Page.Battle) {
+								Event(Message.Result, false, ResultContext.TabPressed);
+								Event(Message.LockCursor, true);
+							}
 						}
 					}
 					break;
