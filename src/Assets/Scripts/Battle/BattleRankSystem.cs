@@ -92,7 +92,7 @@ namespace CyreLor
                         if(Summ <= currentFrags)
                         {
                             currentLevel++;
-                            Event(Message.RankUp, currentLevel, levels[currentLevel]);
+                            Event(Message.RankUp, currentLevel, currentLevel < levels.Length ? levels[currentLevel] : 0);
                         }
                         break;
                     }
