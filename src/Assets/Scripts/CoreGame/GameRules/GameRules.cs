@@ -19,7 +19,7 @@ namespace CyreLor
 
         private IGameRulesProcessor processor;
 
-        public Dictionary<int, TeamNet> Teams { get=> processor.Teams; }
+        public Dictionary<int, TeamNet> Teams { get=> Processor.Teams; }
         protected virtual IGameRulesProcessor Processor
         {
             get
