@@ -14,6 +14,7 @@ namespace CyreLor
         public override void OnPlayerLoaded(INetPlayer player)
         {
             base.OnPlayerLoaded(player);
+            if (player == null) return;
              
             GetTeam(player.TeamID).Players.Add(player);
         }
@@ -21,6 +22,7 @@ namespace CyreLor
         public override void OnPlayerDeath(INetPlayer player, INetPlayer performer)
         {
             base.OnPlayerDeath(player, performer);
+            if (performer == null) return;
 
             IncrementScore(performer.TeamID);  
         }
