@@ -106,7 +106,7 @@ namespace CyreLor
                 event_params["kills"] = Recruiter.Kills;
                 event_params["big_start"] = ReferenceType.Longs.GetData<DataLong>("longs.peoples.bonus").Value > 0;
                 event_params["skin_name"] = ReferenceType.Units.GetDatas<DataUnitsCrowd>().Current.ReferenceId;
-                event_params["skin_name"] = Reward.GetAmount(Payer);
+                event_params["reward"] = Reward.GetAmount(Payer);
 
                 StaticType.Analitycs.Instance<IAnalitycs>().SendEvent("player_run_finish", event_params);
             }
