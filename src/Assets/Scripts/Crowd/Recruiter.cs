@@ -251,14 +251,17 @@ namespace CyreLor
                     if (vibrate)
                         Vibrate(700);
 
-                    StaticType.AIDispatcher.Instance<IAIDispacther>().Kill(other_player.transform.position);
+                    if (other_player != null)
+                    {
+                        StaticType.AIDispatcher.Instance<IAIDispacther>().Kill(other_player.transform.position);
 
-                    if(!other_player.Controller.IsMine) {
-                        UI.Reaction(Message.RequestPage, Page.BattleInfo, "label_you_killed".Translate(), other_player, Player);
-                    }
+                        if(!other_player.Controller.IsMine) {
+                            UI.Reaction(Message.RequestPage, Page.BattleInfo, "label_you_killed".Translate(), other_player, Player);
+                        }
 
-                    else {
-                        Vibrate(1000);
+                        else {
+                            Vibrate(1000);
+                        }
                     }
 
                     if (pController.IsMine || (AI.Owner != null && AI.Owner.IsMine))
