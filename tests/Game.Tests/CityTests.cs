@@ -168,6 +168,11 @@ namespace Game.Tests
 			Run("key Return");
 			Assert.Equal(1f, Time.timeScale);
 			Assert.Contains("Use cheat [Slomo]", ReadShared(System.IO.Path.Combine(Application.persistentDataPath, Application.productName + ".log")));
+
+			Run("key BackQuote");
+			Run("type slomo 3");
+			Run("key Return");
+			Assert.Equal(1f, Time.timeScale);
 		}
 
 		static string ReadShared(string path)

@@ -295,7 +295,7 @@ namespace CyreLor.CONSOLE
                 Hints();
                 currentHintsClear = false;
             }
-            if (ev.keyCode == openButton)
+            if (ev.keyCode == openButton && !Input.GetKeyDown(openButton))
                 Switch();
         }
 
