@@ -9,7 +9,7 @@ namespace CyreLor
     {
         [SerializeField] private ReferencePriceResource price;
 
-        public ReferencePriceResource Price => price;
+        public override ReferencePriceResource Price => price;
 
         /// <summary>
         /// Вывод данных в виде ассоциативного массива. Используется при сериализации в json
