@@ -5,7 +5,7 @@ using Newtonsoft.Json;
 
 namespace CyreLor.QUESTS
 {
-    [SerializeField]
+    [System.Serializable]
     public class Quest : IQuest
     {
         [SerializeField] private int id = -1;
@@ -30,7 +30,7 @@ namespace CyreLor.QUESTS
     {
     }
 
-    [SerializeField]
+    [System.Serializable]
     public class QuestView
     {
         [SerializeField] private string name = "";
