@@ -106,7 +106,7 @@ namespace CyreLor.SCENE
         }
         public GameObject Instantiate(IHideoutSpawner spawner)
         {
-            if (spawner.Group > 0 && !groups[spawner.Group].CanSpawn)
+            if (spawner.Group >= 0 && !groups[spawner.Group].CanSpawn)
             {
                 return null;
             }
