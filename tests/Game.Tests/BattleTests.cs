@@ -175,6 +175,7 @@ namespace Game.Tests
 				Run("wait 1");
 			Assert.Equal("1", Text("WindowResult/Teams/Team0"));
 			Assert.Equal("pilot", Text("WindowResult/Teams/Team0/ItemTeamPlayer(Clone)/Login"));
+			Assert.Equal("Time is up", Text("WindowResult/Title"));
 			Assert.True(profile.Credits > 0);
 			Assert.True(profile.Expa > 0);
 

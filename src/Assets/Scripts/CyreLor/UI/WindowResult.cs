@@ -206,6 +206,8 @@ namespace CyreLor.UI
 
         private void Show(BattleResult result)
         {
+            InitStats(result, null);
+
             InitPlayers(StaticType.GameRules.Instance<IGameRules>().Teams);
 
             SetDefaultResultTable();
