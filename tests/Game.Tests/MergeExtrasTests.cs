@@ -263,6 +263,22 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void M12_a_tutorial_completed_for_a_board_of_more_than_5_slots_stays_completed_after_a_restart()
+		{
+			Directory.CreateDirectory(Path.GetDirectoryName(SavedPath));
+			File.WriteAllText(SavedPath, "{\"slots\": {\"items\": [" + string.Join(", ", Enumerable.Range(0, 6).Select(i => "{\"id\": \"" + i + "\", \"referenceId\": \"slots.usual\"}")) + "]}}");
+			Boot("merge");
+			Run("wait 1");
+			Run("click Agree");
+			Assert.True(Data<DataTutorial>(ReferenceType.Tutorials, "tutorials.main").IsCompleted);
+			Run("wait 11");
+
+			Restart("merge");
+			Run("wait 1");
+			Assert.True(Shown("Slot[+]"));
+		}
+
+		[Fact]
 		public void M13_the_converter_turns_gold_into_premium_up_to_the_gold_there_is()
 		{
 			ToBoard();

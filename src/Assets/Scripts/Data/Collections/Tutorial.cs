@@ -43,6 +43,7 @@ namespace CyreLor
 				if(Step < Reference.Steps.Items.Count)
 				{
 					Step = Reference.Steps.Items.Count;
+					StepToSave = Step;
 					Send();
 				}
 			}
