@@ -178,7 +178,7 @@ namespace CyreLor {
 		public static string ToStringDebug(this object[] parameters) {
 			string description = "\n";
 			for(int i = 0; i < parameters.Length; i++) {
-				description += ("[" + i + "]" + parameters[i] + " (" + parameters[i].GetType() + ")\n");
+				description += ("[" + i + "]" + parameters[i] + " (" + (parameters[i] != null ? parameters[i].GetType().ToString() : "null") + ")\n");
 			}
 			return description;
 		}
@@ -382,7 +382,7 @@ namespace CyreLor {
 				return default(T);
 			}
 			collection.Reset();
-			for(int number = UnityEngine.Random.Range(0, count + 1); number > 0 && collection.MoveNext(); number--) {
+			for(int number = UnityEngine.Random.Range(1, count + 1); number > 0 && collection.MoveNext(); number--) {
 			}
 			return collection.Current;
 		}
