@@ -256,7 +256,7 @@ namespace CyreLor
         protected virtual IMapEntity GetMapEntity(string path)
         {
             IMapEntity mapEntity = null;
-            if (MapsDictionary.TryGetValue(path, out mapEntity) == false)
+            if (MapsDictionary.TryGetValue(path.ToLower(), out mapEntity) == false)
             {
                 Debug.LogErrorFormat(this, "Scene by name '{0}' is not found!", path);
                 return null;
