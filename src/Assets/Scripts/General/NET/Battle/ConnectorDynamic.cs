@@ -402,6 +402,7 @@ namespace CyreLor.NET
                 yield return new WaitForSeconds(1f);
             }
 
+            this.prepareToStartCoroutine = null;
             this.InitialStartBattle();
         }
 
