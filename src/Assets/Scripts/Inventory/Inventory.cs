@@ -95,6 +95,9 @@ namespace CyreLor
         {
             Consumable consumable = GetItem(ItemShopType.ItemConsumable, id) as Consumable;
 
+            if (consumable == null)
+                return 0;
+
             need = Mathf.Min(consumable.Count, need);
             consumable.Count -= need;
 
