@@ -279,7 +279,7 @@ namespace CyreLor
             axis = Vector3.zero;
             sender.RemoveSubscriber(this);
 
-            WeaponBehavior[] weapons = GetComponentsInChildren<WeaponBehavior>();
+            WeaponBehavior[] weapons = GetComponentsInChildren<WeaponBehavior>(true);
 
             for (int i = 0; i < weapons.Length; i++)
             {
