@@ -290,7 +290,8 @@ namespace CyreLor
             rigidbody = GetComponent<Rigidbody>();
             settingsContainer = GetComponent<SettingsContainer>();
             animationHandler = GetComponent<IAnimatorHandler>();
-            animationHandler.SetSender(this);
+            if (animationHandler != null)
+                animationHandler.SetSender(this);
 
             mainCamera = StaticType.MainCamera.Instance<IMainCamera>();
 
@@ -309,6 +310,7 @@ namespace CyreLor
                 AddSubscriber(animationHandler);
 
             CurrentState = SpeedState.Run;
+            Speed = GetSpeed();
         }
 
         private void OnDestroy()
