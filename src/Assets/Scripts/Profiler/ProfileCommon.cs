@@ -58,7 +58,10 @@ namespace CyreLor
         public override Dictionary<string, object> Serialize ()
         {
             var result                                  = base.Serialize();
-            result["departments"]                       = departments.Serialize();
+            if (departments != null)
+            {
+                result["departments"]                   = departments.Serialize();
+            }
             
             return result;
         }
