@@ -87,6 +87,10 @@ namespace CyreLor
                             continue;
                         }
                     }
+                    else
+                    {
+                        continue;
+                    }
 
                     if (Physics.OverlapSphere(currentPosition + Vector3.up * 2.2f, 2, ~0).Length != 0)
                     {
