@@ -89,6 +89,8 @@ namespace CyreLor
             AddSubscriber(GetComponent<IIKController>());
 
             currentWeapon = id;
+            RemoveSubscriber(weaponPoint.GetComponentInChildren<IEffectSettings>());
+            RemoveSubscriber(weaponPoint.GetComponentInChildren<ISoundSettings>());
             Event(Message.ModelInstantiated, weaponPoint.InstantiateModel(weaponEntity));
             AddSubscriber(weaponPoint.GetComponentInChildren<IEffectSettings>());
             AddSubscriber(weaponPoint.GetComponentInChildren<ISoundSettings>());
