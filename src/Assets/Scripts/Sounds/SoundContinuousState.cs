@@ -58,7 +58,7 @@ namespace CyreLor
 		private IEnumerator Fade(float time, bool play, AudioSource source)
 		{
 			source.volume = play ? 0f: source.volume;
-			float startTime = time * source.volume;
+			float startTime = play ? time : time * source.volume;
 			while (time > 0f)
 			{
 				time -= Time.deltaTime;
