@@ -50,7 +50,7 @@ namespace CyreLor
 
 		private int GetTrueRandom()
 		{
-			if (denySounds.Count >= uniqueRandomElementsCount)
+			if (denySounds.Count > 0 && (denySounds.Count >= uniqueRandomElementsCount || denySounds.Count >= new HashSet<int>(randomSounds).Count))
 			{
 				denySounds.RemoveAt(0);
 			}
