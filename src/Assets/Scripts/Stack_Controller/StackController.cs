@@ -348,6 +348,10 @@ namespace CyreLor
                 if (StackBase[i].WeaponID == weaponId)
                 {
                     StackBase[i].WeaponID = -1;
+
+                    SaveInt clearState = new SaveInt(SaveKey.Slot, i);
+                    clearState.SetDepth(new SaveInt(SaveKey.Weapon, -1));
+                    clearState.Save();
                 }
             }
             
