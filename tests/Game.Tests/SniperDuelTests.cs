@@ -104,6 +104,10 @@ namespace Game.Tests
 			Run("click M24/Buy");
 			Run("click Yes");
 			Assert.Equal(0.1f, At("WindowAccountInfo/expa").GetComponent<UnityEngine.UI.Image>().fillAmount, 3);
+
+			Cheat("expa 5000");
+			Assert.Equal(4, StaticType.RankSystem.Instance<IRankSystem>().Current.Level);
+			Assert.Equal("4", At("WindowLevelUp/Level").GetComponent<TMPro.TextMeshProUGUI>().text);
 		}
 
 		[Fact]

@@ -62,7 +62,7 @@ namespace CyreLor {
 		private void InitRanks() {
 			if(ranks.Items.Count < 4 && ranks.Items.Count >= 2) {
 				var refRanks = ranks.Items.Convert<ReferenceRank>();
-				for(int i = 2; i < 100; i++) {
+				for(int i = refRanks.Count; i < 100; i++) {
 					ReferenceRank previous = refRanks[i - 2];
 					ReferenceRank current = refRanks[i - 1];
 
@@ -93,7 +93,7 @@ namespace CyreLor {
 		}
 
 		public IRank GetRank(double current) {
-			int index = 0;
+			int index = ranks.Items.Count - 1;
 			for(int i = 1; i < ranks.Items.Count; i++) {
 				if(((IRank)ranks.Items[i]).Cost > current) {
 					index = i - 1;
