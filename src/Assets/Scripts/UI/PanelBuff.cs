@@ -27,6 +27,14 @@ namespace CyreLor.UI
             }
         }
 
+        private void OnDestroy()
+        {
+            if (summary != null)
+            {
+                summary.OnChanged -= UpdateInfo;
+            }
+        }
+
         /// <summary>
         /// обновить информацию.
         /// </summary>
