@@ -21,8 +21,8 @@ namespace CyreLor.UI
         private DataSlots dataSlots;
         private DataResource dataGold;
 
-        private float lastTimeUpdateGold;
-        private float lastTimeUpdateEarning;
+        private float lastTimeUpdateGold = -1f;
+        private float lastTimeUpdateEarning = -1f;
 
         private List<DataBonusSummary> summaries = new List<DataBonusSummary>();
 
