@@ -24,6 +24,14 @@ namespace CyreLor.UI
             Initial();
         }
 
+        private void OnDestroy()
+        {
+            if (dataSlots != null)
+            {
+                dataSlots.OnChangedCollection -= UpdateSpawns;
+            }
+        }
+
         private void Initial()
         {
             dataSlots = this.GetDatas<DataSlots>(ReferenceType.Slots);
