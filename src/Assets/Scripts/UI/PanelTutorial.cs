@@ -65,6 +65,10 @@ namespace CyreLor.UI
         private void OnDestroy()
         {
             ExtensionsBase.RemoveSubscriber(StaticType.UI, this);
+            if (dataTutorial != null)
+            {
+                dataTutorial.OnChangedItem -= OnUpdateTutorial;
+            }
             hand.transform.StopAllTweens();
         }
 
