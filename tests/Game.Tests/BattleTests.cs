@@ -85,9 +85,14 @@ namespace Game.Tests
 			GameObject unit = ToBattle(2);
 			Assert.Equal("rifle", ((Component)Weapon(unit)).name);
 
-			Assert.False(unit.transform.Find("View/Cannon/Beam").gameObject.activeSelf);
-			Fire();
-			Assert.True(unit.transform.Find("View/Cannon/Beam").gameObject.activeSelf);
+			GameObject beam = unit.transform.Find("View/Cannon/Beam").gameObject;
+			Assert.False(beam.activeSelf);
+			Run("hold Mouse0");
+			Run("frames 1");
+			Assert.True(beam.activeSelf);
+			Run("release Mouse0");
+			Run("frames 1");
+			Assert.False(beam.activeSelf);
 			Assert.Equal("4", Text("WindowHud/Ammo/Cage"));
 			Assert.Equal("10", Text("WindowHud/Ammo/Ammunition"));
 			Run("hold R");

@@ -26,8 +26,7 @@ namespace CyreLor.WEAPONS
 				if(buttonKey == ButtonKey.Fire1)
 				{
 					var buttonMode = parameters.Get<ButtonMode>(0);
-					if (buttonMode == ButtonMode.Up ||
-						buttonMode == ButtonMode.Press)
+					if (buttonMode != ButtonMode.Up)
 					{
 						Enable(true);
 					}
