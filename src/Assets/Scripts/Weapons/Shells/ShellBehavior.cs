@@ -37,7 +37,8 @@ namespace CyreLor.WEAPONS
 
 		private void FixedUpdate()
 		{
-			shell.FixedUpdate();
+			if (shell != null)
+				shell.FixedUpdate();
 		}
 
 		private void OnTriggerEnter(Collider collider)
@@ -57,6 +58,8 @@ namespace CyreLor.WEAPONS
 
 		private void Explosion(int perofrmerId, Collider collider)
 		{
+			if (shell == null)
+				return;
 			StaticType.Effects.Instance<IEffects>().Play(vfxId, transform.position, transform.rotation);
 			StaticType.ExplosionSystem.Instance<IExplosionSystem>().Explosion(
 				perofrmerId, vfxId ,Team ,transform.position, collider, settings);
