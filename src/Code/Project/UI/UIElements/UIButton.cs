@@ -69,7 +69,7 @@ namespace CyreLor.UI
         //================================================================================
         #region Methods
 
-        private void Start()
+        protected virtual void Start()
         {
             if (!Application.isPlaying)
             {

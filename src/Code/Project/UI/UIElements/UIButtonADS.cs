@@ -19,8 +19,9 @@ namespace CyreLor.UI
         //================================================================================
         #region Methods
 
-        private void Start()
+        protected override void Start()
         {
+            base.Start();
             referenceAction = ExtensionsBase.GetRef<ReferenceActionBase>(ReferenceType.Actions, this.actionId);
         }
         
