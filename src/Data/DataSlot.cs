@@ -124,6 +124,11 @@ namespace CyreLor
             State = (UnitState)data.Extract<long>("state");
             LastEarnedTS = data.Extract<double>("lastEarnedTS");
 
+            if (data.ContainsKey("boxType"))
+            {
+                BoxType = (UnitBoxType)data.Extract<long>("boxType");
+            }
+
             if (UnitId.IsNullOrEmpty() && State == UnitState.Busy)
             {
                 SetState(UnitState.Hidden);
@@ -137,6 +142,7 @@ namespace CyreLor
             result["unitId"] = UnitId;
             result["state"] = State;
             result["lastEarnedTS"] = LastEarnedTS;
+            result["boxType"] = BoxType;
 
             return result;
         }

@@ -187,6 +187,11 @@ namespace Game.Tests
 			Run("click WindowUnitFreeUpgrade/Close");
 			Run("click Shop");
 			Assert.Equal("110", Text("ItemPriceViewUnit[units.ship001.price]/Text"));
+			Run("wait 11");
+
+			Restart("merge");
+			Run("wait 1");
+			Assert.Equal(UnitBoxType.Shop, Slot(0).BoxType);
 		}
 
 		[Fact]
