@@ -40,6 +40,7 @@ namespace CyreLor
 
         void Awake()
         {
+            base.Awake();
             btnGetOffer.onClick.AddListener(TweenGetOtherButton);
         }
 
