@@ -26,16 +26,17 @@ namespace CyreLor.WEAPONS {
 				this.turretHologram.gameObject.SetActive(false);
 			}
 
-			this.turretWeapon = GameObject.Instantiate(Resources.Load<Transform>("Units/TurretWeapon"));
-			this.turretWeapon.position = this.turretHologram.position;
-			this.turretWeapon.rotation = this.turretHologram.rotation;
+			if (this.turretHologram != null) {
+				this.turretWeapon = GameObject.Instantiate(Resources.Load<Transform>("Units/TurretWeapon"));
+				this.turretWeapon.position = this.turretHologram.position;
+				this.turretWeapon.rotation = this.turretHologram.rotation;
+			}
 			base.Perform();
 		}
 
 		private IEnumerator TargettingCoroutine() {
-			Ray ray = new Ray(this.Point.position, this.Point.forward);
-
 			while (true) {
+				Ray ray = new Ray(this.Point.position, this.Point.forward);
 				if (Physics.Raycast(ray, out RaycastHit hitPoint, this.settings[SettingName.Scope].current, this.mask)) {
 					if (this.turretHologram == null) {
 						this.turretHologram = GameObject.Instantiate(Resources.Load<Transform>("Units/TurretHologram"));
