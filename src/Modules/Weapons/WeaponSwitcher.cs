@@ -81,6 +81,7 @@ namespace CyreLor.WEAPONS {
 				}
 				IWeaponBehaviour weaponBehaviour = Weapons[currentWeapon].GetComponent<IWeaponBehaviour>();
 				StaticType.Input.RemoveSubscriber(weaponBehaviour);
+				StaticType.UI.RemoveSubscriber(weaponBehaviour);
 
 				if (dropCurrent) {
 					this.Weapons.RemoveAt(this.currentWeapon);
@@ -193,6 +194,7 @@ namespace CyreLor.WEAPONS {
 				this.Weapons[this.currentWeapon].SetActive(false);
 				IWeaponBehaviour weaponBehaviour = Weapons[currentWeapon].GetComponent<IWeaponBehaviour>();
 				StaticType.Input.RemoveSubscriber(weaponBehaviour);
+				StaticType.UI.RemoveSubscriber(weaponBehaviour);
 			}
 
 			this.currentWeapon = nextWeapon;
