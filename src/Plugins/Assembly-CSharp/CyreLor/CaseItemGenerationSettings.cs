@@ -91,14 +91,16 @@ namespace CyreLor
 			usualTimer = dictionary.Extract<long> ("usualTimer");
 			fastBuyLevel = dictionary.Extract<long> ("fastBuyLevel");
 			object[] array = dictionary.Extract <object[]> ("casesGold");
+			casesGold = new CaseItemGenerationSettings[array.Length];
 			for (int index = 0; index < array.Length; index++)
 			{
-				casesGold[index].Deserealize ((Dictionary <string, object>) array[index]);
+				casesGold[index] = new CaseItemGenerationSettings ((Dictionary <string, object>) array[index]);
 			}
 			array = dictionary.Extract <object[]> ("casesUsual");
+			casesUsual = new CaseItemGenerationSettings[array.Length];
 			for (int index = 0; index < array.Length; index++)
 			{
-				casesUsual[index].Deserealize ((Dictionary <string, object>) array[index]);
+				casesUsual[index] = new CaseItemGenerationSettings ((Dictionary <string, object>) array[index]);
 			}
 		}
 		public long Level
