@@ -115,7 +115,7 @@ namespace CyreLor
 			{
 				settings = new Settings ();
 			}
-			settings.Deserealize (result.Extract <Dictionary <string, object>> ("settings"));
+			result ["settings"] = settings.Serialize ();
 			return result;
 		}
 		public override void Deserealize (Dictionary <string, object> dictionary)
