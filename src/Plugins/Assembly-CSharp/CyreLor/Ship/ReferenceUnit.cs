@@ -220,6 +220,7 @@ namespace CyreLor
             iconAction = dictionary.Extract<string>("iconAction");
             iconHidden = dictionary.Extract<string>("iconHidden");
             iconBack = dictionary.Extract<string>("iconBack");
+            this.level = dictionary.Extract<long>("level");
             // забавная связка с иконками слотов
             string levelString = "unit_" + this.level;
             if(Icon.IsNullOrEmpty() || !Icon.Contains(level.ToString()))
@@ -251,7 +252,6 @@ namespace CyreLor
                 settings[SettingName.Speed].Max = 6.0f;
                 settings[SettingName.Earning].Max = settings[SettingName.Earning].current * 50f / Level;
             }
-            this.level = dictionary.Extract<long>("level");
             this.levelOnUpgrade = dictionary.Extract<long>("levelOnUpgrade");
             if (this.level > 1 && this.levelOnUpgrade == 0)
                 this.levelOnUpgrade = this.level + 1;
@@ -264,7 +264,7 @@ namespace CyreLor
             this.priceAds.Id = Id + ".priceAds";
             this.priceAds.Amount = -1;
             this.priceAds.Category = "shop_ships";
-            if (this.priceLevelUpAds.Id.IsNullOrEmpty())
+            if (this.priceLevelUpAds == null || this.priceLevelUpAds.Id.IsNullOrEmpty())
             {
                 this.priceLevelUpAds = new ReferencePriceAds(dictionary.Extract<Dictionary<string, object>>("priceAds"));
                 this.priceLevelUpAds.Requirement.TimeResource = "resources.timeUnitLevelUpAds";
