@@ -307,13 +307,13 @@ namespace CyreLor.BOTS {
 		PController GetNeutral () {
 
 			for (int p = 1; p < 20; p++) {
-				Physics.OverlapSphereNonAlloc(transform.position, p * 20f, colliders, neutralMask);
+				int found = Physics.OverlapSphereNonAlloc(transform.position, p * 20f, colliders, neutralMask);
 
 				AttackDistance = 7;
 
 				int count = 0;
-				foreach (Collider collider in colliders)
-					if (collider != null) count++;
+				for (int i = 0; i < found; i++)
+					if (colliders[i] != null) count++;
 
 				if (count > 0)
 					return colliders[Random.Range(0, count)].GetComponent<PController>();
