@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 namespace CyreLor
@@ -66,7 +67,14 @@ namespace CyreLor
 
 		public void Hit()
 		{
-           animator.SetBool("IsHit1", false);
+           animatorSystemBase.StartCoroutine(SetAnimatorBoolOnTime("IsHit1", .2f));
+		}
+
+		IEnumerator SetAnimatorBoolOnTime(string value, float timer)
+		{
+			animator.SetBool(value, true);
+			yield return new WaitForSeconds(timer);
+			animator.SetBool(value, false);
 		}
 
 		public void Aim(Vector3 point)
