@@ -260,8 +260,13 @@ namespace CyreLor
 			float startY = transform.position.y;
 			while (transform.position.y - startY < jumpHeight)
 			{
+				float previousY = rigidbody.position.y;
 				rigidbody.AddForce(Vector3.up * jumpForce, jumpMode);
 				yield return new WaitForFixedUpdate();
+				if (rigidbody.position.y <= previousY)
+				{
+					break;
+				}
 			}
 			Event(Message.AnimationRequest, AnimationType.Jump, 1);
 			distance = 1 + jumpHeight;

@@ -186,6 +186,7 @@ namespace UnityEngine
 		CollisionDetectionMode m_CollisionDetection;
 		internal readonly Physics.Support support = new Physics.Support();
 
+		public Vector3 position { get => transform.position; set => transform.position = value; }
 		public Vector3 velocity { get; set; }
 		internal Vector3 angularVelocity { get; set; }
 		public float mass { get => m_Mass; set => m_Mass = Mathf.Max(value, 1e-7f); }
