@@ -82,7 +82,7 @@ namespace CyreLor
 			direction.y = 0;
 
 			Vector3 localDirection = direction == Vector3.zero ? Vector3.zero : root.InverseTransformDirection(direction);
-			float angle = ExtensionMethods.AngleSigned(root.forward, localDirection, Vector3.up);
+			float angle = ExtensionMethods.AngleSigned(Vector3.forward, localDirection, Vector3.up);
 			animator.SetFloat("Speed", speed);
 			animator.SetFloat("Angle", angle);
 		}
