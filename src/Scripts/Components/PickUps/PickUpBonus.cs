@@ -45,7 +45,7 @@ namespace CyreLor
                 {
                     if(buffs[i].Type == interactorType)
                     {
-                        IImpact impact = ImpactFactory.CreateImpact(type, Container.GetSettings());
+                        IImpact impact = ImpactFactory.CreateImpact(type, Container != null ? Container.GetSettings() : null);
                         buffs[i].Interact(impact);
                         return true;
                     }
