@@ -137,6 +137,10 @@ namespace CyreLor.NET
 			{
 				case NetEvent.PlayerDead:
 					var pv = PhotonView.Find(parameters.Get<int>(0));
+					if (pv == null)
+					{
+						break;
+					}
 					newPrams.Add(pv.GetComponent<INetPlayer>());
 					var killerPv = PhotonView.Find(parameters.Get<int>(1));
 					if (killerPv != null)
