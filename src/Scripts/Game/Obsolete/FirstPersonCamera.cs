@@ -51,6 +51,7 @@ namespace CyreLor
       
         private List<ISubscriber> subscribers;
         private Coroutine recoilRoutine;
+        private bool started;
 
         public ICameraEffecter Effecter
         {
@@ -238,6 +239,14 @@ namespace CyreLor
 
             handsPos = handsCamera.transform.GetChild(1).localPosition;
             autoAimer.Init(rotationObject, Transform);
+            started = true;
+        }
+        private void OnEnable()
+        {
+            if (started)
+            {
+                StaticType.Input.AddSubscriber(this);
+            }
         }
         private void OnDisable()
         {
