@@ -97,9 +97,14 @@ namespace CyreLor.UI
                         {
                             ownMemberItem = Create<ItemTopPlayer>(UIItemType.ItemBattleTopRating, ownNonTopMemberPlacer, players[i], i + 1);
                         }
-                        else if (!ownMemberItem.gameObject.activeSelf)
+                        else
                         {
-                            ownMemberItem.gameObject.SetActive(true);
+                            if (!ownMemberItem.gameObject.activeSelf)
+                            {
+                                ownMemberItem.gameObject.SetActive(true);
+                            }
+
+                            ownMemberItem.UpdateData(players[i]);
                         }
                     }
                     else
