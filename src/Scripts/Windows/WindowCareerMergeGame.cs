@@ -146,8 +146,9 @@ namespace CyreLor
             Settings,
         }
 
-        private void Awake()
+        protected override void Awake()
         {
+            base.Awake();
             this.btnGlory.onClick.AddListener(this.TweenGloryButton);
             this.btnStats.onClick.AddListener(this.TweenStatsButton);
             this.btnSettings.onClick.AddListener(this.TweenSettingsButton);
