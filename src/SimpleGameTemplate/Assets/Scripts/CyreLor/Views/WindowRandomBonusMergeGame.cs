@@ -42,6 +42,7 @@ namespace CyreLor
         #region Main
         private void Awake()
         {
+            base.Awake();
             adsButton.onClick.AddListener(OnAdsButtonClick);
             priceButton.onClick.AddListener(OnPriceButtonClick);
         }
