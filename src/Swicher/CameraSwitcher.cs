@@ -201,7 +201,7 @@ namespace CyreLor {
 		    if (!gameObject.activeSelf) return;
 			if (Cameras.Count == 0) return;
 			var index = Cameras.IndexOf(currentCamera);
-            Debug.Log("Camera current: [" + index + "] " + currentCamera.Name, this);
+            Debug.Log("Camera current: [" + index + "] " + (currentCamera != null ? currentCamera.Name : "none"), this);
             index += direction;
 			SwitchCameras(index);
 		}
