@@ -98,7 +98,7 @@ namespace CyreLor {
 
 		}
           public override Dictionary<string, object> NewItem() {
-                      var dictionary = Items[Items.Count - 1].Serialize();
+                      var dictionary = (itemsUnit.Count > 0 ? (IReference)itemsUnit[itemsUnit.Count - 1] : Items[Items.Count - 1]).Serialize();
                       var index = ((itemsUnit.Count + 1) * 3) + 1;
                       var id = index >= 10 ? index.ToString() : "0" + index;
                       dictionary["id"] = "quests.unit0" + id;
