@@ -15,7 +15,7 @@ namespace CyreLor {
 
         public override bool Check(IPayer payer)
         {
-            return ExtensionsBase.Instance<IRankSystem>(StaticType.RankSystem).Current.Level < level;
+            return ExtensionsBase.Instance<IRankSystem>(StaticType.RankSystem).Current.Level >= level;
         }
         #region serialize
         public override Dictionary<string, object> Serialize()
