@@ -57,10 +57,8 @@ namespace CyreLor
                 return priceAds.Pay(payer, result =>
                 {
                     if (callback != null)
-                    {
                         callback(result);
-                        OnPayComplete(payer, result, 1);
-                    }
+                    OnPayComplete(payer, result, 1);
                 });
             else
             {
