@@ -38,7 +38,9 @@ namespace CyreLor
             return false;
         }
         private void OnPay(bool result) {
-            Activate();
+            if (result) {
+                Activate();
+            }
             if (callback != null) {
                 callback(result);
             }
