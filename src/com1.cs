@@ -144,6 +144,7 @@ namespace CyreLor
 
             private void Awake()
             {
+                base.Awake();
                 serverView.Attach();
                 localView.Attach();
                 serverView.OnClick += OnServerClick;
@@ -1045,6 +1046,7 @@ namespace CyreLor
 
             private IHighlightable highlightable;
             private Coroutine animationHit;
+            private Color hitBaseColor;
             private bool alwaysShow;
 
             public int ID
@@ -1111,6 +1113,12 @@ namespace CyreLor
                         IHighlightable t = parameters.Get<IHighlightable>(0);
                         bool isOn = t != null && highlightable == t;
                         Debug.LogFormat(this, "{0}::Highlighted - {1}, {2} (3)", name, isOn, t == null ? "NULL" : t.Label, highlightable.Label);
+                        if (!isOn && animationHit != null)
+                        {
+                            StopCoroutine(animationHit);
+                            animationHit = null;
+                            label.color = hitBaseColor;
+                        }
                         gameObject.SetActive(isOn);
                         break;
                     case Message.Hit:
@@ -1150,6 +1158,7 @@ namespace CyreLor
             {
                 float timer = 0;
                 Color currentColor = label.color;
+                hitBaseColor = currentColor;
                 Color targetColor = Color.white;
 
                 while (timer < time)
