@@ -27,6 +27,8 @@ namespace CyreLor.UI
         public void Initialize(object[] parameters)
         {
             iconString = parameters.Get<string>(0);
+            if (icon != null && !string.IsNullOrEmpty(iconString))
+                icon.sprite = Resources.Load<Sprite>(iconString);
             if (boostInfoText != null)
                 boostInfoText.text = parameters.Get<string>(1).Translate();
             id = parameters.Get<int>(0);
