@@ -33,7 +33,6 @@ namespace CyreLor
             this.callback = callback;
             if (ads) {
                 if (Reference.AdsPrice.Pay(payer, OnPay)) {
-                    Activate();
                     return true;
                 }
             } else {
@@ -46,6 +45,9 @@ namespace CyreLor
             return false;
         }
         private void OnPay(bool result) {
+            if (result) {
+                Activate();
+            }
             AddBoughts(Reference.AdsPrice.Id);
             if (callback != null) {
                 callback(result);
