@@ -912,6 +912,7 @@ namespace CyreLor
 
             void Awake()
             {
+                base.Awake();
                 if (Application.isPlaying)
                 {
                     if (ExtensionsBase.Exists(StaticType.InteractiveContainer))

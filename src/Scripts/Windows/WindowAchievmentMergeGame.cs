@@ -73,6 +73,7 @@ namespace CyreLor
 
         private void Awake()
         {
+            base.Awake();
             this.btnBoosts.onClick.AddListener(this.OnBoostsTabClick);
             this.btnQuests.onClick.AddListener(this.OnQuestsTabClick);
             this.btnMember.onClick.AddListener(this.OnMemberTabClick);

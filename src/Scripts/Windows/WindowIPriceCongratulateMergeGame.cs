@@ -28,6 +28,7 @@ namespace CyreLor
 
         private void Awake()
         {
+            base.Awake();
             if (this.btnExit != null)
             {
                 this.btnExit.onClick.AddListener(this.OnTweenReaction);

@@ -24,6 +24,7 @@ namespace CyreLor
 
         private void Awake()
         {
+            base.Awake();
             dataTimeBonus = ReferenceType.TimeBonuses.GetData<DataTimeBonus>(bonusId);
 
             adsButton.onClick.AddListener(TweenADSButton);

@@ -25,6 +25,7 @@ namespace CyreLor
 
         private void Awake()
         {
+            base.Awake();
             adsButton.onClick.AddListener(OnTweenADSButton);
             priceButton.onClick.AddListener(TweenPriceButton);
         }

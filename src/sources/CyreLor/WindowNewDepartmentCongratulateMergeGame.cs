@@ -30,6 +30,7 @@ namespace CyreLor
         #region Main
         private void Awake()
         {
+            base.Awake();
             if (btnExit != null)
             {
                 btnExit.onClick.AddListener(OnTweenReaction);

@@ -43,6 +43,7 @@ namespace CyreLor
         #region Main
         private void Awake()
         {
+            base.Awake();
             btnADS.onClick.AddListener(TweenADSButton);
             btnGem.onClick.AddListener(TweenGemButton);
         }

@@ -41,6 +41,7 @@ namespace CyreLor
 
         private void Awake()
         {
+            base.Awake();
             if (btnGetFree != null)
             {
                 btnGetFree.onClick.AddListener(TweenMethod);

@@ -15,6 +15,7 @@ namespace CyreLor.UI
 
         private void Awake()
         {
+            base.Awake();
             buttonAgree.onClick.AddListener(OnAggree);
             buttonUrl.onClick.AddListener(OnURL);
         }

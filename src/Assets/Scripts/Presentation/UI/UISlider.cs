@@ -13,6 +13,7 @@ namespace CyreLor.UI
 
 		private void Awake()
 		{
+			base.Awake();
 			slider.onValueChanged.AddListener(OnValueChanged);
 		}
 

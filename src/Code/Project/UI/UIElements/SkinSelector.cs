@@ -32,6 +32,7 @@ namespace CyreLor.UI
 
         private void Awake()
         {
+            base.Awake();
             if (nextButton != null)
             {
                 nextButton.onClick.AddListener(OnNextButtonClick);

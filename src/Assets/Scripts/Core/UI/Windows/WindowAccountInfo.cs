@@ -20,6 +20,7 @@ namespace CyreLor.UI
 
         private void Awake()
         {
+            base.Awake();
             dataLogin = ExtensionsBase.GetData<DataString>(ReferenceType.Strings, dataLoginId);
             dataCredits = ExtensionsBase.GetData<DataResource>(ReferenceType.Resources, "resources.credits");
             if (dataCredits != null)

@@ -52,6 +52,7 @@ namespace CyreLor.UI
 
         private void Awake()
         {
+            base.Awake();
             transform.SetAsLastSibling();
         }
 
