@@ -111,6 +111,9 @@ namespace CyreLor.UI
             ExtensionsBase.RemoveSubscriber(StaticType.RankSystem, this);
             if (rank != null)
                 rank.OnUpdate -= OnUpdateRank;
+            ExtensionsBase.RemoveSubscriber(StaticType.UI, this);
+            if(dataString != null)
+                dataString.OnChangedItem -= UpdateUserName;
         }
 
         public void Move(int index)
