@@ -18,11 +18,11 @@ namespace CyreLor
         protected override IMapEntity GetMapEntity(string path)
         {
             IMapEntity mapEntity = null;
-            if (MapsDictionary.TryGetValue(path, out mapEntity) == false)
+            if (MapsDictionary.TryGetValue(path.ToLower(), out mapEntity) == false)
             {
                 Debug.LogWarningFormat(this, "Scene by name '{0}' is not found!", path);
                 mapEntity = new MapEntitySimple(path);
-                MapsDictionary[path] = mapEntity;
+                MapsDictionary[path.ToLower()] = mapEntity;
             }
 
             return mapEntity;
