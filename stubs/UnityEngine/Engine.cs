@@ -85,7 +85,7 @@ namespace UnityEngine
 			sceneObjects.Clear(); behaviours.Clear(); pendingStart.Clear(); coroutines.Clear();
 			pendingDestroy.Clear(); invokes.Clear();
 			fixedAccumulator = 0; QuitRequested = false;
-			Time.Reset(); Input.Reset(); SceneManager.Reset(); Resources.UnloadAll(); PlayerPrefs.Reload();
+			Time.Reset(); Input.Reset(); GUI.Reset(); SceneManager.Reset(); Resources.UnloadAll(); PlayerPrefs.Reload();
 		}
 
 		#region Registry

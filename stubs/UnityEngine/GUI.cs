@@ -115,6 +115,7 @@ namespace UnityEngine
 		/// <summary>The start's `type` where no UI input field has the focus: the next IMGUI text field gets it.</summary>
 		public static void QueueText(string text) => typed = (typed ?? "") + text;
 		public static bool HasQueuedText => typed != null;
+		internal static void Reset() { keys.Clear(); typed = null; focused = null; }
 
 		internal static void RunOnGUI(List<MonoBehaviour> behaviours, bool keyEvents)
 		{
