@@ -213,7 +213,7 @@ namespace CyreLor
 
         protected virtual void Start()
         {
-            fu = SettingsContainer.GetSetting(SettingName.Speed);
+            speedSetting = SettingsContainer.GetSetting(SettingName.Speed);
 
             if (aiIsNotNull)
                 AI.Start();
@@ -430,14 +430,14 @@ namespace CyreLor
             else
                 movement = axis;
 
-            float cachedSpeed = fu.current;
+            float cachedSpeed = speedSetting.current;
 
             movement.x *= cachedSpeed;
             movement.z *= cachedSpeed;
             movement.y = 0;
         }
 
-        protected Clamper fu;
+        protected Clamper speedSetting;
 
         protected virtual void Move(float deltaTime)
         {

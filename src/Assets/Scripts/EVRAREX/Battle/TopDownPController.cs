@@ -72,7 +72,7 @@ namespace CyreLor
             Gravity(deltaTime);
 
             var magnitute = GetSqrMagniture(axis);
-            animatorSystem.Move(movement, fu.current < fu.min ? Mathf.Min(magnitute, 0.4f) : magnitute);
+            animatorSystem.Move(movement, speedSetting.current < speedSetting.min ? Mathf.Min(magnitute, 0.4f) : magnitute);
 
             if (GetSqrMagniture(velocity) > 0)
             {
