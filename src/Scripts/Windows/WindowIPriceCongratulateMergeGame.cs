@@ -44,16 +44,16 @@ namespace CyreLor
             this.bonus = parameters.Get<IPrice>(0);
             this.fromPage = parameters.Get<Page>(1);
             // checkForExisting
-            bool somyMatch = false;
+            bool canReturn = false;
             foreach(var match in this.canReturnToPages)
             {
                 if(this.fromPage == match)
                 {
-                    somyMatch = true;
+                    canReturn = true;
                     break;
                 }
             }
-            if(!somyMatch)
+            if(!canReturn)
             {
                 this.fromPage = Page.Main;
             }
