@@ -53,10 +53,10 @@ namespace CyreLor
         {
             base.AfterShow(parameters);
             
-            var fc = parameters.Get<Page>(1);
+            var fromPage = parameters.Get<Page>(1);
             
-            if (fc == Page.BoostShop || fc == Page.RandomBonus || fc == Page.Shop)
-                callFromPage = fc;
+            if (fromPage == Page.BoostShop || fromPage == Page.RandomBonus || fromPage == Page.Shop)
+                callFromPage = fromPage;
             else
                 callFromPage = Page.Main;
             
