@@ -10,13 +10,12 @@ public class RemoteHPSystemProcessor : HPSystemProcessor
             hpSystem.name, collider.GetName(), parameters.ToString(), performerId, team);
        
         ColliderDependence colliderDependence = null;
-        Collider collider1 = collider;
         var damageValue = parameters[SettingName.Damage].RandomValue();
         
         ColliderType colliderType = ColliderType.None;
-        if (collider1 != null)
+        if (collider != null)
         {
-            if (collider1.GetType() == typeof(SphereCollider))
+            if (collider.GetType() == typeof(SphereCollider))
             {
                 colliderType = ColliderType.Head;
             }
@@ -25,9 +24,9 @@ public class RemoteHPSystemProcessor : HPSystemProcessor
                 colliderType = ColliderType.Body; 
             }
             
-            if (hpSystem.Dependencies.TryGetValue(collider1, out colliderDependence))
+            if (hpSystem.Dependencies.TryGetValue(collider, out colliderDependence))
             {
-                damageValue *= colliderDependence.GetMultiplier(collider1);
+                damageValue *= colliderDependence.GetMultiplier(collider);
             }
         } else
         {
