@@ -165,8 +165,8 @@ namespace CyreLor.NET
                 CustomRoomProperties = hashtable,
                 CustomRoomPropertiesForLobby = customRoomPropertiesForLobby
             };
-            bool flag = false;
-            TypedLobby @default = TypedLobby.Default;
+            bool joined = false;
+            TypedLobby lobby = TypedLobby.Default;
             RoomInfo[] roomList = PhotonNetwork.GetRoomList();
             for (int i = 0; i < roomList.Length; i++)
             {
@@ -174,14 +174,14 @@ namespace CyreLor.NET
 
                 if (object.Equals(roomInfo.CustomProperties[name], hashtable[name]))
                 {
-                    PhotonNetwork.JoinOrCreateRoom(roomInfo.Name, options, @default);
-                    flag = true;
+                    PhotonNetwork.JoinOrCreateRoom(roomInfo.Name, options, lobby);
+                    joined = true;
                     break;
                 }
             }
-            if (!flag)
+            if (!joined)
             {
-                PhotonNetwork.JoinOrCreateRoom("room_" + hashtable[name], options, @default);
+                PhotonNetwork.JoinOrCreateRoom("room_" + hashtable[name], options, lobby);
             }
         }
         public void Connect()
@@ -216,42 +216,42 @@ namespace CyreLor.NET
         {
             Debug.Log("OnJoinedLobby()!");
             RoomInfo[] roomList = PhotonNetwork.GetRoomList();
-            string item = "";
-            int num = 0;
+            string scene = "";
+            int mostPlayers = 0;
             for (int i = 0; i < roomList.Length; i++)
             {
-                if (roomList[i].PlayerCount > num)
+                if (roomList[i].PlayerCount > mostPlayers)
                 {
-                    item = (string)roomList[i].CustomProperties["Scene"];
-                    num = roomList[i].PlayerCount;
+                    scene = (string)roomList[i].CustomProperties["Scene"];
+                    mostPlayers = roomList[i].PlayerCount;
                 }
             }
-            if (string.IsNullOrEmpty(item))
+            if (string.IsNullOrEmpty(scene))
             {
-                item = StaticType.SceneManager.Instance<ISceneManager>().GetRandomMap();
+                scene = StaticType.SceneManager.Instance<ISceneManager>().GetRandomMap();
             }
-            this.Event(Message.LoadLevelRequest, item);
+            this.Event(Message.LoadLevelRequest, scene);
         }
         private void OnJoinedRoom()
         {
             Debug.Log("OnJoinedRoom()! Players: " + PhotonNetwork.room.PlayerCount, this);
-            int num = 0;
-            int num2 = 0;
+            int team0Count = 0;
+            int team1Count = 0;
             foreach (PhotonPlayer photonPlayer in PhotonNetwork.playerList)
             {
                 if (photonPlayer.CustomProperties.ContainsKey("team"))
                 {
                     if ((int)photonPlayer.CustomProperties["team"] == 0)
                     {
-                        num++;
+                        team0Count++;
                     }
                     else
                     {
-                        num2++;
+                        team1Count++;
                     }
                 }
             }
-            this.team = ((num > num2) ? 1 : 0);
+            this.team = ((team0Count > team1Count) ? 1 : 0);
             if ( StaticType.SceneManager.Instance<ISceneManager>().InBattle)
             {
                 this.InitialSpawn();

@@ -325,19 +325,19 @@ namespace CyreLor.NET
         {
             Debug.Log("OnJoinedLobby()!");
             RoomInfo[] roomList = PhotonNetwork.GetRoomList();
-            string item = "";
-            int num = 0;
+            string scene = "";
+            int mostPlayers = 0;
             for (int i = 0; i < roomList.Length; i++)
             {
-                if (roomList[i].PlayerCount > num)
+                if (roomList[i].PlayerCount > mostPlayers)
                 {
-                    item = (string)roomList[i].CustomProperties["Scene"];
-                    num = roomList[i].PlayerCount;
+                    scene = (string)roomList[i].CustomProperties["Scene"];
+                    mostPlayers = roomList[i].PlayerCount;
                 }
             }
-            if (string.IsNullOrEmpty(item))
+            if (string.IsNullOrEmpty(scene))
             {
-                item = StaticType.SceneManager.Instance<ISceneManager>().GetRandomMap();
+                scene = StaticType.SceneManager.Instance<ISceneManager>().GetRandomMap();
             }
 
             PhotonNetwork.JoinRandomRoom();
