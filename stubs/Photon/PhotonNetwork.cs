@@ -266,7 +266,7 @@ public static class PhotonNetwork
 				view.viewID = AllocateViewID(owner);
 				view.instantiationData = data;
 			}
-			copy = (GameObject)UnityEngine.Object.Instantiate(prefab, position, rotation);
+			copy = UnityEngine.Object.Instantiate(prefab, position, rotation);
 		}
 		finally
 		{

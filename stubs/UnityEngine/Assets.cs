@@ -211,8 +211,7 @@ namespace UnityEngine
 			if (type == typeof(RuntimeAnimatorController)) return new RuntimeAnimatorController { name = name };
 			if (typeof(Component).IsAssignableFrom(type) && type.Assembly == typeof(Object).Assembly && !type.IsAbstract)
 			{
-				var go = new GameObject(name, true);
-				return go.AddComponent(type);
+				return new GameObject(name, true).AddComponent(type);
 			}
 			return null;
 		}

@@ -579,8 +579,7 @@ namespace UnityEngine
 			foreach (Transform child in source.transform.children)
 			{
 				if (child.destroyed) continue;
-				GameObject childCopy = CloneTree(child.gameObject, map);
-				Attach(childCopy, go.transform);
+				Attach(CloneTree(child.gameObject, map), go.transform);
 			}
 			return go;
 		}

@@ -62,7 +62,7 @@ namespace UnityEngine.Events
 				if (parameters.Length == 1)
 				{
 					Type type = parameters[0].ParameterType;
-					object raw = call.argument != null ? (object)call.argument : eventArgs.Length > 0 ? eventArgs[0] : null;
+					object raw = call.argument != null ? call.argument : eventArgs.Length > 0 ? eventArgs[0] : null;
 					args = new[] { raw is string s && type != typeof(string) ? Parse(s, type) : raw };
 				}
 				else if (parameters.Length > 1) args = eventArgs.Take(parameters.Length).ToArray();
