@@ -80,7 +80,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void S3_the_picked_rifle_fires_reloads_from_its_ammunition_a_picked_pistol_takes_its_place_and_the_wheel_switches_back()
+		public void The_picked_rifle_fires_reloads_from_its_ammunition_a_picked_pistol_takes_its_place_and_the_wheel_switches_back()
 		{
 			GameObject unit = ToBattle(2);
 			Assert.Equal("rifle", ((Component)Weapon(unit)).name);
@@ -115,7 +115,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void S3_firing_with_an_empty_magazine_and_no_ammunition_left_does_nothing()
+		public void Firing_with_an_empty_magazine_and_no_ammunition_left_does_nothing()
 		{
 			GameObject unit = ToBattle(2);
 			Walk("Vertical", -1, 1.5f);
@@ -136,7 +136,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void S4_the_shooter_breaks_a_fence_his_shell_blast_destroys_the_barrel_and_hurts_him_on_the_HUD_hits_wear_a_bot_down_to_the_kill_feed_and_it_respawns_whole()
+		public void The_shooter_breaks_a_fence_his_shell_blast_destroys_the_barrel_and_hurts_him_on_the_HUD_hits_wear_a_bot_down_to_the_kill_feed_and_it_respawns_whole()
 		{
 			Clamper own = ToBattle(2).GetComponent<HitPointsSystem>().HitPoints;
 			Assert.Equal("100", Text("WindowHud/Health/Current"));
@@ -162,7 +162,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void S5_team_deathmatch_counts_the_kill_for_the_team_runs_its_phases_on_the_timer_shows_the_result_pays_awards_and_leaves()
+		public void Team_deathmatch_counts_the_kill_for_the_team_runs_its_phases_on_the_timer_shows_the_result_pays_awards_and_leaves()
 		{
 			ToBattle(1);
 			IProfile profile = StaticType.Profile.Instance<IProfile>();
@@ -189,7 +189,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void S5_a_battle_after_a_hills_battle_runs_its_own_rules_and_ends_at_base()
+		public void A_battle_after_a_hills_battle_runs_its_own_rules_and_ends_at_base()
 		{
 			ToBattle(2);
 			Run("click WindowHud/Pause");
@@ -211,7 +211,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void S5_a_kill_by_this_player_counts_him_a_frag()
+		public void A_kill_by_this_player_counts_him_a_frag()
 		{
 			ToBattle(2);
 			Assert.False(Find("WindowBattleRankSystem/Grid/ItemFrag(Clone)").GetComponent<Toggle>().isOn);
@@ -223,7 +223,7 @@ namespace Game.Tests
 		[Theory]
 		[InlineData(2)]
 		[InlineData(3)]
-		public void S5_deathmatch_and_battle_royale_keep_no_team_score_and_go_from_waiting_to_the_result_with_awards(int map)
+		public void Deathmatch_and_battle_royale_keep_no_team_score_and_go_from_waiting_to_the_result_with_awards(int map)
 		{
 			ToBattle(map);
 			Kill(Bot());
@@ -237,7 +237,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void S6_the_spawner_brings_bots_onto_a_way_and_they_patrol_its_points()
+		public void The_spawner_brings_bots_onto_a_way_and_they_patrol_its_points()
 		{
 			ToBattle(2);
 			Transform bot = Bot();
@@ -249,7 +249,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void S7_a_medkit_taken_at_full_health_leaves_it_full_the_gate_opens_on_the_use_key_an_ammo_box_and_a_rage_bonus_buff_the_weapon()
+		public void A_medkit_taken_at_full_health_leaves_it_full_the_gate_opens_on_the_use_key_an_ammo_box_and_a_rage_bonus_buff_the_weapon()
 		{
 			GameObject unit = ToBattle(2);
 			Clamper hp = unit.GetComponent<HitPointsSystem>().HitPoints;
@@ -278,7 +278,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void S7_a_pick_up_past_the_inventory_weight_limit_is_refused()
+		public void A_pick_up_past_the_inventory_weight_limit_is_refused()
 		{
 			GameObject unit = ToBattle(2);
 			Walk("Vertical", -1, 3.5f);

@@ -32,7 +32,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void F1_first_run_asks_for_the_privacy_policy_then_goes_on_to_the_main_menu()
+		public void First_run_asks_for_the_privacy_policy_then_goes_on_to_the_main_menu()
 		{
 			Boot("city");
 			Run("wait 1");
@@ -47,7 +47,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void F2_the_profile_saved_in_a_run_is_loaded_by_the_next()
+		public void The_profile_saved_in_a_run_is_loaded_by_the_next()
 		{
 			ToMainMenu();
 			Run("wait 10");
@@ -60,7 +60,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void F3_department_buttons_open_their_pages_and_Escape_or_Back_return_to_the_main_page()
+		public void Department_buttons_open_their_pages_and_Escape_or_Back_return_to_the_main_page()
 		{
 			ToMainMenu();
 
@@ -77,7 +77,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void F5_settings_apply_and_save_on_OK_revert_on_Cancel_and_load_back_next_run()
+		public void Settings_apply_and_save_on_OK_revert_on_Cancel_and_load_back_next_run()
 		{
 			ToMainMenu();
 			Run("click Settings");
@@ -109,7 +109,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void F6_exit_asks_first_No_returns_and_Yes_quits()
+		public void Exit_asks_first_No_returns_and_Yes_quits()
 		{
 			ToMainMenu();
 
@@ -125,7 +125,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void F6_what_changed_just_before_Yes_quits_is_there_at_the_next_start()
+		public void What_changed_just_before_Yes_quits_is_there_at_the_next_start()
 		{
 			ToMainMenu();
 			Run("click Settings");
@@ -140,7 +140,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void F7_the_console_runs_typed_cheats_walks_its_history_and_completes_from_hints()
+		public void The_console_runs_typed_cheats_walks_its_history_and_completes_from_hints()
 		{
 			ToMainMenu();
 			Run("key BackQuote");
@@ -182,7 +182,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void F8_sounds_play_on_clicks_and_windows_music_per_page_and_the_mute_toggles_are_saved()
+		public void Sounds_play_on_clicks_and_windows_music_per_page_and_the_mute_toggles_are_saved()
 		{
 			AudioSource.Played.Clear();
 			ToMainMenu();
@@ -209,7 +209,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void F13_headers_and_the_exit_question_show_the_texts_of_their_keys()
+		public void Headers_and_the_exit_question_show_the_texts_of_their_keys()
 		{
 			ToMainMenu();
 
@@ -221,7 +221,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void Y1_the_office_department_builds_its_room_which_takes_a_click()
+		public void The_office_department_builds_its_room_which_takes_a_click()
 		{
 			var log = new StringWriter();
 			Debug.Output = log;

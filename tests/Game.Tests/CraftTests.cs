@@ -26,7 +26,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void K1_builds_with_the_chosen_cube_on_the_clicked_cell_moves_the_level_and_turns_the_camera()
+		public void Builds_with_the_chosen_cube_on_the_clicked_cell_moves_the_level_and_turns_the_camera()
 		{
 			Boot("craft");
 			Run("wait 1");
@@ -66,7 +66,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void T1_a_local_bundle_file_loads_and_its_scene_loads_on_request()
+		public void A_local_bundle_file_loads_and_its_scene_loads_on_request()
 		{
 			BootWithBundle();
 			var loader = StaticType.AssetBundlesLoader.Instance<IAssetBundlesLoader>();
@@ -80,7 +80,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void T1_without_the_bundle_file_nothing_loads_and_the_scene_stays()
+		public void Without_the_bundle_file_nothing_loads_and_the_scene_stays()
 		{
 			Boot("craft");
 			Run("wait 1");
@@ -94,7 +94,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void T2_storages_write_their_settings_at_start_and_read_them_back()
+		public void Storages_write_their_settings_at_start_and_read_them_back()
 		{
 			Boot("craft");
 			Run("wait 1");
@@ -109,7 +109,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void T3_the_editor_settings_asset_loads_its_fields_and_files()
+		public void The_editor_settings_asset_loads_its_fields_and_files()
 		{
 			var settings = Resources.Load<EditorWindowSettings>("Craft/EditorWindowSettings");
 			Assert.Equal(ReferenceType.Cubes, settings.Type);

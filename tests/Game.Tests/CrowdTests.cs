@@ -50,7 +50,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void C1_the_hangar_shows_the_current_skins_crowd_and_a_chosen_skin_becomes_current()
+		public void The_hangar_shows_the_current_skins_crowd_and_a_chosen_skin_becomes_current()
 		{
 			ToHangar();
 
@@ -65,7 +65,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void F12_a_locked_skins_purchase_is_answered_unpaid_and_a_paid_one_unlocks_it()
+		public void A_locked_skins_purchase_is_answered_unpaid_and_a_paid_one_unlocks_it()
 		{
 			ToHangar();
 			Run("click Skins");
@@ -86,7 +86,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void C2_a_round_counts_down_while_bots_move_and_the_crowd_picks_up_a_gift_and_recruits()
+		public void A_round_counts_down_while_bots_move_and_the_crowd_picks_up_a_gift_and_recruits()
 		{
 			ToHangar(3);
 			Run("click Play");
@@ -122,7 +122,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void C3_F9_the_round_ends_ranked_the_ad_doubles_the_reward_and_the_rank_rises_with_its_window()
+		public void The_round_ends_ranked_the_ad_doubles_the_reward_and_the_rank_rises_with_its_window()
 		{
 			ToHangar(2);
 			Run("click Play");
@@ -154,7 +154,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void C4_a_crowd_that_runs_into_a_bigger_one_dies_and_its_window_shows_place_killer_and_reward()
+		public void A_crowd_that_runs_into_a_bigger_one_dies_and_its_window_shows_place_killer_and_reward()
 		{
 			ToHangar();
 			Run("click Play");
@@ -193,7 +193,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void C5_the_daily_streak_grows_after_a_days_gap_stays_within_a_day_and_restarts_after_more()
+		public void The_daily_streak_grows_after_a_days_gap_stays_within_a_day_and_restarts_after_more()
 		{
 			ToHangar();
 			Run("wait 10");
@@ -206,7 +206,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void C6_the_menu_shows_the_best_run_and_the_bonus_an_ad_pays_and_the_settings_keep_a_switch()
+		public void The_menu_shows_the_best_run_and_the_bonus_an_ad_pays_and_the_settings_keep_a_switch()
 		{
 			ToHangar();
 			Assert.Equal("0", Text("WindowMainMenu/Best"));
@@ -236,7 +236,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void F11_every_fifth_close_of_the_skins_after_half_a_minute_shows_an_ad_unless_no_ads_is_owned()
+		public void Every_fifth_close_of_the_skins_after_half_a_minute_shows_an_ad_unless_no_ads_is_owned()
 		{
 			ToHangar();
 			void CloseSkins(int times)

@@ -41,7 +41,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void M6_a_time_warp_bought_for_gems_pays_the_fleets_earning_at_once()
+		public void A_time_warp_bought_for_gems_pays_the_fleets_earning_at_once()
 		{
 			ToBoard();
 			Buy(1);
@@ -56,7 +56,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void M6_a_warp_with_too_few_gems_opens_the_gem_shop_and_takes_nothing()
+		public void A_warp_with_too_few_gems_opens_the_gem_shop_and_takes_nothing()
 		{
 			ToBoard();
 			Run("click BoostsButton");
@@ -68,7 +68,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void M6_a_speed_bonus_by_ad_doubles_the_speed_for_its_duration()
+		public void A_speed_bonus_by_ad_doubles_the_speed_for_its_duration()
 		{
 			ToBoard();
 			Run("click SpeedBoostButton");
@@ -83,7 +83,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void M6_a_permanent_bonus_grade_bought_for_gems_raises_its_multiplier_offers_the_next_grade_and_is_congratulated()
+		public void A_permanent_bonus_grade_bought_for_gems_raises_its_multiplier_offers_the_next_grade_and_is_congratulated()
 		{
 			ToBoard();
 			Run("click TycoonButton");
@@ -98,7 +98,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void M7_a_random_bonus_flies_by_and_a_watched_ad_pays_it()
+		public void A_random_bonus_flies_by_and_a_watched_ad_pays_it()
 		{
 			ToBoard(FeatureShown);
 			Run("wait 10");
@@ -116,7 +116,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void M7_the_roulette_spins_by_ad_and_pays_its_weighted_reward()
+		public void The_roulette_spins_by_ad_and_pays_its_weighted_reward()
 		{
 			ToBoard();
 			Run("click RouletteButton");
@@ -131,7 +131,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void M8_a_unit_bought_in_the_shop_is_offered_a_free_upgrade_and_the_ad_makes_it_the_next_unit()
+		public void A_unit_bought_in_the_shop_is_offered_a_free_upgrade_and_the_ad_makes_it_the_next_unit()
 		{
 			ToBoard();
 			UpgradeByAd();
@@ -145,7 +145,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void M9_the_career_shows_the_player_in_its_tabs_and_the_achievements_switch_tabs()
+		public void The_career_shows_the_player_in_its_tabs_and_the_achievements_switch_tabs()
 		{
 			ToBoard();
 			Run("click CareerButton");
@@ -166,7 +166,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void M10_an_empty_user_name_is_refused_and_a_new_one_is_kept()
+		public void An_empty_user_name_is_refused_and_a_new_one_is_kept()
 		{
 			ToBoard();
 			Run("click CareerButton");
@@ -184,7 +184,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void M10_a_first_unit_of_level_5_asks_to_rate_and_five_stars_open_the_store()
+		public void A_first_unit_of_level_5_asks_to_rate_and_five_stars_open_the_store()
 		{
 			ToBoard(FeatureShown + ", \"units\": {\"items\": [{\"referenceId\": \"units.ship001\", \"ownNumber\": 1}, {\"referenceId\": \"units.ship002\", \"ownNumber\": 1}, "
 				+ "{\"referenceId\": \"units.ship003\", \"ownNumber\": 1}, {\"referenceId\": \"units.ship004\", \"ownNumber\": 2}, {\"referenceId\": \"units.ship005\"}, {\"referenceId\": \"units.ship006\"}]}, "
@@ -204,7 +204,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void M11_the_gem_shop_and_vip_show_the_store_prices_and_their_purchases_go_unpaid()
+		public void The_gem_shop_and_vip_show_the_store_prices_and_their_purchases_go_unpaid()
 		{
 			ToBoard();
 			Run("click ItemResource [resources.gems]/button");
@@ -222,7 +222,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void M12_the_tutorial_walks_the_first_run_and_then_boxes_come_on_their_timer()
+		public void The_tutorial_walks_the_first_run_and_then_boxes_come_on_their_timer()
 		{
 			Boot("merge");
 			Run("wait 1");
@@ -251,7 +251,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void M12_before_the_tutorial_ends_no_box_comes_on_the_timer()
+		public void Before_the_tutorial_ends_no_box_comes_on_the_timer()
 		{
 			Boot("merge");
 			Run("wait 1");
@@ -263,7 +263,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void M12_a_tutorial_completed_for_a_board_of_more_than_5_slots_stays_completed_after_a_restart()
+		public void A_tutorial_completed_for_a_board_of_more_than_5_slots_stays_completed_after_a_restart()
 		{
 			Directory.CreateDirectory(Path.GetDirectoryName(SavedPath));
 			File.WriteAllText(SavedPath, "{\"slots\": {\"items\": [" + string.Join(", ", Enumerable.Range(0, 6).Select(i => "{\"id\": \"" + i + "\", \"referenceId\": \"slots.usual\"}")) + "]}}");
@@ -279,7 +279,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void M13_the_converter_turns_gold_into_premium_up_to_the_gold_there_is()
+		public void The_converter_turns_gold_into_premium_up_to_the_gold_there_is()
 		{
 			ToBoard();
 			Run("click Shop");
@@ -299,7 +299,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void M8_a_grades_congratulation_waits_for_the_shop_to_close_and_leaves_the_converter_opened_meanwhile()
+		public void A_grades_congratulation_waits_for_the_shop_to_close_and_leaves_the_converter_opened_meanwhile()
 		{
 			ToBoard();
 			Run("click Shop");
@@ -318,7 +318,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void F9_experience_from_merges_raises_the_rank_pays_its_rewards_and_shows_the_level_up()
+		public void Experience_from_merges_raises_the_rank_pays_its_rewards_and_shows_the_level_up()
 		{
 			ToBoard();
 			Buy(4);
@@ -336,7 +336,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void F9_ranks_after_the_two_given_are_made_from_the_two_before_with_their_rewards()
+		public void Ranks_after_the_two_given_are_made_from_the_two_before_with_their_rewards()
 		{
 			ToBoard();
 			var ranks = ExtensionsBase.GetRefs<ReferenceRanks>(ReferenceType.Ranks).Items.Cast<ReferenceRank>().ToList();
@@ -357,7 +357,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void F10_a_watched_ad_completes_the_daily_quest_its_reward_is_collected_and_the_next_grade_starts()
+		public void A_watched_ad_completes_the_daily_quest_its_reward_is_collected_and_the_next_grade_starts()
 		{
 			ToBoard();
 			ClaimTheAdQuest();
@@ -381,7 +381,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void F10_a_daily_quest_keeps_its_progress_that_day_and_starts_again_the_next()
+		public void A_daily_quest_keeps_its_progress_that_day_and_starts_again_the_next()
 		{
 			ToBoard();
 			UpgradeByAd();
@@ -396,7 +396,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void F10_a_daily_quest_collected_one_day_starts_again_from_its_first_grade_and_pays_the_next()
+		public void A_daily_quest_collected_one_day_starts_again_from_its_first_grade_and_pays_the_next()
 		{
 			ToBoard();
 			ClaimTheAdQuest();
@@ -418,7 +418,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void F11_every_fifth_shop_close_after_30_seconds_shows_an_ad_and_offers_no_ads()
+		public void Every_fifth_shop_close_after_30_seconds_shows_an_ad_and_offers_no_ads()
 		{
 			ToBoard();
 			Run("wait 30");
@@ -433,7 +433,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void F11_no_ad_shows_once_no_ads_is_owned()
+		public void No_ad_shows_once_no_ads_is_owned()
 		{
 			ToBoard();
 			Run("wait 30");
@@ -451,7 +451,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void F12_a_gem_pack_goes_unpaid_and_once_the_store_pays_its_gems_come_and_are_saved_at_once()
+		public void A_gem_pack_goes_unpaid_and_once_the_store_pays_its_gems_come_and_are_saved_at_once()
 		{
 			ToBoard();
 			Run("click ItemResource [resources.gems]/button");
@@ -468,7 +468,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void F14_the_tournament_lists_the_top_with_the_players_place_and_the_score_follows_the_gold()
+		public void The_tournament_lists_the_top_with_the_players_place_and_the_score_follows_the_gold()
 		{
 			Boot("merge");
 			Run("wait 1");

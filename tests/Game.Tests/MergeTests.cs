@@ -41,7 +41,7 @@ namespace Game.Tests
 		internal static void Drag(int from, string to) => Run("drag Slot[" + from + "]/ItemUnitMergeGames " + to);
 
 		[Fact]
-		public void M1_the_generator_drops_a_box_into_a_free_slot_and_the_box_opens_into_a_unit()
+		public void The_generator_drops_a_box_into_a_free_slot_and_the_box_opens_into_a_unit()
 		{
 			ToBoard();
 			Run("wait 10");
@@ -58,7 +58,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void M1_a_box_cannot_be_dragged_but_a_click_opens_it_once_landed()
+		public void A_box_cannot_be_dragged_but_a_click_opens_it_once_landed()
 		{
 			ToBoard();
 			Run("wait 11");
@@ -71,7 +71,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void M2_two_units_of_a_level_merge_into_the_next_level_and_a_first_one_is_shown()
+		public void Two_units_of_a_level_merge_into_the_next_level_and_a_first_one_is_shown()
 		{
 			ToBoard();
 			Buy(2);
@@ -86,7 +86,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void M2_a_unit_dropped_on_another_level_swaps_with_it_and_one_dropped_on_remove_goes()
+		public void A_unit_dropped_on_another_level_swaps_with_it_and_one_dropped_on_remove_goes()
 		{
 			ToBoard();
 			Buy(3);
@@ -103,7 +103,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void M3_a_unit_dropped_on_the_track_runs_its_way_and_each_lap_pays_gold()
+		public void A_unit_dropped_on_the_track_runs_its_way_and_each_lap_pays_gold()
 		{
 			ToBoard();
 			Buy(1);
@@ -141,7 +141,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void M4_after_time_away_the_offline_earning_is_offered_and_an_ad_doubles_it()
+		public void After_time_away_the_offline_earning_is_offered_and_an_ad_doubles_it()
 		{
 			AnHourAway();
 			double gold = Resource("resources.gold").Value;
@@ -158,7 +158,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void M4_the_gem_offer_without_the_gems_opens_the_gem_shop_and_pays_nothing()
+		public void The_gem_offer_without_the_gems_opens_the_gem_shop_and_pays_nothing()
 		{
 			AnHourAway();
 			double gold = Resource("resources.gold").Value;
@@ -173,7 +173,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void M5_the_shop_sells_a_unit_for_gold_into_a_free_slot_and_its_price_grows()
+		public void The_shop_sells_a_unit_for_gold_into_a_free_slot_and_its_price_grows()
 		{
 			ToBoard();
 			Run("click Shop");
@@ -195,7 +195,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void M5_a_fast_buy_with_no_free_slot_shows_the_caption_and_takes_no_gold()
+		public void A_fast_buy_with_no_free_slot_shows_the_caption_and_takes_no_gold()
 		{
 			ToBoard();
 			Buy(1);
@@ -211,7 +211,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void M14_a_feature_opens_at_its_unit_level_with_a_congratulation()
+		public void A_feature_opens_at_its_unit_level_with_a_congratulation()
 		{
 			ToBoard();
 			Assert.False(Shown("FeatureChecker/RandomBonuses"));

@@ -30,7 +30,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void F4_a_login_of_three_characters_signs_in_and_signs_in_by_itself_next_start()
+		public void A_login_of_three_characters_signs_in_and_signs_in_by_itself_next_start()
 		{
 			Boot("panzers");
 			Run("wait 1");
@@ -52,7 +52,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void S1_to_battle_loads_the_chosen_map_with_a_tip_joins_its_room_and_spawns_this_players_unit()
+		public void To_battle_loads_the_chosen_map_with_a_tip_joins_its_room_and_spawns_this_players_unit()
 		{
 			Boot("panzers");
 			Run("wait 1");
@@ -82,7 +82,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void S2_the_unit_moves_on_the_axes_where_the_first_person_camera_looks()
+		public void The_unit_moves_on_the_axes_where_the_first_person_camera_looks()
 		{
 			Vector3 start = ToBattle().transform.position;
 			Transform view = GameObject.Find("PanzersTank(Clone)/View").transform;
@@ -102,7 +102,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void S10_the_battle_menu_pauses_resumes_and_leaves_for_the_base_with_the_cursor_freed_and_locked()
+		public void The_battle_menu_pauses_resumes_and_leaves_for_the_base_with_the_cursor_freed_and_locked()
 		{
 			ToBattle();
 			Run("key Escape");

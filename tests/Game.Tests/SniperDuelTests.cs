@@ -138,7 +138,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void S1_the_start_joins_a_room_counts_down_loads_the_chosen_map_and_spawns_this_players_unit()
+		public void The_start_joins_a_room_counts_down_loads_the_chosen_map_and_spawns_this_players_unit()
 		{
 			SignedIn();
 			Run("click ToBattle");
