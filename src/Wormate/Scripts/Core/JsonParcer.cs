@@ -98,29 +98,29 @@ namespace CyreLor
 
         private void SaveTextToFile(string text, AssetBundleType type, string path)
         {
-            string path1 = System.IO.Path.Combine(Application.persistentDataPath, "assetbundles");
-            path1 = System.IO.Path.Combine(path1, type.ToString());
+            string filePath = System.IO.Path.Combine(Application.persistentDataPath, "assetbundles");
+            filePath = System.IO.Path.Combine(filePath, type.ToString());
 
             if (Application.isEditor)
-                path1 = Application.streamingAssetsPath;
+                filePath = Application.streamingAssetsPath;
 
-            path1 = System.IO.Path.Combine(path1, "json");
+            filePath = System.IO.Path.Combine(filePath, "json");
 
-            if (!Directory.Exists(path1))
-                Directory.CreateDirectory(path1);
+            if (!Directory.Exists(filePath))
+                Directory.CreateDirectory(filePath);
 
-            path1 = System.IO.Path.Combine(path1, type.ToString().ToLower());
+            filePath = System.IO.Path.Combine(filePath, type.ToString().ToLower());
 
-            if (!Directory.Exists(path1))
-                Directory.CreateDirectory(path1);
+            if (!Directory.Exists(filePath))
+                Directory.CreateDirectory(filePath);
 
-            path1 = System.IO.Path.Combine(path1, path);
-            path1 += ".json";
+            filePath = System.IO.Path.Combine(filePath, path);
+            filePath += ".json";
 
             if (debug)
-                Debug.LogErrorFormat("Try to save to file '{0}': '{1}'", path, path1);
+                Debug.LogErrorFormat("Try to save to file '{0}': '{1}'", path, filePath);
 
-            SaveTextToFile(text, path1);
+            SaveTextToFile(text, filePath);
         }
 
         private void SaveTextToFile(string text, string path)
@@ -141,21 +141,21 @@ namespace CyreLor
 
         public T GetData<T>(AssetBundleType type, string path)
         {
-            string path1 = System.IO.Path.Combine(Application.persistentDataPath, "assetbundles");
-            path1 = System.IO.Path.Combine(path1, type.ToString());
+            string filePath = System.IO.Path.Combine(Application.persistentDataPath, "assetbundles");
+            filePath = System.IO.Path.Combine(filePath, type.ToString());
 
             if (Application.isEditor)
-                path1 = Application.streamingAssetsPath;
+                filePath = Application.streamingAssetsPath;
 
-            path1 = System.IO.Path.Combine(path1, "json");
-            path1 = System.IO.Path.Combine(path1, type.ToString().ToLower());
-            path1 = System.IO.Path.Combine(path1, path);
-            path1 += ".json";
+            filePath = System.IO.Path.Combine(filePath, "json");
+            filePath = System.IO.Path.Combine(filePath, type.ToString().ToLower());
+            filePath = System.IO.Path.Combine(filePath, path);
+            filePath += ".json";
 
             if (debug)
-                Debug.LogErrorFormat("Try to load from file '{0}': '{1}'", path, path1);
+                Debug.LogErrorFormat("Try to load from file '{0}': '{1}'", path, filePath);
 
-            string content = LoadTextFromFile(path1);
+            string content = LoadTextFromFile(filePath);
 
             if(debug)
                 Debug.LogErrorFormat("Try to parse json: {0}", content);
