@@ -7,6 +7,7 @@ namespace CyreLor
     {
         [SerializeField]
         private long[] amounts;
+        public override string PriceType => "price.resource.table";
         public override double GetAmount(IPayer payer)
         {
             long lvl = payer.GetDependence(DependenceReferenceType, DependenceReferenceId);
@@ -27,6 +28,21 @@ namespace CyreLor
             }
 
             return amounts[lvl];
+        }
+
+        public override Dictionary<string, object> Serialize()
+        {
+            var dictionary = base.Serialize();
+
+            dictionary["amounts"] = amounts.Convert<object>();
+
+            return dictionary;
+        }
+        public override void Deserealize(Dictionary<string, object> dictionary)
+        {
+            base.Deserealize(dictionary);
+
+            amounts = dictionary.Extract<List<object>>("amounts").Convert<long>().ToArray();
         }
         public ReferencePriceTable() { }
         public ReferencePriceTable(Dictionary<string, object> dictionary) : base(dictionary) { }

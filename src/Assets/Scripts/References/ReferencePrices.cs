@@ -44,6 +44,10 @@ namespace CyreLor {
             {
                 case "price.resource": price = new ReferencePriceResource(dictionary);
                     break;
+                case "price.resource.geometryProgression": price = new ReferencePriceGeometryProgression(dictionary);
+                    break;
+                case "price.resource.table": price = new ReferencePriceTable(dictionary);
+                    break;
                 case "price.ads": price = new ReferencePriceAds(dictionary);
                     break;
                 case "reward.slot": price = new ReferenceRewardSlot(dictionary);
