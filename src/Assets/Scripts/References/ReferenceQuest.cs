@@ -131,6 +131,7 @@ namespace CyreLor
             dictionary["grades"] = grades.Serialize();
             dictionary["questType"] = QuestType;
             dictionary["nextGradeOnComplete"] = nextGradeOnComlete;
+            dictionary["lowerBetter"] = lowerBetter;
 
             return dictionary;
         }
@@ -138,6 +139,7 @@ namespace CyreLor
         {
             base.Deserealize(dictionary);
             nextGradeOnComlete = dictionary.Extract<bool>("nextGradeOnComplete");
+            lowerBetter = dictionary.Extract<bool>("lowerBetter");
             section = (QuestSection)dictionary.Extract<long>("section");
 
 
