@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using CyreLor;
 using Newtonsoft.Json;
 using UnityEngine;
@@ -13,6 +14,12 @@ namespace Game.Tests
 			public readonly List<Message> received = new List<Message>();
 			public string Description { get; set; }
 			public void Reaction(Message message, params object[] parameters) => received.Add(message);
+		}
+
+		class Payer : IPayer
+		{
+			public long GetDependence(ReferenceType dependenceReferenceType, string dependenceReferenceId) => 1;
+			public T GetDatas<T>(ReferenceType type) where T : DataCollection => null;
 		}
 
 		class Sender : StaticBehaviour
@@ -67,6 +74,28 @@ namespace Game.Tests
 			loaded.Load(new GameObject("files").AddComponent<Files>().FromJSON(json));
 
 			Assert.Equal(5L, loaded.GetItem<DataLong>("longs.daily").Value);
+		}
+
+		[Fact]
+		public void References_serialized_and_loaded_back_keep_their_price_kinds_amounts_and_quest_flags()
+		{
+			var files = new GameObject("files").AddComponent<Files>();
+			var prices = new ReferencePrices();
+			prices.Deserealize(new Dictionary<string, object>
+			{
+				["items"] = new List<object>
+				{
+					new Dictionary<string, object> { ["id"] = "table", ["priceType"] = "price.resource.table", ["amounts"] = new List<object> { 10L, 20L, 30L } },
+					new Dictionary<string, object> { ["id"] = "progression", ["priceType"] = "price.resource.geometryProgression", ["amount"] = 100.0, ["q"] = 2.0 },
+				}
+			});
+			var loaded = new ReferencePrices();
+			loaded.Deserealize(files.FromJSON(JsonConvert.SerializeObject(prices.Serialize())));
+
+			Assert.Equal(new[] { 20.0, 200.0 }, loaded.Items.Select(price => ((ReferencePrice)price).GetAmount(new Payer())));
+
+			var quest = new ReferenceQuestRating(new Dictionary<string, object> { ["id"] = "rating", ["name"] = "rating", ["lowerBetter"] = true });
+			Assert.True(new ReferenceQuestRating(files.FromJSON(JsonConvert.SerializeObject(quest.Serialize()))).LowerBetter);
 		}
 
 		[Fact]
