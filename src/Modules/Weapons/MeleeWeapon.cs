@@ -16,7 +16,7 @@ namespace CyreLor.WEAPONS {
 
 				ICollider ic = StaticType.CollidersContainer.Instance<ICollidersContainer>().GetCollider(col);
 				if (ic != null) {
-					ic.Process(0, col, this.settings, col.transform.position, this.Team);
+					ic.Process(this.PerformerId, col, this.settings, col.transform.position, this.Team);
 				}
 			}
 		}
