@@ -42,6 +42,12 @@ public class RemoteHPSystemProcessor : HPSystemProcessor
             return;
         }
         
+        if (!ExtensionsBase.Instance<IMaster>(StaticType.Master).TeamDamage && player.TeamID == hpSystem.Team)
+        {
+            Debug.LogErrorFormat(hpSystem, "{0} nwPlayer.TeamID == hpSystem.Team! Team: {1}", hpSystem.name, hpSystem.Team);
+            return;
+        }
+        
         if (player.IsMine)
         {
             if (damageValue > 0)
@@ -52,12 +58,6 @@ public class RemoteHPSystemProcessor : HPSystemProcessor
             }
         }
 
-        if (!ExtensionsBase.Instance<IMaster>(StaticType.Master).TeamDamage && player.TeamID == hpSystem.Team)
-        {
-            Debug.LogErrorFormat(hpSystem, "{0} nwPlayer.TeamID == hpSystem.Team! Team: {1}", hpSystem.name, hpSystem.Team);
-            return;
-        }
-        
         hpSystem.Event(CyreLor.Message.Hit, hitPoints.Clone(), player.Transform);
         
         if (player.IsMine)
