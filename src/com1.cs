@@ -498,6 +498,12 @@ namespace CyreLor
                     SetCurrent(ExtensionsBase.Instance<IGameManager>(StaticType.GameManager).Current);
             }
 
+            private void OnDestroy()
+            {
+                ExtensionsBase.RemoveSubscriber(StaticType.GameManager, this);
+                ExtensionsBase.RemoveSubscriber(StaticType.Master, this);
+            }
+
             private void SetCurrent(IUnitController current)
             {
                 if (current != null)
