@@ -15,7 +15,7 @@ namespace CyreLor
 		[SerializeField] private int[] clips;
 		[SerializeField] private AudioSource source;
 		[SerializeField] private float minimumTime;
-		private float volume;
+		private float volume = 1f;
 		private float pitch;
 		private bool played;
 
@@ -43,7 +43,9 @@ namespace CyreLor
 			played = play;
 			if (play)
 			{
-				source = ExtensionsBase.Instance<ISounds>(StaticType.Sounds).Play(clips.RandomElement(), parent.transform.position, loop ? source : null, loop);
+				AudioSource reused = loop ? source : null;
+				source = ExtensionsBase.Instance<ISounds>(StaticType.Sounds).Play(clips.RandomElement(), parent.transform.position, reused, loop);
+				if (reused == null) volume = source.volume;
 				source.loop = loop;
 				source.transform.SetParent(parent.transform);
 				source.transform.localPosition = Vector3.zero;
@@ -84,7 +86,7 @@ namespace CyreLor
 
 		private void SetVolume(AudioSource source, float volume)
 		{
-			source.volume = volume;
+			source.volume = volume * this.volume;
 		}
 	}
 }
