@@ -189,6 +189,18 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void Without_team_damage_the_own_shell_blast_hurts_nobody_of_the_team_and_counts_no_hit()
+		{
+			ToBattle(1);
+			Run("axis Mouse Y -300");
+			Run("axis Mouse Y 0");
+			Run("key Mouse1");
+			Run("wait 1");
+			Assert.Equal("100", Text("WindowHud/Health/Current"));
+			Assert.Equal("", Text("WindowBattleAchievements/Action"));
+		}
+
+		[Fact]
 		public void A_battle_after_a_hills_battle_runs_its_own_rules_and_ends_at_base()
 		{
 			ToBattle(2);
